@@ -1,0 +1,89 @@
+using System;
+using Engine;
+using Engine.EntitySystem;
+using Engine.EntitySystem.LogicSystem;
+using GameEntities;
+
+namespace Maps_Level___LogicSystem_LogicSystemScripts
+{
+	/// <summary>
+	/// 
+	/// Type files of this project define a single game logic module.
+	/// 
+	/// You can define several LogicEntityObjects in order to link objects of this module with other entities.
+	/// 
+	/// Attach objects to entities via maped.
+	/// 
+	/// The instances of this module will be created in the following cases:
+	///		* An entity (for example a static mesh) to which one of the LogicEntityObject objects is attached will be created
+	///	
+	/// The instances of this module will be deleted in the following cases:
+	///		* An entity (for example a static mesh) to which one of the LogicEntityObject objects is attached will be deleted
+	///		
+	/// </summary>
+	public class fonarick : LogicEntityObject
+	{
+		/// <summary>
+		/// Single flashlight; it is the item the saucer's last status, 10, waits for.
+		/// </summary>
+		private HOCollected __ownerEntity;
+
+		public
+		fonarick( HOCollected ownerEntity )
+			:
+			base( ownerEntity )
+		{
+			__ownerEntity = ownerEntity;
+
+			/////////////////////////////////////////////
+			// Events subscription.
+
+			ownerEntity.Click += delegate( Dynamic __entity )
+			{
+				if( LogicSystemManager.Instance == null )
+				{
+					return;
+				}
+
+				Click();
+			};
+		}
+
+		public new HOCollected Owner
+		{
+			get { return __ownerEntity; }
+		}
+
+		/// <summary>
+		/// Clicked
+		/// </summary>
+		public void Click()
+		{
+			string[] oil = new string[] {
+				"l11_Fonarik_0"
+			};
+
+			string[] parts = new string[] {
+				"UFO"
+			};
+
+			// The Enabled check prevents double collection.
+			if( Owner.Enabled ) //Проверка предмета, чтобы нельзя было кликнуть по нему два раза
+			{
+				Owner.FlyToInvertory();
+
+				GameUtil.StepProgress();
+
+				// The array is named oil but holds only the flashlight.
+				if( GameUtil.IsAllItemsCollected( oil, parts ) )
+				{
+					GameMap.Instance.AddScreenMessage( "inv_add:fonarik.png, 28, 650" );
+					GameUtil.AvatarHelp( "see_tarelka" );
+					// Strikes out task f3 after the help line; this script hides no question
+					// marker.
+					GameUtil.StrikeoutNote( "f3" );
+				}
+			}
+		}
+	}
+}

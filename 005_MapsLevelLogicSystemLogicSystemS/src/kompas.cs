@@ -1,0 +1,90 @@
+using System;
+using Engine;
+using Engine.EntitySystem;
+using Engine.EntitySystem.LogicSystem;
+using GameEntities;
+
+namespace Maps_Level___LogicSystem_LogicSystemScripts
+{
+	/// <summary>
+	/// 
+	/// Type files of this project define a single game logic module.
+	/// 
+	/// You can define several LogicEntityObjects in order to link objects of this module with other entities.
+	/// 
+	/// Attach objects to entities via maped.
+	/// 
+	/// The instances of this module will be created in the following cases:
+	///		* An entity (for example a static mesh) to which one of the LogicEntityObject objects is attached will be created
+	///	
+	/// The instances of this module will be deleted in the following cases:
+	///		* An entity (for example a static mesh) to which one of the LogicEntityObject objects is attached will be deleted
+	///		
+	/// </summary>
+	public class kompas : LogicEntityObject
+	{
+		/// <summary>
+		/// Single compass; collecting it grants the compass item, which the electrical set
+		/// consumes.
+		/// </summary>
+		private HOCollected __ownerEntity;
+
+		public
+		kompas( HOCollected ownerEntity )
+			:
+			base( ownerEntity )
+		{
+			__ownerEntity = ownerEntity;
+
+			/////////////////////////////////////////////
+			// Events subscription.
+
+			ownerEntity.Click += delegate( Dynamic __entity )
+			{
+				if( LogicSystemManager.Instance == null )
+				{
+					return;
+				}
+
+				Click();
+			};
+		}
+
+		public new HOCollected Owner
+		{
+			get { return __ownerEntity; }
+		}
+
+		/// <summary>
+		/// Clicked
+		/// </summary>
+		public void Click()
+		{
+			string[] oil = new string[] {
+				"l11_Kompas_0"
+			};
+
+			string[] parts = new string[] {
+				"UFO"
+			};
+
+			// The Enabled check prevents double collection.
+			if( Owner.Enabled ) //Проверка предмета, чтобы нельзя было кликнуть по нему два раза
+			{
+				Owner.FlyToInvertory();
+
+				GameUtil.StepProgress();
+
+				// The array is named oil but holds only the compass object.
+				if( GameUtil.IsAllItemsCollected( oil, parts ) )
+				{
+					// Adds the compass icon at the given position and hides the compass's question
+					// marker.
+					GameMap.Instance.AddScreenMessage( "inv_add:kompas.png, 47, 635" );
+					GameUtil.ObjectHide( "Question_l11_Kompas_0" );
+					GameUtil.AvatarHelp( "try_kompas" );
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,40 @@
+namespace Maps_Level__LogicSystem_LogicSystemScripts
+{
+	using Engine;
+	using Engine.EntitySystem;
+	using Engine.Renderer;
+	using Engine.MapSystem;
+	using Engine.MathEx;
+	using Engine.FileSystem;
+	using GameEntities;
+
+	public class pogreb : Engine.EntitySystem.LogicSystem.LogicEntityObject
+	{
+		//auto generated code
+		GameEntities.HOCollected __ownerEntity;
+		public pogreb( GameEntities.HOCollected ownerEntity )
+			: base( ownerEntity )
+		{
+			__ownerEntity = ownerEntity;
+			ownerEntity.Click += delegate( GameEntities.Dynamic __entity )
+			{
+				if( EntitySystem.LogicSystemManager.Instance != null )
+					Click();
+			};
+		}
+
+		public GameEntities.HOCollected Owner
+		{
+			get { return __ownerEntity; }
+		}
+		//auto generated code
+
+		public void Click()
+		{
+			Owner.Enabled = false;
+			GameUtil.StepProgress();
+			GameUtil.StrikeoutNote("j1");
+			GameUtil.Exec("LevelFinished");
+		}
+	}
+}
