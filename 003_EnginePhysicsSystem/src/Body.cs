@@ -17,6 +17,7 @@ namespace Engine.PhysicsSystem
 		Vec3 oldPosition;
 		internal Vec3 lastStepLinearVelocity;
 		internal Vec3 lastStepAngularVelocity;
+		internal int sleepingStepsAfterLastPositionSet;
 		bool isStatic;
 		internal List<Joint> joints;
 		List<Motor> motors;
@@ -71,7 +72,7 @@ namespace Engine.PhysicsSystem
 
 				//destroy shapes
 				foreach( Shape shape in shapes )
-					shape.Dispose();
+					shape.OnDispose();
 				shapesAllocator.RemoteAllElements( ref shapes );
 				disposed = true;
 			}
@@ -190,7 +191,7 @@ namespace Engine.PhysicsSystem
 
 			//reset shape indeces
 			for( int n = 0; n < shapes.Length; n++ )
-				shapes[n].shapesArrayIndex = n;
+				shapes[n].bodyIndex = n;
 
 			// Shapes changed, so the body is taken out of the world and added back so it is
 			// rebuilt with the new set.
@@ -582,9 +583,9 @@ namespace Engine.PhysicsSystem
 				else
 				{
 					// While the world is iterating its body list, unlinking now would disturb that
-					// loop, so the removal is queued in bodiesToRemove instead.
-					if( PhysicsWorld.Instance.updatingBodies )
-						PhysicsWorld.Instance.bodiesToRemove.Add( this );
+					// loop, so the removal is queued in disposingBodies instead.
+					if( PhysicsWorld.Instance.insideSimulation )
+						PhysicsWorld.Instance.disposingBodies.Add( this );
 					else
 						PhysicsWorld.Instance.bodies.Remove( levelNode );
 				}
@@ -677,7 +678,7 @@ namespace Engine.PhysicsSystem
 
 			// Built-in types are handled above, so any value below Custom that reaches this point
 			// is not a valid type.
-			if( (int)shapeType < (int)Shape.Type.Custom )
+			if( (int)shapeType < (int)Shape.Type._Custom1 )
 			{
 				Log.Fatal( "Body: CreateShapeByType: Invalid shape type." );
 				return null;
@@ -777,17 +778,18 @@ namespace Engine.PhysicsSystem
 			if( oldPushedToWorld )
 				PushedToWorld = false;
 
-			shape.Dispose();
+			shape.OnDispose();
 
 			int index = Array.IndexOf( shapes, shape );
 			if( index != -1 )
-				shapesAllocator.RemoveElementAt( ref shapes, shape.shapesArrayIndex );
+				shapesAllocator.RemoveElementAt( ref shapes, index );
 
-			// Removal shifts the later shapes down, so every shapesArrayIndex is renumbered to
+			// Removal shifts the later shapes down, so every bodyIndex is renumbered to
 			// match its new position.
 			for( int n = 0; n < shapes.Length; n++ )
-				shapes[n].shapesArrayIndex = n;
+				shapes[n].bodyIndex = n;
 
+			ResetMass();
 			oldAABBDirty = true;
 			if( oldPushedToWorld )
 				PushedToWorld = true;
@@ -844,8 +846,8 @@ namespace Engine.PhysicsSystem
 		/// <param name="simpleGeometry">Only render the faster or simple geometry.</param>
 		public void DebugRender( DebugGeometry debugGeometry, float timeInterpolate, float alpha, bool simpleGeometry )
 		{
-			if( PhysicsWorld.Instance.debugBodiesOverlapped )
-				debugGeometry.Color = PhysicsWorld.Instance.debugBodiesOverlappedColor;
+			if( PhysicsWorld.Instance.useFixedRenderColor )
+				debugGeometry.Color = PhysicsWorld.Instance.fixedRenderColor;
 			else
 				debugGeometry.Color = sleeping ? new ColorValue( 0, 0, 1, alpha ) : new ColorValue( 0, 1, 0, alpha );
 

@@ -150,7 +150,7 @@ namespace Engine.PhysicsSystem
 				Vec3 pos;
 				Quat rot;
 
-				Quat.Multiply( ref Body.rotation, ref position, out pos );
+				Quat.Multiply( ref Body.rotation, ref localPosition, out pos );
 				origin.X += pos.X;
 				origin.Y += pos.Y;
 				origin.Z += pos.Z;

@@ -255,8 +255,8 @@ namespace Engine.PhysicsSystem
 
 			if( !IsIdentityTransform )
 			{
-				Vec3 localTransformPosition = LocalPosition;
-				Quat localTransformRotation = LocalRotation;
+				Vec3 localTransformPosition = Position;
+				Quat localTransformRotation = Rotation;
 
 				Vec3 offset;
 				Quat.Multiply( ref rotation, ref localTransformPosition, out offset );

@@ -91,13 +91,13 @@ namespace Engine.PhysicsSystem
 
 			// Registers this joint on both bodies so disposing it can unlink it from each; the
 			// body lists are created lazily on first use.
-			if( body1._joints == null )
-				body1._joints = new List<Joint>();
-			body1._joints.Add( this );
+			if( body1.joints == null )
+				body1.joints = new List<Joint>();
+			body1.joints.Add( this );
 
-			if( body2._joints == null )
-				body2._joints = new List<Joint>();
-			body2._joints.Add( this );
+			if( body2.joints == null )
+				body2.joints = new List<Joint>();
+			body2.joints.Add( this );
 		}
 
 		public void Dispose()
@@ -117,8 +117,8 @@ namespace Engine.PhysicsSystem
 
 				// Runs only once because of the disposed flag, so a second Dispose never touches
 				// the body lists again.
-				body1._joints.Remove( this );
-				body2._joints.Remove( this );
+				body1.joints.Remove( this );
+				body2.joints.Remove( this );
 
 				disposed = true;
 			}
@@ -281,8 +281,8 @@ namespace Engine.PhysicsSystem
 					PhysicsWorld.Instance.joints.AddLast( _node );
 				else
 				{
-					if( PhysicsWorld.Instance.inSimulationStep )
-						PhysicsWorld.Instance.inSimulationStepJointsForDisposing.Add( this );
+					if( PhysicsWorld.Instance.insideSimulation )
+						PhysicsWorld.Instance.disposingJoints.Add( this );
 					else
 						PhysicsWorld.Instance.joints.Remove( _node );
 				}
@@ -296,8 +296,8 @@ namespace Engine.PhysicsSystem
 			bool sleeping = Body1.Sleeping && Body2.Sleeping;
 
 			//get color
-			if( PhysicsWorld.Instance.ColorValuesOverride )
-				debugGeometry.Color = PhysicsWorld.Instance.ColorValues;
+			if( PhysicsWorld.Instance.useFixedRenderColor )
+				debugGeometry.Color = PhysicsWorld.Instance.fixedRenderColor;
 			else
 			{
 				if( !Broken )

@@ -40,10 +40,10 @@ namespace Engine.PhysicsSystem
 		/// Drops the reference on the shared geometry before the shape goes away, so the world's
 		/// reference count is kept right.
 		/// </summary>
-		internal override void MarkDestroy()
+		internal override void OnDispose()
 		{
 			DestroyCachedGeometry();
-			base.MarkDestroy();
+			base.OnDispose();
 		}
 
 		[EditorBrowsable( EditorBrowsableState.Never )]
@@ -52,7 +52,7 @@ namespace Engine.PhysicsSystem
 			// Loads the geometry lazily and caches it; the result may be null if loading fails,
 			// and the next call tries again.
 			if( cachedGeometry == null )
-				cachedGeometry = PhysicsWorld.Instance.LoadMeshGeometry( MeshName, MeshScale, MeshType );
+				cachedGeometry = PhysicsWorld.Instance._GetMeshGeometry( MeshName, MeshScale, MeshType );
 			return cachedGeometry;
 		}
 
@@ -124,7 +124,7 @@ namespace Engine.PhysicsSystem
 		{
 			if( cachedGeometry != null )
 			{
-				PhysicsWorld.Instance.ReleaseMeshGeometryReference( cachedGeometry );
+				PhysicsWorld.Instance._ReleaseMeshGeometry( cachedGeometry );
 				cachedGeometry = null;
 			}
 		}
@@ -204,7 +204,7 @@ namespace Engine.PhysicsSystem
 
 				//transform rotation
 				Quat resultRotation;
-				Quat.Multiply( ref rotation, ref localRotation, out resultRotation );
+				Quat.Multiply( ref rotation, ref this.rotation, out resultRotation );
 				rotation = resultRotation;
 			}
 

@@ -135,8 +135,8 @@ namespace Engine.PhysicsSystem
 				{
 					// Removal is deferred during a simulation step, for the same reason as the
 					// joint list.
-					if( PhysicsWorld.Instance.inSimulationStep )
-						PhysicsWorld.Instance.inSimulationStepMotorsForDisposing.Add( this );
+					if( PhysicsWorld.Instance.insideSimulation )
+						PhysicsWorld.Instance.disposingMotors.Add( this );
 					else
 						PhysicsWorld.Instance.motors.Remove( _node );
 				}

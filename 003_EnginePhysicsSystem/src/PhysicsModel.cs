@@ -429,7 +429,7 @@ namespace Engine.PhysicsSystem
 			{
 				Body newBody = PhysicsWorld.Instance.CreateBody();
 				AddBody( newBody );
-				newBody.InternalCopyDataFrom( body );
+				newBody.Copy( body );
 			}
 
 			foreach( Joint joint in source.Joints )
@@ -750,7 +750,7 @@ namespace Engine.PhysicsSystem
 								break;
 							Body obj = this.Bodies[ index ];
 
-							obj.InternalSaveLoadState( objectBlock );
+							obj.Load2_0( objectBlock );
 							index++;
 						}
 					}
@@ -804,7 +804,7 @@ namespace Engine.PhysicsSystem
 				{
 					Body objDecl = ModelDeclaration.Bodies[ n ];
 					TextBlock objectBlock = modelBlock.AddChild( "body" );
-					obj.InternalSaveSaveState( objDecl, objectBlock );
+					obj.Save2_0( objDecl, objectBlock );
 				}
 			}
 			for( int n = 0; n < this.Joints.Length; n++ )
@@ -885,7 +885,7 @@ namespace Engine.PhysicsSystem
 				// The given rotation comes first, so the body's declared rotation is applied
 				// inside the model's frame.
 				Quat.Multiply( ref rotation, ref rot, out finalRot );
-				body.InternalSetPositionAndRotation( ref finalPos, ref finalRot );
+				body.SetTransformOnly( ref finalPos, ref finalRot );
 			}
 
 			for( int n = 0; n < joints.Length; n++ )

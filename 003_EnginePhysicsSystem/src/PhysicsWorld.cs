@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Engine.Utils;
 using Engine.MathEx;
+using Bugs;
 
 namespace Engine.PhysicsSystem
 {
@@ -346,6 +347,7 @@ namespace Engine.PhysicsSystem
 			}
 
 			PhysicsModelManager.Init();
+			BodyFlagsManager.Init();
 
 			Log.InvisibleInfo( string.Format( "Physics system is initialized (Driver: {0})",
 				DriverName ) );
@@ -449,9 +451,9 @@ namespace Engine.PhysicsSystem
 				{
 					// The velocity before the step is saved for each body before the driver
 					// changes it, so that code after the step can compare the two.
-					body.savedLinearVelocity = body.LinearVelocity;
-					body.savedAngularVelocity = body.AngularVelocity;
-					body.OnStep( StepSize );
+					body.lastStepLinearVelocity = body.LinearVelocity;
+					body.lastStepAngularVelocity = body.AngularVelocity;
+					body.ProcessForces( StepSize );
 				}
 
 				//calculate step
@@ -469,7 +471,7 @@ namespace Engine.PhysicsSystem
 					if( joint.BreakMaxForce != 0 || joint.BreakMaxTorque != 0 )
 					{
 						if( !joint.Broken && joint.OnUpdateBreakState() )
-							joint.OnBreak();
+							joint.MarkBroken();
 					}
 				}
 
@@ -489,17 +491,17 @@ namespace Engine.PhysicsSystem
 					// Both bodies are checked on their own, so one contact can reach two handlers,
 					// once from each side. A body disposed earlier in this same step gets no more
 					// events.
-					if( !thisBody.IsDisposed && thisBody.IsCustomCollisionEventsHandler() )
-						thisBody.OnCollision( ref ev );
+					if( !thisBody.IsDisposed && thisBody.IsCollisionEventSpecified() )
+						thisBody.RaiseCollisionEvent( ref ev );
 
-					if( !otherBody.IsDisposed && otherBody.IsCustomCollisionEventsHandler() )
+					if( !otherBody.IsDisposed && otherBody.IsCollisionEventSpecified() )
 					{
 						//swap
 						Shape vol = ev.thisShape;
 						ev.thisShape = ev.otherShape;
 						ev.otherShape = vol;
 
-						otherBody.OnCollision( ref ev );
+						otherBody.RaiseCollisionEvent( ref ev );
 					}
 				}
 				collisionEventCount = 0;
@@ -524,17 +526,17 @@ namespace Engine.PhysicsSystem
 
 				//destroy motors from the not simulated state
 				foreach( Motor motor in disposingMotors )
-					motors.Remove( motor.managedLinkedListNode );
+					motors.Remove( motor._node );
 				disposingMotors.Clear();
 
 				//destroy joints from the not simulated state
 				foreach( Joint joint in disposingJoints )
-					joints.Remove( joint.managedLinkedListNode );
+					joints.Remove( joint._node );
 				disposingJoints.Clear();
 
 				//destroy bodies from the not simulated state
 				foreach( Body body in disposingBodies )
-					bodies.Remove( body.managedLinkedListNode );
+					bodies.Remove( body.levelNode );
 				disposingBodies.Clear();
 
 				if( PostStep != null )
@@ -587,7 +589,7 @@ namespace Engine.PhysicsSystem
 
 			//create instance
 			PhysicsModel newModel = new PhysicsModel();
-			newModel.declaration = model;
+			newModel.modelDeclaration = model;
 
 			//setup new instance
 			newModel.InternalCopyDataFrom( model );
@@ -597,12 +599,12 @@ namespace Engine.PhysicsSystem
 
 		public void DestroyAllCachedPhysicsModelDeclarations()
 		{
-			PhysicsModelManager.Instance.UnloadAll();
+			PhysicsModelManager.Instance.DisposeAll();
 		}
 
 		public void DestroyCachedPhysicsModelDeclaration( string fileName )
 		{
-			PhysicsModelManager.Instance.Unload( fileName );
+			PhysicsModelManager.Instance.Remove( fileName );
 		}
 
 		/// <summary>
@@ -1178,7 +1180,7 @@ namespace Engine.PhysicsSystem
 		[EditorBrowsable( EditorBrowsableState.Never )]
 		protected bool _IsBodyCollisionEventHandled( Body body )
 		{
-			return body.IsCustomCollisionEventsHandler();
+			return body.IsCollisionEventSpecified();
 		}
 
 		bool enableCollisionEvents = true;
@@ -1332,10 +1334,10 @@ namespace Engine.PhysicsSystem
 
 			// Pair flags are kept in both shapes' tables. One lookup in shape1's table is enough,
 			// and a missing table or entry means 0.
-			if( shape1.collisionFilterr != null && shape2.collisionFilterr != null )
+			if( shape1.pairFlags != null && shape2.pairFlags != null )
 			{
 				ShapePairFlags value;
-				if( shape1.collisionFilterr.TryGetValue( shape2, out value ) )
+				if( shape1.pairFlags.TryGetValue( shape2, out value ) )
 					return value;
 			}
 
@@ -1354,35 +1356,35 @@ namespace Engine.PhysicsSystem
 			if( flags != 0 )
 			{
 				//create table
-				if( shape1.collisionFilterr == null )
-					shape1.collisionFilterr = new Dictionary<Shape, ShapePairFlags>();
+				if( shape1.pairFlags == null )
+					shape1.pairFlags = new Dictionary<Shape, ShapePairFlags>();
 
 				//remove
-				shape1.collisionFilterr.Remove( shape2 );
+				shape1.pairFlags.Remove( shape2 );
 
 				//add value
-				shape1.collisionFilterr.Add( shape2, flags );
+				shape1.pairFlags.Add( shape2, flags );
 			}
 			else
 			{
 				//remove
-				if( shape1.collisionFilterr != null )
-					shape1.collisionFilterr.Remove( shape2 );
+				if( shape1.pairFlags != null )
+					shape1.pairFlags.Remove( shape2 );
 			}
 
 			//set shape2 table
 			if( flags != 0 )
 			{
-				if( shape2.collisionFilterr == null )
-					shape2.collisionFilterr = new Dictionary<Shape, ShapePairFlags>();
+				if( shape2.pairFlags == null )
+					shape2.pairFlags = new Dictionary<Shape, ShapePairFlags>();
 
-				shape2.collisionFilterr.Remove( shape1 );
-				shape2.collisionFilterr.Add( shape1, flags );
+				shape2.pairFlags.Remove( shape1 );
+				shape2.pairFlags.Add( shape1, flags );
 			}
 			else
 			{
-				if( shape2.collisionFilterr != null )
-					shape2.collisionFilterr.Remove( shape1 );
+				if( shape2.pairFlags != null )
+					shape2.pairFlags.Remove( shape1 );
 			}
 		}
 

@@ -48,8 +48,8 @@ namespace Engine.PhysicsSystem
 			this.body = body;
 
 			bodyIndex = body.shapes.Length;
-			Body._Shapes.AddElement( ref body.shapes, this );
-			body.NeedUpdateCachedBoundsAndMass();
+			Body.shapesAllocator.AddElement( ref body.shapes, this );
+			body.ResetMass();
 			body._ReCreateInWorldInternal();
 		}
 
@@ -314,7 +314,7 @@ namespace Engine.PhysicsSystem
 				density = value;
 				// Mass depends on density, so the body's cached mass is marked stale before the
 				// body is recreated.
-				body.NeedUpdateCachedBoundsAndMass();
+				body.ResetMass();
 				Body._ReCreateInWorldInternal();
 			}
 		}
@@ -590,11 +590,8 @@ namespace Engine.PhysicsSystem
 				block.SetAttribute( "rotation", Rotation.ToString() );
 
 			//Group
-			if( !Contact )
-			{
-				int g = PhysicsWorld.Instance.NoContactGroup;
-				block.SetAttribute( "contactGroup", PhysicsWorld.Instance.GetContactGroupName( g ) );
-			}
+			if( contactGroup != 0 )
+				block.SetAttribute( "contactGroup", PhysicsWorld.Instance.GetContactGroupName( contactGroup ) );
 
 			//Material
 
@@ -647,7 +644,7 @@ namespace Engine.PhysicsSystem
 		protected internal void NeedUpdateCachedVolumeAndBodyMass()
 		{
 			cachedVolume = -1;
-			body.NeedUpdateCachedBoundsAndMass();
+			body.ResetMass();
 		}
 
 		protected internal abstract void OnDebugRender( Engine.Utils.DebugGeometry debugGeometry, ref Mat4 bodyTransform, bool simpleGeometry );

@@ -102,11 +102,11 @@ namespace Engine.PhysicsSystem
 
 		public override void GetGlobalBounds( out Bounds bounds )
 		{
-			Vec3 center = Body.VO;
+			Vec3 center = Body.position;
 			if( !IsIdentityTransform )
 			{
 				Vec3 dir;
-				Quat.Multiply( ref Body.Vo, ref uZ, out dir );
+				Quat.Multiply( ref Body.rotation, ref localPosition, out dir );
 				center.X += dir.X;
 				center.Y += dir.Y;
 				center.Z += dir.Z;

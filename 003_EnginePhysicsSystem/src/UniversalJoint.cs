@@ -88,8 +88,8 @@ namespace Engine.PhysicsSystem
 			// Writes the fields directly, bypassing the Anchor setter, so syncing from the library
 			// does not trigger a world rebuild.
 			this.anchor = anchor;
-			axis1.uT = axis1Direction;
-			axis2.uT = axis2Direction;
+			axis1.direction = axis1Direction;
+			axis2.direction = axis2Direction;
 		}
 
 		protected internal override void OnCopyDataFrom( Joint source )
