@@ -1,7 +1,7 @@
 using System;
 using Engine;
 using Engine.Renderer;
-using Engine.Sound;
+using Engine.SoundSystem;
 using Engine.EntitySystem;
 using Engine.MapSystem;
 using Engine.UISystem;

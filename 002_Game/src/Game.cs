@@ -313,9 +313,17 @@ namespace Game
 		/// </summary>
 		float localTime = -0.5f;
 
+		/// <summary>
+		/// The folder of the item's image.
+		/// </summary>
+		protected virtual string TextureFolder
+		{
+			get { return "Gui\\MyGUI\\Icons\\"; }
+		}
+
 		public InvertoryItem(Vec2 a_pos, string a_texture)
 		{
-			m_pos.Type = ScaleType.Pixel;
+			m_pos.Type = ScaleType.Pixels;
 			m_pos.Value = a_pos;
 			this.Text = a_texture;
 			Name = a_texture;
@@ -324,10 +332,10 @@ namespace Game
 		protected override void OnAttach()
 		{
 			base.OnAttach();
-			BackTexture = TextureManager.Instance.Load("Gui\\MyGUI\\Icons\\" + Text, Texture.Type._2D, 0);
+			BackTexture = TextureManager.Instance.Load(TextureFolder + Text, Texture.Type._2D, 0);
 			
 			ScaleValue scaleValue = Size;
-			scaleValue.Type = ScaleType.Pixel;
+			scaleValue.Type = ScaleType.Pixels;
 			scaleValue.Value = new Vec2(BackTexture.SourceSize.X, BackTexture.SourceSize.Y);
 			Size = scaleValue;
 			Position = m_pos;

@@ -15,9 +15,6 @@ using Engine.Utils;
 
 using Game;
 using GameEntities;
-using ResourcesCommon;
-using CustomEntities;
-using NewEntities;
 
 namespace Game
 {

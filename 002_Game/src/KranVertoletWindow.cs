@@ -3,6 +3,7 @@ using Engine.UISystem;
 using Engine.MapSystem;
 using Engine.EntitySystem;
 using Engine.Renderer;
+using Engine.MathEx;
 using GameCommon;
 using GameEntities;
 

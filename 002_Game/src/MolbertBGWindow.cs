@@ -5,7 +5,6 @@ using Engine.MapSystem;
 using Engine.EntitySystem;
 using GameEntities;
 using Engine.FileSystem;
-using Engine.Networking;
 using GameCommon;
 using Engine.MathEx;
 using Engine.UISystem;

@@ -4,7 +4,6 @@ using Engine.MathEx;
 using Engine.UISystem;
 using Engine.EntitySystem;
 using GameEntities;
-using Gui;
 using Game;
 
 

@@ -222,7 +222,7 @@ namespace Game
 		{
 			switch (a_event)
 			{
-				case NotifyEvent.OnResolutionChanged:
+				case NotifyEvent.OnResize:
 					{
 						// A resize closes the window at once, with no fade, and reports the plain
 						// Name even if the puzzle was solved.

@@ -152,7 +152,7 @@ namespace Game
                 // placed at (80,80).
                 Vec2 s = cursor.GetScreenSize();
                 s *= 0.5f;
-                cursor.Position = new Control.ScaleValue(Control.ScaleType.Pixel, m - s);
+                cursor.Position = new Control.ScaleValue(Control.ScaleType.Pixels, m - s);
             }
             base.OnMouseMove();
         }

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Engine;
 using Engine.UISystem;
 using Engine.MapSystem;
-using Engine.Networking;
 using Engine.FileSystem;
 using Engine.SoundSystem;
 using Engine.Renderer;

@@ -70,7 +70,7 @@ namespace Game
             switch (a_event)
             {
                 // Detaches and reports the close, like the end of the fade-out in OnTick.
-                case NotifyEvent.OnFadeOffFinished: SetShouldDetach();
+                case NotifyEvent.OnClosed: SetShouldDetach();
                     GameMap.Instance.OnDialogClosed(Name); break;
             }
         }

@@ -440,7 +440,7 @@ namespace Game
                 Control helper = Controls[Name + @"\Helper"];
 
 
-                Vec2i screenSize = GameEngineApp.Instance.ControlManager.GetScreenSize();
+                Vec2 screenSize = GameEngineApp.Instance.ControlManager.GetScreenSize();
                 ScaleValue AItemPos = attachedItem.Position;
                 // The value tested below is the shard's current position, not the cursor position.
                 Vec2 mousePos = AItemPos.Value;

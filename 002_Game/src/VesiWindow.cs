@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Engine;
 using Engine.MapSystem;
 using Engine.Renderer;
-using Engine.Sound;
+using Engine.SoundSystem;
 using Engine.EntitySystem;
 using Engine.FileSystem;
 using Engine.MathEx;

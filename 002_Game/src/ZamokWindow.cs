@@ -1,7 +1,6 @@
 using System;
 using Engine;
 using Engine.UISystem;
-using Gui;
 using Engine.MathEx;
 using System.Collections.Generic;
 namespace Game

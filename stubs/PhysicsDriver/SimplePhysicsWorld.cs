@@ -167,54 +167,15 @@ namespace PhysicsDriver
 					if( !IsContactGroupsContactable( contactGroup, shape.ContactGroup ) )
 						continue;
 					float scale;
-					Vec3 normal;
-					if( IntersectBounds( ray, shape.GetGlobalBounds(), out scale, out normal ) )
+					if( shape.GetGlobalBounds().RayIntersection( ray, out scale ) )
 					{
-						results.Add( new RayCastResult( shape, ray.GetPointOnRay( scale ), normal,
+						results.Add( new RayCastResult( shape, ray.GetPointOnRay( scale ), -ray.Direction.GetNormalize(),
 							scale * ray.Direction.Length() ) );
 					}
 				}
 			}
 			results.Sort( ( a, b ) => a.Distance.CompareTo( b.Distance ) );
 			return results.ToArray();
-		}
-
-		// The slab test: where a ray (its direction's length is the range) enters the bounds.
-		static bool IntersectBounds( Ray ray, Bounds bounds, out float scale, out Vec3 normal )
-		{
-			float enter = 0, leave = 1;
-			normal = Vec3.Zero;
-			for( int axis = 0; axis < 3; axis++ )
-			{
-				float origin = ray.Origin[ axis ];
-				float direction = ray.Direction[ axis ];
-				if( direction == 0 )
-				{
-					if( origin < bounds.Minimum[ axis ] || origin > bounds.Maximum[ axis ] )
-					{
-						scale = 0;
-						return false;
-					}
-					continue;
-				}
-				float t1 = ( bounds.Minimum[ axis ] - origin ) / direction;
-				float t2 = ( bounds.Maximum[ axis ] - origin ) / direction;
-				if( t1 > t2 )
-				{
-					float t = t1;
-					t1 = t2;
-					t2 = t;
-				}
-				if( t1 > enter )
-				{
-					enter = t1;
-					normal = Vec3.Zero;
-					normal[ axis ] = direction > 0 ? -1 : 1;
-				}
-				leave = Math.Min( leave, t2 );
-			}
-			scale = enter;
-			return enter <= leave;
 		}
 
 		public override Body[] VolumeCast( Bounds bounds, int contactGroup )

@@ -26,6 +26,12 @@ namespace Engine.FileSystem
 			}
 		}
 
+		/// <summary>The folder of the player's own files (profiles, saves), beside the Bin folder.</summary>
+		public static string UserDirectoryPath
+		{
+			get { return Path.GetFullPath( Path.Combine( ExecutableDirectoryPath, "..", "UserSettings" ) ); }
+		}
+
 		/// <summary>The real path of a virtual file; where no file or folder has the name, the path as written.</summary>
 		public static string GetRealPathByVirtual( string virtualPath )
 		{

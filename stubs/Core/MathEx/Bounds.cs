@@ -65,6 +65,36 @@ namespace Engine.MathEx
 				Minimum.Z <= other.Maximum.Z && Maximum.Z >= other.Minimum.Z;
 		}
 
+		/// <summary>
+		/// Where the ray (from its origin along its direction, whose length is the range) enters
+		/// the bounds, as a fraction of the direction; false when it misses them.
+		/// </summary>
+		public bool RayIntersection( Ray ray, out float scale )
+		{
+			float enter = 0;
+			float leave = 1;
+			scale = 0;
+			for( int n = 0; n < 3; n++ )
+			{
+				float origin = ray.Origin[ n ];
+				float direction = ray.Direction[ n ];
+				if( System.Math.Abs( direction ) < 1e-9f )
+				{
+					if( origin < Minimum[ n ] || origin > Maximum[ n ] )
+						return false;
+					continue;
+				}
+				float t1 = ( Minimum[ n ] - origin ) / direction;
+				float t2 = ( Maximum[ n ] - origin ) / direction;
+				enter = System.Math.Max( enter, System.Math.Min( t1, t2 ) );
+				leave = System.Math.Min( leave, System.Math.Max( t1, t2 ) );
+				if( enter > leave )
+					return false;
+			}
+			scale = enter;
+			return true;
+		}
+
 		/// <summary>Writes the 8 corners into points, making the array if it is null or too short.</summary>
 		public void ToPoints( ref Vec3[] points )
 		{

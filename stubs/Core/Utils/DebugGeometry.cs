@@ -16,6 +16,10 @@ namespace Engine.Utils
 		{
 		}
 
+		public void AddBounds( Bounds bounds )
+		{
+		}
+
 		public void AddVertexIndexBuffer( Vec3[] vertices, int[] indices, Mat4 transform, bool wireframe, bool depthTest )
 		{
 		}

@@ -1,0 +1,36 @@
+using System;
+using Engine.EntitySystem;
+using Engine.MapSystem;
+using Engine.MathEx;
+
+namespace GameEntities
+{
+	/// <summary>
+	/// A map object of the game that takes part in the play: it can be shot at, and it can die
+	/// (leave the map).
+	/// </summary>
+	public class Dynamic : MapGeneralObject
+	{
+		public delegate void DoOnHitBulletDelegate( Dynamic entity, Vec3 position );
+
+		/// <summary>Raised when a shot (of a cannon or a catapult) hits the object, with the point hit.</summary>
+		public event DoOnHitBulletDelegate DoOnHitBullet;
+
+		public Dynamic()
+		{
+		}
+
+		/// <summary>Called when a shot hits the object at the position.</summary>
+		protected internal virtual void OnHitBullet( Vec3 position )
+		{
+			if( DoOnHitBullet != null )
+				DoOnHitBullet( this, position );
+		}
+
+		/// <summary>The object dies: it leaves the map.</summary>
+		public void Die()
+		{
+			SetForDeletion( true );
+		}
+	}
+}

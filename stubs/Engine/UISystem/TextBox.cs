@@ -1,0 +1,106 @@
+// Stand-in for the engine's text box and edit box. A text box draws its Text (lines split at
+// line breaks) in its colour and font, placed by its text alignments. An edit box holds a text
+// that its owner edits (TextChange on every change) and draws it at its left.
+using System;
+using Engine.MathEx;
+using Engine.Renderer;
+
+namespace Engine.UISystem
+{
+	public class TextBox : Control
+	{
+		Font font;
+		ColorValue textColor = new ColorValue( 1, 1, 1 );
+		HorizontalAlign textHorizontalAlign = HorizontalAlign.Left;
+		VerticalAlign textVerticalAlign = VerticalAlign.Top;
+
+		public Font Font
+		{
+			get { return font; }
+			set { font = value; }
+		}
+
+		public ColorValue TextColor
+		{
+			get { return textColor; }
+			set { textColor = value; }
+		}
+
+		public HorizontalAlign TextHorizontalAlign
+		{
+			get { return textHorizontalAlign; }
+			set { textHorizontalAlign = value; }
+		}
+
+		public VerticalAlign TextVerticalAlign
+		{
+			get { return textVerticalAlign; }
+			set { textVerticalAlign = value; }
+		}
+
+		internal static void DrawText( GuiRenderer renderer, Control control, Font font, string text, HorizontalAlign horizontalAlign,
+			VerticalAlign verticalAlign, ColorValue color )
+		{
+			if( string.IsNullOrEmpty( text ) )
+				return;
+			Font f = font != null ? font : renderer.DefaultFont;
+			Rect rect = control.GetScreenRectangle();
+			string[] lines = text.Replace( "\r", "" ).Split( '\n' );
+			float height = f.Height * lines.Length;
+			float top;
+			if( verticalAlign == VerticalAlign.Center )
+				top = rect.GetCenter().Y - height * 0.5f;
+			else if( verticalAlign == VerticalAlign.Bottom )
+				top = rect.Bottom - height;
+			else
+				top = rect.Top;
+			float x;
+			if( horizontalAlign == HorizontalAlign.Center )
+				x = rect.GetCenter().X;
+			else if( horizontalAlign == HorizontalAlign.Right )
+				x = rect.Right;
+			else
+				x = rect.Left;
+			for( int n = 0; n < lines.Length; n++ )
+				renderer.AddText( f, lines[ n ], new Vec2( x, top + n * f.Height ), horizontalAlign, VerticalAlign.Top, color );
+		}
+
+		protected override void OnRenderUI( GuiRenderer renderer )
+		{
+			base.OnRenderUI( renderer );
+			DrawText( renderer, this, font, Text, textHorizontalAlign, textVerticalAlign, textColor * GetTotalColorMultiplier() );
+		}
+	}
+
+	public class EditBox : Control
+	{
+		public event DefaultEventDelegate TextChange;
+
+		Font font;
+		ColorValue textColor = new ColorValue( 1, 1, 1 );
+
+		public Font Font
+		{
+			get { return font; }
+			set { font = value; }
+		}
+
+		public ColorValue TextColor
+		{
+			get { return textColor; }
+			set { textColor = value; }
+		}
+
+		internal override void OnTextChanged()
+		{
+			if( TextChange != null )
+				TextChange( this );
+		}
+
+		protected override void OnRenderUI( GuiRenderer renderer )
+		{
+			base.OnRenderUI( renderer );
+			TextBox.DrawText( renderer, this, font, Text, HorizontalAlign.Left, VerticalAlign.Center, textColor * GetTotalColorMultiplier() );
+		}
+	}
+}
