@@ -52,10 +52,8 @@ namespace Engine.UISystem
 			/// <summary>Fractions of the screen, as Screen: the layout follows the resolution.</summary>
 			ScaleByResolution,
 			/// <summary>Screen pixels.</summary>
-			Pixel,
-			/// <summary>Screen pixels (the same as Pixel).</summary>
-			Pixels = Pixel,
-			/// <summary>Screen pixels, as Pixel.</summary>
+			Pixels,
+			/// <summary>Screen pixels, as Pixels.</summary>
 			Real,
 			/// <summary>Pixels of the parent's back texture, stretched as the texture is over the parent; screen pixels when the parent has none.</summary>
 			Texture,
@@ -411,7 +409,7 @@ namespace Engine.UISystem
 				return new Vec2( v.X * containerSize.X, v.Y * containerSize.Y );
 			case ScaleType.Percents:
 				return new Vec2( v.X * 0.01f * containerSize.X, v.Y * 0.01f * containerSize.Y );
-			case ScaleType.Pixel:
+			case ScaleType.Pixels:
 			case ScaleType.Real:
 				{
 					Vec2 pixels = ScreenPixels;
@@ -827,7 +825,20 @@ namespace Engine.UISystem
 			list.Add( control );
 			control.SetParent( owner );
 			if( owner.attached )
-				control.CallAttach();
+			{
+				// A window that fails to open (its layout missing, say) is reported and stays closed.
+				try
+				{
+					control.CallAttach();
+				}
+				catch( Exception e )
+				{
+					Log.Error( "Control: {0} could not be opened ({1}).", control.GetType().Name, e.Message );
+					list.Remove( control );
+					control.SetParent( null );
+					return;
+				}
+			}
 			owner.CallControlAttach( control );
 		}
 

@@ -10,7 +10,7 @@
 //   {
 //   	name = HOOptions
 //   	position = "Screen 0.1 0.2"
-//   	size = "Pixel 300 200"
+//   	size = "Pixels 300 200"
 //   	backTexture = "Gui\\MyGUI\\Options.png"
 //   	control Button
 //   	{
@@ -23,7 +23,7 @@
 //
 // An attribute sets the public property of the same name (case aside: position, size, name,
 // text, backTexture, backColor, visible, enable, topMost, mouseCover, horizontalAlign, ...).
-// Values are written as text: ScaleValue "<ScaleType> <x> <y>" (Parent, Screen, Pixel, Pixels,
+// Values are written as text: ScaleValue "<ScaleType> <x> <y>" (Parent, Screen, Pixels,
 // ...); Vec2 "x y"; ColorValue "r g b" or "r g b a"; Rect "left top right bottom"; Range
 // "min max"; Texture a virtual file name; Font "<size>" or "<name> <size>" (size in screen
 // units); bool, numbers and enums as written. Omitted attributes keep the control's defaults
