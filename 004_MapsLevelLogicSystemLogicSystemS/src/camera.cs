@@ -16,7 +16,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts {
 	using GameCommon.Vehicles;
 	using GameEntities;
 	using GameEntities.VehicleSystem;
-	using PhysicsSystem;
+	using Engine.PhysicsSystem;
 
 	public  class camera : LogicEntityObject {
 

@@ -16,7 +16,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts {
 	using GameCommon;
 	using GameCommon.Vehicles;
 	using GameEntities;
-	using PhysicsSystem;
+	using Engine.PhysicsSystem;
 
 	/// <summary>
 	/// Story script for this level. Each engine event is routed here only while a

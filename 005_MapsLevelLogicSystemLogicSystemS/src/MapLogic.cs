@@ -243,9 +243,9 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 		
 		public void mult()
 		{
-			// Looks up the designer method "mult" on the logic class "map"; if either name is
+			// Looks up the designer method "mult" on the logic class "MapLogic"; if either name is
 			// missing, the call fails with a null reference.
-			LogicClass map = LogicSystemManager.Instance.MapClassManager.GetByName("map");
+			LogicClass map = LogicSystemManager.Instance.MapClassManager.GetByName("MapLogic");
 			LogicDesignerMethod m = map.GetMethodByName("mult") as LogicDesignerMethod;
 			m.Execute( this, new object[0]);
 		}

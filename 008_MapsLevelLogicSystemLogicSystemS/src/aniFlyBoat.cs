@@ -1,5 +1,4 @@
 using System;
-using Game;
 using Engine;
 using Engine.EntitySystem;
 using Engine.EntitySystem.LogicSystem;

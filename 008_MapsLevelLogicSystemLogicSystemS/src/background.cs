@@ -2,7 +2,6 @@ using Engine;
 using Engine.EntitySystem;
 using Engine.EntitySystem.LogicSystem;
 using Engine.MathEx;
-using Game;
 using GameEntities;
 
 namespace Maps_Level__LogicSystem_LogicSystemScripts

@@ -1,4 +1,3 @@
-using Game;
 using Engine;
 using Engine.EntitySystem;
 using Engine.EntitySystem.LogicSystem;

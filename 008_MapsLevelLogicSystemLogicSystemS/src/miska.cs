@@ -1,7 +1,6 @@
 using Engine;
 using Engine.EntitySystem;
 using Engine.EntitySystem.LogicSystem;
-using Game;
 using GameEntities;
 
 namespace Maps_Level__LogicSystem_LogicSystemScripts

@@ -1,7 +1,6 @@
 #region Using Directives
 
 using System;
-using ManagedPath = Engine.FileSystem.ManagedPath;
 using Engine;
 using Engine.MathEx;
 using Engine.EntitySystem;

@@ -45,6 +45,11 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			GameMap.Instance.AddNote( a_key, a_count.ToString() + " x " + LanguageManager.Instance.Translate( GameMap.Instance.Name, a_value ), SmallSize, Brown );
 		}
 
+		public static void AddSmallBlackNote( string a_key, string a_value )
+		{
+			GameMap.Instance.AddNote( a_key, LanguageManager.Instance.Translate( GameMap.Instance.Name, a_value ), SmallSize, Black );
+		}
+
 		public static void AddSmallBlackNote( string a_key, string a_value, int a_count )
 		{
 			GameMap.Instance.AddNote( a_key, a_count.ToString() + " x " + LanguageManager.Instance.Translate( GameMap.Instance.Name, a_value ), SmallSize, Black );

@@ -6,7 +6,7 @@ using Engine.Renderer;
 using Engine.MapSystem;
 using Engine.FileSystem;
 using Engine.EntitySystem.LogicSystem;
-using Engine.EntitySystem.PhysicsSystem;
+using Engine.PhysicsSystem;
 using GameEntities;
 
 namespace Maps_Level__LogicSystem_LogicSystemScripts

@@ -13,7 +13,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 	/// Static helpers shared by the level scripts. Its static fields persist across map loads, so
 	/// Reset must clear them whenever a map starts fresh rather than from a save.
 	/// </summary>
-	public static class util
+	public static partial class util
 	{
 		public struct PanelInfo
 		{

@@ -18,7 +18,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			__ownerEntity = ownerEntity;
 			ownerEntity.Click += delegate( GameEntities.Dynamic __entity )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					Click();
 			};
 		}

@@ -770,7 +770,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
     /// Script object tied to a map object. On every render it turns the owner to face a point
     /// stored as text in TextUserData.
     /// </summary>
-    public class camera : LogicSystem.LogicEntityObject
+    public class camera : Engine.EntitySystem.LogicSystem.LogicEntityObject
     {
         public camera(MapObject ownerEntity)
             : base(ownerEntity)

@@ -19,22 +19,22 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			__ownerEntity = ownerEntity;
 			ownerEntity.Click += delegate( GameEntities.Dynamic __entity )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					Click();
 			};
 			ownerEntity.DoAction += delegate( GameEntities.Dynamic __entity )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					DoAction();
 			};
 			ownerEntity.Tick += delegate( Engine.EntitySystem.Entity __entity )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					Tick();
 			};
 			ownerEntity.PostCreated += delegate( Engine.EntitySystem.Entity __entity, bool loaded )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					PostCreated( loaded );
 			};
 		}
@@ -102,7 +102,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 				if (AttachedMapObject != null && pirat != null)
 				{
 					pirat.Visible = true;
-					pirat.LogicClass = EntitySystem.LogicSystemManager.Instance.MapClassManager.GetByName("pirat7");
+					pirat.LogicClass = Engine.EntitySystem.LogicSystemManager.Instance.MapClassManager.GetByName("pirat7");
 					// LogicClass is set before PostCreate so PostCreated runs this class's handler
 					// and hooks collisions on the new entity.
 					pirat.PostCreate();
@@ -236,7 +236,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 								{
 									HOCollected waterSplash = (HOCollected)Engine.EntitySystem.Entities.Instance.Create("HOWaterSplash", Map.Instance);
 									waterSplash.Position = Owner.Position;
-									waterSplash.LogicClass = EntitySystem.LogicSystemManager.Instance.MapClassManager.GetByName("explose");
+									waterSplash.LogicClass = Engine.EntitySystem.LogicSystemManager.Instance.MapClassManager.GetByName("explose");
 									waterSplash.AddTimer();
 									waterSplash.PostCreate();
 									return false;

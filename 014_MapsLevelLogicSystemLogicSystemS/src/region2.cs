@@ -22,12 +22,12 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			__ownerEntity = ownerEntity;
 			ownerEntity.ObjectIn += delegate( Engine.EntitySystem.Entity __entity, Engine.MapSystem.MapObject obj )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					ObjectIn( obj );
 			};
 			ownerEntity.ObjectOut += delegate( Engine.EntitySystem.Entity __entity, Engine.MapSystem.MapObject obj )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					ObjectOut( obj );
 			};
 		}

@@ -18,7 +18,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			__ownerEntity = ownerEntity;
 			ownerEntity.Tick += delegate( Engine.EntitySystem.Entity __entity )
 			{
-				if( EntitySystem.LogicSystemManager.Instance != null )
+				if( Engine.EntitySystem.LogicSystemManager.Instance != null )
 					Tick();
 			};
 		}

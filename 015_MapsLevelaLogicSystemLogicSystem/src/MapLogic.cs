@@ -10,6 +10,8 @@ using Engine.UISystem;
 using GameCommon;
 using GameEntities;
 
+using util = Maps_Level__LogicSystem_LogicSystemScripts.util;
+
 namespace Maps_Level_a_LogicSystem_LogicSystemScripts
 {
 	/// <summary>

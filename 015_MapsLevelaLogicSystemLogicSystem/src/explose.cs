@@ -14,7 +14,7 @@ using GameEntities;
 using GameCommon;
 using GameEntities.LogicObjects;
 using GameEntities.LogicObjects.AI;
-using MapSystem;
+using Engine.MapSystem;
 
 namespace Maps_Level_a_LogicSystem_LogicSystemScripts
 {

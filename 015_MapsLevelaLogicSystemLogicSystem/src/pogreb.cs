@@ -6,6 +6,8 @@ using Engine.MapSystem;
 using Engine.MathEx;
 using GameEntities;
 using GameCommon;
+using util = Maps_Level__LogicSystem_LogicSystemScripts.util;
+
 namespace Maps_Level_a_LogicSystem_LogicSystemScripts
 {
 public class pogreb : LogicEntityObject

@@ -14,7 +14,9 @@ using GameEntities;
 using GameCommon;
 using GameEntities.LogicObjects;
 using GameEntities.LogicObjects.AI;
-using MapSystem;
+using Engine.MapSystem;
+
+using util = Maps_Level__LogicSystem_LogicSystemScripts.util;
 
 namespace Maps_Level_a_LogicSystem_LogicSystemScripts
 {

@@ -5,7 +5,6 @@ using Engine.MathEx;
 using Engine.MapSystem;
 using Engine.FileSystem;
 using Engine.Renderer;
-using Game;
 using GameEntities;
 using System.Windows;
 
