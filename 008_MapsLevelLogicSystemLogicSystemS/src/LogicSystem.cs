@@ -430,7 +430,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 				boat.MapCurve = Entities.Instance.GetByName("MapCurve_Boat0") as MapCurve;
 				boat.MoveOnPath = MoveTypes.Cyclic;
 				boat.RotateOnPath = RotateTypes.FollowPathAndInterpolate;
-				boat.moveTime = 0;
+				boat.MoveTime = 0;
 				boat.AddTimer();
 			}
 		}

@@ -62,7 +62,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
                 Owner.MoveOnPath = MoveTypes.pathsForwardAndBackward;
                 Owner.RotateOnPath = RotateTypes.pathForwardAndBackward;
                 // Restarts timing at the start of the new curve.
-                Owner.moveTime = 0;
+                Owner.MoveTime = 0;
             }
         }
 

@@ -67,13 +67,13 @@ else{
 		Owner.MapCurve = Entities.Instance.GetByName("MapCurve_Shark3") as MapCurve;
                         Owner.MoveOnPath = MoveTypes.Loop;
                         Owner.RotateOnPath = RotateTypes.FollowPath;
-                        Owner.moveTime = 0;
+                        Owner.MoveTime = 0;
 	}else if(akula1 == 4)
 	{
 		Owner.MapCurve = Entities.Instance.GetByName("MapCurve_SharkDone") as MapCurve;
                         Owner.MoveOnPath = MoveTypes.OnePass;
                         Owner.RotateOnPath = RotateTypes.FollowPath;
-                        Owner.moveTime = 0;
+                        Owner.MoveTime = 0;
 // Phase 5 keeps the final route from being set again when it finishes.
 akula1 = 5;
 Owner.Collected=true;
@@ -91,7 +91,7 @@ public void BubbleUp()
 {
 Owner.MapCurve = Entities.Instance.GetByName("MapCurve_Shark2") as MapCurve;
                         Owner.MoveOnPath = MoveTypes.OnePass;
-                        Owner.moveTime = 0;
+                        Owner.MoveTime = 0;
 akula1 = 2;
 
 }

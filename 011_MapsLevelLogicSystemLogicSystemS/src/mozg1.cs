@@ -84,7 +84,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 				}
 				Owner.MoveOnPath = GameEntities.MoveTypes.PathAnimDist;
 				Owner.RotateOnPath = rotateType;
-				Owner.moveTime = 0;
+				Owner.MoveTime = 0;
 			}
 			else if( Owner.Status == 1 )
 			{
@@ -94,7 +94,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 					Owner.Status = 2;
 					Owner.MoveOnPath = GameEntities.MoveTypes.PathAnimDist;
 					Owner.RotateOnPath = rotateType;
-					Owner.moveTime = 0;
+					Owner.MoveTime = 0;
 				}
 				else
 				{
@@ -116,7 +116,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 				}
 				Owner.MoveOnPath = GameEntities.MoveTypes.PathAnimDist;
 				Owner.RotateOnPath = rotateType;
-				Owner.moveTime = 0;
+				Owner.MoveTime = 0;
 			}
 			else if( Owner.Status == 3 )
 			{
@@ -132,7 +132,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 					Owner.Status = 4;
 					Owner.MoveOnPath = GameEntities.MoveTypes.PathAnimDist;
 					Owner.RotateOnPath = rotateType;
-					Owner.moveTime = 0;
+					Owner.MoveTime = 0;
 				}
 			}
 			else if( Owner.Status == 4 )
@@ -140,7 +140,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 				Owner.MapCurve = Engine.EntitySystem.Entities.Instance.GetByName( "MozgCurve5" ) as Engine.MapSystem.MapCurve;
 				Owner.MoveOnPath = GameEntities.MoveTypes.PathAnimDist;
 				Owner.RotateOnPath = rotateType;
-				Owner.moveTime = 0;
+				Owner.MoveTime = 0;
 				Owner.Status = 5;
 			}
 			else if( Owner.Status == 5 )
@@ -184,7 +184,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 					// The return path moves by time, not distance like the puzzle curves.
 					Owner.MoveOnPath = GameEntities.MoveTypes.PathAnimTime;
 					Owner.RotateOnPath = GameEntities.RotateTypes.CurveMesh;
-					Owner.moveTime = 0;
+					Owner.MoveTime = 0;
 					string[] objects = new string[] { "brusok01_0", "brusok02_0", "brusok03_0", "brusok04_0", "brusok05_0", "brusok06_0", "mozg1_0" };
 					util.ObjectsEnable( objects );
 					Owner.Enabled = true;
