@@ -1,5 +1,6 @@
 using System;
 using Engine.EntitySystem;
+using Engine.MapSystem;
 using Engine.MathEx;
 
 namespace GameEntities
@@ -38,6 +39,28 @@ namespace GameEntities
 		public float GetVerticalValue()
 		{
 			return VerticalValue;
+		}
+
+		/// <summary>
+		/// Turns the catapult's loads (the map objects attached to it) to its aim: its horizontal
+		/// value about Z, its vertical value about Y.
+		/// </summary>
+		public void RecalcRotation()
+		{
+			Quat aim = new Angles( 0, -VerticalValue, HorizontalValue ).ToQuat();
+			foreach( MapObjectAttachedObject attachedObject in AttachedObjects )
+			{
+				MapObjectAttachedMapObject load = attachedObject as MapObjectAttachedMapObject;
+				if( load == null || load.MapObject == null )
+					continue;
+				load.RotationOffset = aim;
+				Vec3 position;
+				Quat rotation;
+				Vec3 scale;
+				load.GetGlobalTransform( out position, out rotation, out scale );
+				load.MapObject.Position = position;
+				load.MapObject.Rotation = rotation;
+			}
 		}
 
 		protected override float ClampHorizontalValue( float value )

@@ -141,6 +141,25 @@ namespace GameEntities
 			return null;
 		}
 
+		/// <summary>
+		/// The player skipped the helicopter's task at the step given: the load, if any, is set down
+		/// where it hangs, the panel lets the helicopter go, and it is set going (DoAction) as when
+		/// a load is set down.
+		/// </summary>
+		public void Skip( int step )
+		{
+			if( loadName != "" )
+			{
+				MapObject carried = Entities.Instance.GetByName( loadName ) as MapObject;
+				if( carried != null )
+					carried.Position = GetPosition();
+				loadName = "";
+			}
+			moveInProgress = false;
+			active = false;
+			doAction();
+		}
+
 		/// <summary>The point of the hook, under the helicopter.</summary>
 		public override Vec3 GetPosition()
 		{

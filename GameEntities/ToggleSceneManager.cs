@@ -1,5 +1,6 @@
 using System;
 using Engine.EntitySystem;
+using Engine.MapSystem;
 using Engine.MathEx;
 
 namespace GameEntities
@@ -137,6 +138,17 @@ namespace GameEntities
 			AddTimer();
 			if( this.fadeTime == 0 )
 				Fade( 0 );
+		}
+
+		/// <summary>
+		/// Shows the object of the name whatever the scene switched on: the level logic calls it for
+		/// an object it has sent into this scene.
+		/// </summary>
+		public void ForceSetToggledObjectVisible( string name )
+		{
+			MapObject obj = Entities.Instance.GetByName( name ) as MapObject;
+			if( obj != null )
+				obj.Visible = true;
 		}
 
 		protected override void OnTick()

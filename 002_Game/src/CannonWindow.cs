@@ -32,6 +32,42 @@ namespace Game
 			cannonName = a_cannonName;
 		}
 
+		protected override void OnAttach()
+		{
+			base.OnAttach();
+
+			// The cannon's panel is the catapult's: a fire button, Close and the two aiming bars.
+			window = ControlDeclarationManager.Instance.CreateControl( "Gui\\MyGUI\\ControlWindow.gui" );
+
+			// The panel starts at the bottom edge (Y 1) and OnTick raises it to its layout position.
+			winStatus = WindowStatus.WindowFadeOn;
+			targetVal = window.Position;
+			Control.ScaleValue startVal = targetVal;
+			startVal.Value = new Vec2( startVal.Value.X, 1.0f );
+			window.Position = startVal;
+			Controls.Add( window );
+
+			( (Button)window.Controls[ "Button" ] ).Click += MyButton_Click;
+			( (Button)window.Controls[ "Close" ] ).Click += CloseButton_Click;
+
+			Cannon = Entities.Instance.GetByName( cannonName ) as HOCollected;
+
+			// The bars aim within the catapult's limits, in degrees, starting at the cannon's aim.
+			ScrollBar horizontal = (ScrollBar)window.Controls[ "HorizScroll" ];
+			horizontal.ValueRange = new Range( -30, 30 );
+			ScrollBar vertical = (ScrollBar)window.Controls[ "VertScroll" ];
+			vertical.ValueRange = new Range( -30, 20 );
+			if( Cannon != null )
+			{
+				horizontal.Value = Cannon.HorizontalValue;
+				vertical.Value = Cannon.VerticalValue;
+			}
+			horizontal.ValueChange += HorizontalScroll_ValueChange;
+			vertical.ValueChange += VerticalScroll_ValueChange;
+
+			EntitySystemWorld.Instance.Simulation = true;
+		}
+
 
 		protected override bool OnCreate()
 		{
@@ -88,11 +124,10 @@ namespace Game
 
 		/// <summary>
 		/// Closing takes two calls. From Shown the panel starts sliding out, and once it passes Y 1
-		/// the tick calls again from Hidden to detach it. OnDialogClosed is reported on each call.
+		/// the tick calls again from Hidden to detach it and report OnDialogClosed.
 		/// </summary>
 		public void HideForm()
 		{
-			GameMap.Instance.OnDialogClosed( "CannonWindow" );
 			if( winStatus == WindowStatus.WindowShown )
 			{
 				winStatus = WindowStatus.WindowFadeOff;
@@ -102,6 +137,7 @@ namespace Game
 				foreach( Control control in Controls )
 					control.Visible = false;
 				SetShouldDetach();
+				GameMap.Instance.OnDialogClosed( "CannonWindow" );
 			}
 		}
 

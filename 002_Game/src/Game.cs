@@ -699,7 +699,7 @@ namespace Game
 
 			BackColor = new ColorValue(0,0,0,0.75f);
 
-			foreach (Control control in Controls[Name].Controls)
+			foreach (Control control in window.Controls)
 			{
 				if (control.Name.StartsWith("Flag"))
 				{

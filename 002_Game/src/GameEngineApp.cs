@@ -80,6 +80,7 @@ namespace Game
 			if( !EntitySystemWorld.Init() )
 				return false;
 
+			CurrentProfileName = HOUserProfileManager.CurrentUserName;
 			ControlManager.Controls.Add( new SplashWindow() );
 			return true;
 		}

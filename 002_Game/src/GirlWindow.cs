@@ -134,7 +134,7 @@ namespace Game
         protected override void OnRenderUI(GuiRenderer renderer)
         {
             base.OnRenderUI(renderer);
-            // The held geisha follows the mouse each frame, centred on the cursor in pixels.
+            // The held geisha follows the mouse each frame, centred on the cursor (screen units).
             if (attachedItem != null)
             {
                 Vec2 o1 = attachedItem.GetScreenPosition();
@@ -142,7 +142,7 @@ namespace Game
                 Vec2 m1 = EngineApp.Instance.MousePosition;
                 Control.ScaleValue pos0 = new Control.ScaleValue();
                 pos0.Value = m1 - o2 * 0.5f;
-                pos0.Type = Control.ScaleType.Pixels;
+                pos0.Type = Control.ScaleType.ScaleByResolution;
                 attachedItem.Position = pos0;
             }
         }

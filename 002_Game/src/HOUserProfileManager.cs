@@ -146,10 +146,7 @@ namespace Game
 					}
 				}
 				if (returnObject != null)
-				{
-					_currentUserProfile = returnObject;
-					_currentUserProfile.Current = true;
-				}
+					SetCurrentUserProfile(a_userName);
 			}
 			return returnObject;
 		}
@@ -217,7 +214,7 @@ namespace Game
 							// null when none remain.
 							foreach (string key in _userProfiles.Keys)
 							{
-								_currentUserProfile = _userProfiles[key];
+								SetCurrentUserProfile(key);
 								break;
 							}
 						}

@@ -92,6 +92,7 @@ namespace Game
 		float zoomSpeed = 80.0f;
 
 		bool menuEnabled = true;
+		bool hudHidden = false;
 
 		bool pause = false;
 		public bool Pause
@@ -301,8 +302,10 @@ namespace Game
 			}
 			GameMap.Instance.serializeList.Clear();
 
-			// The progress bar is restored through the same message path as live updates.
-			GameMap.Instance.AddScreenMessage("Progress:" + GameMap.Instance.ProgressCurrent.ToString());
+			// The progress bar is restored through the same message path as live updates, as the
+			// bar width (86 for all steps) that the levels send.
+			if (GameMap.Instance.ProgressTotal > 0)
+				GameMap.Instance.AddScreenMessage("Progress:" + ((int)((float)GameMap.Instance.ProgressCurrent / GameMap.Instance.ProgressTotal * 86)).ToString());
 
 			string dialog = World.Instance.GetCustomSerializationValue("avatarDialog") as string;
 			// A dialog open at save time is reopened with a fresh fade-in. Its title and text are
@@ -652,8 +655,7 @@ namespace Game
 
 			InitConsoleCommand("HideHUD", delegate(string arguments)
 			{
-				if (hudControl != null)
-					hudControl.Visible = false;
+				hudHidden = true;
 			}, "\"resource name\"");
 
 			InitConsoleCommand("VideoWindow", delegate(string arguments)
@@ -869,7 +871,7 @@ namespace Game
 			foreach (Control control in hudControl.Controls["Panel"].Controls)
 			{
 				InvertoryItem item = control as InvertoryItem;
-				if (item != null)
+				if (item != null && !(item is PicItem))
 				{
 					World.Instance.SetCustomSerializationValue("command" + counter.ToString(), item.Command);
 
@@ -882,7 +884,7 @@ namespace Game
 			foreach (Control control in hudControl.Controls["Panel"].Controls)
 			{
 				PicItem item = control as PicItem;
-				if (item != null)
+				if (item != null && item.Command != "hidden")
 				{
 					World.Instance.SetCustomSerializationValue("command" + counter.ToString(), item.Command);
 
@@ -2053,8 +2055,9 @@ namespace Game
 					{
 						vec.X = int.Parse(command[1]);
 						vec.Y = int.Parse(command[2]);
-						pic = "Digit" + command[3].Trim() + ".png";
 					}
+					if (command.Length >= 4)
+						pic = "Digit" + command[3].Trim() + ".png";
 
 					PicItem item = new PicItem(vec, pic);
 					item.Name = command[0];
@@ -2081,9 +2084,10 @@ namespace Game
 							item.BackTexture = TextureManager.Instance.Load("Gui\\MyGUI\\Pics\\" + s, Texture.Type.Type2D);
 							string tmp = item.Command;
 							item.Command = tmp.Replace(ss, s);
+							item.Text = s;
 
-							// A counter shown as 0 is saved as "hidden", which matches no handler,
-							// so it is not rebuilt on load.
+							// A counter shown as 0 is marked "hidden": it is not saved, so it is not
+							// rebuilt on load.
 							if (command[1].Trim() == "0")
 								item.Command = "hidden";
 						}
@@ -2169,7 +2173,7 @@ namespace Game
 						vec.Y = int.Parse(command[2]);
 					}
 
-					PicItem item = new PicItem(vec, command[3]);
+					PicItem item = new PicItem(vec, command.Length >= 4 ? command[3].Trim() : "0");
 					item.Command = reprint;
 					item.Name = command[0];
 					hudControl.Controls["Panel"].Controls.Add(item);
@@ -2813,7 +2817,7 @@ namespace Game
 
 		private void UpdateHUD()
 		{
-			hudControl.Visible = EngineDebugSettings.DrawGui;
+			hudControl.Visible = EngineDebugSettings.DrawGui && !hudHidden;
 			hudControl.Controls["CutScene"].Visible = IsCutSceneEnabled();
 			if (CutSceneManager.Instance != null)
 			{

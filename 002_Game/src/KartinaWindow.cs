@@ -44,14 +44,14 @@ namespace Game
                 MoveWindow(0);
                 m_status = WindowStatus.WindowShown;
                 ColorMultiplier = new ColorValue(1, 1, 1);
-                // Every child of "KartinaPuzzle" except "Kartina", "SkipButton" and "BG" is
-                // treated as either an icon or a slot, so any new control with another name
-                // becomes a slot.
+                // Every child of "KartinaPuzzle" except "Kartina", "SkipButton", "BG", "Close" and
+                // "Help" is treated as either an icon or a slot, so any new control with another
+                // name becomes a slot.
                 foreach (Control c in Controls["KartinaPuzzle"].Controls)
                 {
                     if (c.Name.Contains("_ico"))
                     {
-                        ColorMultiplier = new ColorValue(1, 1, 1);
+                        c.ColorMultiplier = new ColorValue(1, 1, 1);
                         c.MouseDown += delegate(Control sender, EMouseButtons button)
                         {
  
@@ -81,9 +81,9 @@ namespace Game
                         };
                     }
                     else
-                        if (c.Name != "Kartina" && c.Name != "SkipButton" && c.Name != "BG")
+                        if (c.Name != "Kartina" && c.Name != "SkipButton" && c.Name != "BG" && c.Name != "Close" && c.Name != "Help")
                         {
-                           ColorMultiplier = new ColorValue(1, 1, 1, 0);
+                           c.ColorMultiplier = new ColorValue(1, 1, 1, 0);
                            c.MouseDown += delegate(Control sender, EMouseButtons button)
                            {
                                Vec2 pos = EngineApp.Instance.MousePosition;
@@ -112,14 +112,6 @@ namespace Game
             }
 
             {
-                  Button b = (Button)window.Controls[@"Close"];
-                  if (b != null)
-                  {
-                      b.Click += new Button.ClickDelegate(ClickClose);
-                  }
-              }
-
-            {
                 Button b = (Button)window.Controls[@"Help"];
                 if (b != null)
                 {
@@ -136,9 +128,9 @@ namespace Game
             {
                 Vec2 size = cursor.GetScreenSize();
                 size *= 0.5f;
-                // Centres the held icon on the mouse by subtracting half its screen size, in
-                // pixels.
-                cursor.Position = new Control.ScaleValue(Control.ScaleType.Pixels, pos - size);
+                // Centres the held icon on the mouse by subtracting half its screen size, in screen
+                // units from its parent's corner.
+                cursor.Position = new Control.ScaleValue(Control.ScaleType.Screen, pos - size - cursor.Parent.GetScreenPosition());
             }
             base.OnMouseMove();
         }
@@ -168,8 +160,6 @@ namespace Game
             }
             m_status = WindowStatus.WindowFadeOff;
             enabled = false;
-            // Close also notifies the map with this window's name; Skip does not.
-            GameMap.Instance.OnDialogClosed(this.Name);
         }
 
         protected bool TestForComplite()

@@ -54,9 +54,9 @@ namespace Game
 				// distance.
 				float speed = 150;
 
-				// Snap to the target when this frame's step would overshoot it. Without this the
-				// piece would oscillate around the target point.
-				if ((direction * delta * speed).LengthFast() > vec1.LengthFast())
+				// Snap to the target when this frame's step would reach or overshoot it. Without
+				// this the piece would oscillate around the target point, or stay on it unfinished.
+				if ((direction * delta * speed).LengthFast() >= vec1.LengthFast())
 				{
 					currentPosition = targetPosition;
 					enabled = false;

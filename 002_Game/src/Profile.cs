@@ -189,7 +189,7 @@ namespace Game
 				return false;
 			}
 			HOUserProfileManager.Instance.CreateUserProfile( ProfileName );
-			GameEngineApp.CurrentProfileName = ProfileName;
+			GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 			return true;
 		}
 	}

@@ -16,6 +16,7 @@ namespace Game
 		protected override bool OK()
 		{
 			HOUserProfileManager.Instance.DeleteUserProfile( ProfileName );
+			GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 			return true;
 		}
 	}

@@ -36,9 +36,7 @@ namespace Game
 				else
 				{
 					HOUserProfileManager.Instance.ChangeUserName(oldName, ProfileName);
-					// The renamed profile becomes the current one, even if another profile was
-					// active.
-					GameEngineApp.CurrentProfileName = ProfileName;
+					GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 				}
 			}
 

@@ -148,11 +148,11 @@ namespace Game
             Vec2 m = EngineApp.Instance.MousePosition;
             if (cursor != null)
             {
-                // Centres the held icon on the mouse: a 40x40 icon with the mouse at (100,100) is
-                // placed at (80,80).
+                // Centres the held icon on the mouse, in screen units: a 0.04x0.04 icon with the
+                // mouse at (0.5,0.5) is placed at (0.48,0.48).
                 Vec2 s = cursor.GetScreenSize();
                 s *= 0.5f;
-                cursor.Position = new Control.ScaleValue(Control.ScaleType.Pixels, m - s);
+                cursor.Position = new Control.ScaleValue(Control.ScaleType.Screen, m - s);
             }
             base.OnMouseMove();
         }

@@ -635,6 +635,8 @@ namespace Game
         {
             string fileName = System.IO.Path.Combine(_directoryPath, UserInfoFileName);
             
+            // The file holds the UserInfo block itself: DumpToString writes only what a block holds.
+            TextBlock root = new TextBlock();
             TextBlock block = null;
             try
             {
@@ -650,11 +652,11 @@ namespace Game
                 block = TextBlockUtils.LoadFromRealFile(fileName);
                 if (block == null)
                 {
-                    block = new TextBlock();
-                    block.Name = "UserInfo";
+                    block = root.AddChild("UserInfo");
                 }
                 else
                 {
+                    root = block;
                     TextBlock tmpBlock = block.FindChild("UserInfo");
                     if (tmpBlock == null) block = block.AddChild("UserInfo");
                     else block = tmpBlock;
@@ -662,8 +664,7 @@ namespace Game
             }
             else
             {
-                block = new TextBlock();
-                block.Name = "UserInfo";
+                block = root.AddChild("UserInfo");
             }
 
             block.SetAttribute("userID", _userID.ToString(FileNameFormat));
@@ -705,7 +706,7 @@ namespace Game
             {
                 using (System.IO.StreamWriter stream = new System.IO.StreamWriter(fileName))
                 {
-                    stream.Write(block.DumpToString());
+                    stream.Write(root.DumpToString());
                 }
                 // Rereading the written block folds stored values back into the list by SaveID; it
                 // adds no duplicates, because every save was just written with its own ID.

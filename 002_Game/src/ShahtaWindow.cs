@@ -9,9 +9,9 @@ namespace Game
 {
 	/// <summary>
 	/// Mine puzzle, opened when a "shahta" toggled scene is switched in: every "Bad" rock clicked
-	/// on an opaque pixel is hidden, and when none is left the mine is done. It reports
-	/// Name + "Complete" ("ShahtaPuzzleComplete") at once and fades out; the fade then reports the
-	/// plain Name and toggles the scene back, as ToggleExitWindow does on Exit.
+	/// on an opaque pixel is hidden, and when none is left the mine is done: it fades out, and the
+	/// fade reports Name + "Complete" ("ShahtaPuzzleComplete") and toggles the scene back, as
+	/// ToggleExitWindow does with the plain Name on Exit.
 	/// </summary>
 	// Follows GoldCoinsWindow (click away every "Bad" item), on ToggleExitWindow.
 	public class ShahtaWindow : ToggleExitWindow
@@ -57,7 +57,8 @@ namespace Game
 			}
 
 			complited = true;
-			GameMap.Instance.OnDialogClosed( Name + "Complete" );
+			// The close report at the end of the fade sends Name: "ShahtaPuzzleComplete".
+			Name += "Complete";
 			m_status = WindowStatus.WindowFadeOff;
 			return true;
 		}

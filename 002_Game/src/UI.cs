@@ -185,7 +185,11 @@ namespace Game
                     // The list holds at most 20 entries, and the earliest added entry is dropped
                     // first.
                     if (comboBox.Items.Count > 20)
+                    {
                         comboBox.Items.RemoveAt(0);
+                        if (comboBox.SelectedIndex != -1)
+                            comboBox.SelectedIndex--;
+                    }
 
                     if (m == currentVideoMode)
                         comboBox.SelectedIndex = comboBox.Items.Count - 1;

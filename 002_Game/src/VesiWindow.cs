@@ -263,7 +263,7 @@ namespace Game
 				if(Control != null)
 				{
 					Vec2 newPos = Offset + EngineApp.Instance.MousePosition;
-					Control.Position = new UI.Control.ScaleValue(UI.Control.ScaleType.Pixels, newPos);
+					Control.Position = new UI.Control.ScaleValue(UI.Control.ScaleType.HorzByScreenVertByScreen, newPos);
 				}
 			}
 
@@ -273,7 +273,7 @@ namespace Game
 				{
 					if(restore)
 					{
-						Control.Position = new UI.Control.ScaleValue(UI.Control.ScaleType.Pixels, OldPosition);
+						Control.Position = new UI.Control.ScaleValue(UI.Control.ScaleType.HorzByScreenVertByScreen, OldPosition);
 					}
 				}
 				Control = null;
@@ -350,7 +350,7 @@ namespace Game
 							if(_giriLeft[i] == null)
 							{
 								_giriLeft[i] = ctrl;
-								_giriLeft[i].Position = new UI.Control.ScaleValue(UI.Control.ScaleType.Pixels, new Vec2(((chashaRect.Minimum.X + chashaRect.Minimum.X) * 0.5f), chashaRect.Top - (ctrl.GetScreenSize().Y * 0.8f)));
+								_giriLeft[i].Position = new UI.Control.ScaleValue(UI.Control.ScaleType.HorzByScreenVertByScreen, new Vec2(((chashaRect.Minimum.X + chashaRect.Minimum.X) * 0.5f), chashaRect.Top - (ctrl.GetScreenSize().Y * 0.8f)));
 								// Placed; returning here keeps the weight where it was put.
 								return;
 							}
@@ -378,7 +378,7 @@ namespace Game
 							if(_giriRight[i] == null)
 							{
 								_giriRight[i] = ctrl;
-								_giriRight[i].Position = new UI.Control.ScaleValue(UI.Control.ScaleType.Pixels, new Vec2(((chashaRect.Minimum.X + chashaRect.Minimum.X) * 0.5f), chashaRect.Top - (ctrl.GetScreenSize().Y * 0.8f)));
+								_giriRight[i].Position = new UI.Control.ScaleValue(UI.Control.ScaleType.HorzByScreenVertByScreen, new Vec2(((chashaRect.Minimum.X + chashaRect.Minimum.X) * 0.5f), chashaRect.Top - (ctrl.GetScreenSize().Y * 0.8f)));
 								return;
 							}
 

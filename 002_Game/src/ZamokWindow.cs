@@ -231,9 +231,7 @@ namespace Game
                     _rings[i].Visible = false;
                 }
 
-                base.ClickClose(window);
-
-                GameEntities.GameMap.Instance.OnDialogClosed(Name + "Complete");
+                PuzzleComplete();
             }
 
             return _state == State.Completing;

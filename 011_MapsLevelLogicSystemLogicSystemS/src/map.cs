@@ -735,8 +735,8 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		
 		public void PostCreated( bool loaded)
 		{
-            // The notes are only added when the serialization mode is not Play.
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Play)
+            // A loaded save brings its notes back with it: the header is added to a new map only.
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World)
                 return;
 
             GameMap.Instance.AddNote("0", LanguageManager.Instance.Translate("UI", "Find:"), util.BigSize, util.Black);

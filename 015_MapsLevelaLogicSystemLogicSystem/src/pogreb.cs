@@ -323,7 +323,7 @@ public class nasos : LogicEntityObject
 			util.StrikeoutNote(@"c3");
 			util.RemoveNote(@"c3");
 			util.AddSmallNote(@"c32", @"fix_nasos");
-			util.AddSmallNote(@"c33", @"\n");
+			util.AddSmallNote(@"c33", "\n");
 			string[] Gvozd={@"l7a_Gvozd01_0", @"l7a_Gvozd02_0", @"l7a_Gvozd03_0"};
 			string[] Pryjinka={@"l7a_Pryjinka01_0", @"l7a_Pryjinka02_0", @"l7a_Pryjinka03_0", @"l7a_Pryjinka04_0", @"l7a_Pryjinka05_0"};
 			if (GameMap.Instance.EasyMode)

@@ -497,15 +497,15 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			// A puzzle reset reopens the same window through a "wnd:" screen message.
 			if( name == "El-1Reset" )
 			{
-				GameEntities.GameMap.Instance.AddScreenMessage( "wnd:ElPuzzle1" );
+				GameEntities.GameMap.Instance.AddScreenMessage( "wnd:ElPuzzle El-1.gui" );
 			}
 			else if( name == "El-2Reset" )
 			{
-				GameEntities.GameMap.Instance.AddScreenMessage( "wnd:ElPuzzle2" );
+				GameEntities.GameMap.Instance.AddScreenMessage( "wnd:ElPuzzle El-2.gui" );
 			}
 			else if( name == "El-3Reset" )
 			{
-				GameEntities.GameMap.Instance.AddScreenMessage( "wnd:ElPuzzle3" );
+				GameEntities.GameMap.Instance.AddScreenMessage( "wnd:ElPuzzle El-3.gui" );
 			}
 
 			// The three tree puzzles can finish in any order. Each one marks its own tree

@@ -49,6 +49,9 @@ namespace Engine
 		/// <summary>Draws a frame of the renderer into the window's back buffer and shows it.</summary>
 		public void Present( GuiRenderer renderer )
 		{
+			// A window that isn't shown (the application created but not run) has nobody to see the frame.
+			if( !Visible )
+				return;
 			int width = Math.Max( 1, ClientSize.Width );
 			int height = Math.Max( 1, ClientSize.Height );
 			if( frame == null || frame.Width != width || frame.Height != height )
@@ -59,8 +62,7 @@ namespace Engine
 			}
 			using( Graphics graphics = Graphics.FromImage( frame ) )
 				Draw( graphics, renderer, width, height );
-			if( Visible )
-				Invalidate();
+			Invalidate();
 		}
 
 		protected override void OnPaint( PaintEventArgs e )
@@ -129,7 +131,7 @@ namespace Engine
 				{
 					RectangleF dest = new RectangleF( item.Rectangle.Left * width, item.Rectangle.Top * height,
 						( item.Rectangle.Right - item.Rectangle.Left ) * width, ( item.Rectangle.Bottom - item.Rectangle.Top ) * height );
-					if( dest.Width <= 0 || dest.Height <= 0 || item.Color.Alpha <= 0 )
+					if( !( dest.Width > 0 && dest.Height > 0 ) || float.IsInfinity( dest.Width + dest.Height + dest.X + dest.Y ) || float.IsNaN( dest.X + dest.Y ) || item.Color.Alpha <= 0 )
 						return;
 					Bitmap bitmap = item.Texture != null ? item.Texture.Bitmap : null;
 					if( bitmap == null )

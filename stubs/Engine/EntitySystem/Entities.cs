@@ -1,8 +1,14 @@
-// Stand-in for the engine's entity registry: entities are created by type name (the name of an
-// Entity class in one of the loaded assemblies), found by name, listed, and deleted.
+// Stand-in for the engine's entity registry: entities are created by type name, found by name,
+// listed, and deleted. A type name is the name of an Entity class in one of the loaded assemblies,
+// or a type declared in a data file under Types\ ("type <name> { class = <Entity class> }"); a
+// name that is neither makes a plain map object of that type name.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using Engine.FileSystem;
+using Engine.MapSystem;
+using Engine.Utils;
 
 namespace Engine.EntitySystem
 {
@@ -14,6 +20,7 @@ namespace Engine.EntitySystem
 		readonly Dictionary<string, Entity> entitiesByName = new Dictionary<string, Entity>();
 		readonly List<Entity> deletionQueue = new List<Entity>();
 		readonly Dictionary<string, EntityType> types = new Dictionary<string, EntityType>( StringComparer.OrdinalIgnoreCase );
+		Dictionary<string, string> declaredTypeClasses;
 		long creationCounter;
 
 		internal Entities()
@@ -47,11 +54,16 @@ namespace Engine.EntitySystem
 		/// </summary>
 		public Entity Create( string typeName, Entity parent )
 		{
+			if( string.IsNullOrEmpty( typeName ) )
+			{
+				Log.Error( "Entities: Create: no entity type name." );
+				return null;
+			}
 			EntityType type = GetTypeByName( typeName );
 			if( type == null )
 			{
-				Log.Error( "Entities: Create: entity type \"{0}\" is not defined.", typeName );
-				return null;
+				Log.Warning( "Entities: Create: entity type \"{0}\" is not defined; a plain map object is made.", typeName );
+				type = GetTypeByClass( typeof( MapObject ), typeName );
 			}
 			return Create( type, parent );
 		}
@@ -96,9 +108,66 @@ namespace Engine.EntitySystem
 				return type;
 
 			Type classType = FindEntityClass( typeName );
-			if( classType == null )
-				return null;
-			type = new EntityType( classType.Name, classType );
+			if( classType != null )
+				type = new EntityType( classType.Name, classType );
+			else
+			{
+				string className = GetDeclaredTypeClass( typeName );
+				if( className == null )
+					return null;
+				classType = FindEntityClass( className );
+				if( classType == null )
+				{
+					Log.Error( "Entities: entity type \"{0}\" is of class \"{1}\", which is not defined.", typeName, className );
+					return null;
+				}
+				type = new EntityType( typeName, classType );
+			}
+			types[ typeName ] = type;
+			return type;
+		}
+
+		/// <summary>The class of a type declared under Types\, or null.</summary>
+		string GetDeclaredTypeClass( string typeName )
+		{
+			if( declaredTypeClasses == null )
+				declaredTypeClasses = LoadTypeDeclarations();
+			string className;
+			if( declaredTypeClasses.TryGetValue( typeName, out className ) )
+				return className;
+			return null;
+		}
+
+		/// <summary>Reads the "type <name> { class = <class> }" blocks of the *.type files under Types\.</summary>
+		static Dictionary<string, string> LoadTypeDeclarations()
+		{
+			Dictionary<string, string> classes = new Dictionary<string, string>( StringComparer.OrdinalIgnoreCase );
+			string directory = Path.Combine( VirtualFileSystem.ResourceDirectoryPath, "Types" );
+			if( !Directory.Exists( directory ) )
+				return classes;
+			string[] files = Directory.GetFiles( directory, "*.type", SearchOption.AllDirectories );
+			Array.Sort( files, StringComparer.OrdinalIgnoreCase );
+			foreach( string file in files )
+			{
+				TextBlock block = TextBlockUtils.LoadFromRealFile( file );
+				if( block == null )
+					continue;
+				foreach( TextBlock typeBlock in block.Children )
+				{
+					if( typeBlock.Name == "type" && typeBlock.Data != "" && typeBlock.IsAttributeExist( "class" ) )
+						classes[ typeBlock.Data ] = typeBlock.GetAttribute( "class" );
+				}
+			}
+			return classes;
+		}
+
+		/// <summary>The type of the name made by the class (a type of data: declared, or a plain map object).</summary>
+		internal EntityType GetTypeByClass( Type classType, string typeName )
+		{
+			EntityType type;
+			if( types.TryGetValue( typeName, out type ) && type.ClassType == classType )
+				return type;
+			type = new EntityType( typeName, classType );
 			types[ typeName ] = type;
 			return type;
 		}

@@ -13,6 +13,12 @@ namespace Engine.EntitySystem
 	{
 		public delegate void PostCreateDelegate( Entity entity, bool loaded );
 		public delegate void TickDelegate( Entity entity );
+		public delegate void DestroyingDelegate( Entity entity );
+
+		/// <summary>The same mark as Engine.EntitySystem.FieldSerializeAttribute, as written inside entity classes.</summary>
+		public class FieldSerializeAttribute : Engine.EntitySystem.FieldSerializeAttribute
+		{
+		}
 
 		string name = "";
 		Entity parent;
@@ -22,6 +28,7 @@ namespace Engine.EntitySystem
 		bool postCreated;
 		bool destroyed;
 		bool setForDeletion;
+		bool destroying;
 		bool timer;
 
 		LogicClass logicClass;
@@ -32,6 +39,8 @@ namespace Engine.EntitySystem
 
 		public event PostCreateDelegate PostCreated;
 		public event TickDelegate Tick;
+		/// <summary>Raised when the entity is about to be destroyed, while it and its children are still whole.</summary>
+		public event DestroyingDelegate Destroying;
 
 		/// <summary>Seconds of one entity tick: the world ticks its entities 30 times a second.</summary>
 		public static float TickDelta
@@ -189,9 +198,13 @@ namespace Engine.EntitySystem
 		/// <summary>Destroys the children, then the entity: OnDestroy, then it leaves its parent and the registry.</summary>
 		internal void Destroy()
 		{
-			if( destroyed )
+			if( destroyed || destroying )
 				return;
 			setForDeletion = true;
+
+			destroying = true;
+			if( Destroying != null )
+				Destroying( this );
 
 			for( int n = children.Count - 1; n >= 0; n-- )
 			{

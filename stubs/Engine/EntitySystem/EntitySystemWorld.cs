@@ -178,6 +178,14 @@ namespace Engine.EntitySystem
 				if( region != null && !region.IsDestroyed )
 					region.UpdateObjectsInside();
 			}
+			foreach( Entity entity in Entities.Instance.GetSnapshot() )
+			{
+				MapObject obj = entity as MapObject;
+				if( obj != null && !obj.IsDestroyed )
+					obj.UpdateAttachedMapObjects();
+			}
+			if( LogicSystemManager.Instance != null )
+				LogicSystemManager.Instance.TickDesignerMethods();
 			Entities.Instance.DeleteEntitiesQueuedForDeletion();
 		}
 
@@ -211,6 +219,9 @@ namespace Engine.EntitySystem
 
 			string levelName = GetLevelName( virtualFileName );
 			LogicSystemManager.Init( LoadLogicAssembly( levelName ) );
+			//the map file, where there is one, holds the designer methods of the logic classes
+			if( Engine.FileSystem.VirtualFile.Exists( virtualFileName ) )
+				LogicSystemManager.Instance.LoadDesignerMethods( TextBlockUtils.LoadFromVirtualFile( virtualFileName ) );
 
 			Type mapClass = FindMapClass();
 			Map map = (Map)Entities.Instance.Create( Entities.Instance.GetTypeByClass( mapClass ), null );
@@ -279,12 +290,15 @@ namespace Engine.EntitySystem
 			return found;
 		}
 
-		/// <summary>Destroys every entity of the world, the map included, and unloads the map's logic.</summary>
+		/// <summary>
+		/// Unloads the map's logic, then destroys every entity of the world, the map included: the
+		/// scripts' handlers, which check LogicSystemManager.Instance, do not run while the map goes.
+		/// </summary>
 		public void MapDestroy()
 		{
+			LogicSystemManager.Shutdown();
 			if( Entities.Instance != null )
 				Entities.Instance.DestroyAll();
-			LogicSystemManager.Shutdown();
 		}
 
 		/// <summary>

@@ -43,6 +43,8 @@ namespace Engine.EntitySystem
 			{
 				TextBlock block = root.AddChild( "entity", ids[ entity ].ToString( CultureInfo.InvariantCulture ) );
 				block.SetAttribute( "class", entity.GetType().Name );
+				if( entity.Type != null && entity.Type.Name != entity.GetType().Name )
+					block.SetAttribute( "type", entity.Type.Name );
 				block.SetAttribute( "name", entity.Name );
 				if( entity == Map.Instance )
 					block.SetAttribute( "isMap", "True" );
@@ -90,6 +92,9 @@ namespace Engine.EntitySystem
 				else
 				{
 					EntityType type = Entities.Instance.GetTypeByName( block.GetAttribute( "class" ) );
+					//a type of data (declared under Types\, or a plain map object) keeps its own name
+					if( type != null && block.IsAttributeExist( "type" ) )
+						type = Entities.Instance.GetTypeByClass( type.ClassType, block.GetAttribute( "type" ) );
 					if( type == null )
 					{
 						Log.Error( "EntitySystemWorld: WorldLoad: entity class \"{0}\" is not defined.", block.GetAttribute( "class" ) );

@@ -116,9 +116,10 @@ namespace Engine.MapSystem
 			}
 		}
 
+		/// <summary>A map object with a scene node left the scene.</summary>
 		internal void OnRemoveObject( MapObject obj )
 		{
-			if( RemoveObjectFromNodesEvent != null )
+			if( RemoveObjectFromNodesEvent != null && obj is MapGeneralObject )
 				RemoveObjectFromNodesEvent( obj );
 		}
 

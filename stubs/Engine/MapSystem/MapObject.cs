@@ -90,6 +90,9 @@ namespace Engine.MapSystem
 				attachedObject.Owner.Detach( attachedObject );
 			attachedObjects.Add( attachedObject );
 			attachedObject.Owner = this;
+			MapObjectAttachedMapObject attachedMapObject = attachedObject as MapObjectAttachedMapObject;
+			if( attachedMapObject != null )
+				attachedMapObject.UpdateMapObjectTransform();
 		}
 
 		public void Detach( MapObjectAttachedObject attachedObject )
@@ -110,6 +113,17 @@ namespace Engine.MapSystem
 			return null;
 		}
 
+		/// <summary>Called by the world each entity tick: the attached map objects follow the object.</summary>
+		internal void UpdateAttachedMapObjects()
+		{
+			foreach( MapObjectAttachedObject attachedObject in attachedObjects.ToArray() )
+			{
+				MapObjectAttachedMapObject attachedMapObject = attachedObject as MapObjectAttachedMapObject;
+				if( attachedMapObject != null )
+					attachedMapObject.UpdateMapObjectTransform();
+			}
+		}
+
 		internal void RaiseRender( Camera camera )
 		{
 			if( Render != null )
@@ -119,6 +133,19 @@ namespace Engine.MapSystem
 		internal override void OnDestroyInternal()
 		{
 			base.OnDestroyInternal();
+
+			//the attached map objects are left on the map or go with the object
+			foreach( MapObjectAttachedObject attachedObject in attachedObjects.ToArray() )
+			{
+				MapObjectAttachedMapObject attachedMapObject = attachedObject as MapObjectAttachedMapObject;
+				if( attachedMapObject == null || attachedMapObject.MapObject == null )
+					continue;
+				if( attachedMapObject.DetachOnOwnerDestroy )
+					Detach( attachedMapObject );
+				else if( attachedMapObject.MapObject != this )
+					attachedMapObject.MapObject.Destroy();
+			}
+
 			if( Map.Instance != null )
 				Map.Instance.OnRemoveObject( this );
 		}

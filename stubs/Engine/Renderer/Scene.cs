@@ -1,9 +1,11 @@
 // Stand-in for the engine's 3D renderer: there is none. The default camera keeps its transform
-// and turns screen points into rays and back with plain perspective maths; scene managers,
+// and turns screen points into rays and back with plain perspective maths; the scene manager
+// finds the map objects a ray meets by their bounds; scene managers,
 // viewports, render targets, compositors, meshes, particles and billboards keep the values set
 // on them and draw nothing.
 using System;
 using System.Collections.Generic;
+using Engine.MapSystem;
 using Engine.MathEx;
 using Engine.Utils;
 
@@ -308,8 +310,19 @@ namespace Engine.Renderer
 		}
 
 		/// <summary>The scene nodes the ray meets: there is no 3D scene, so none.</summary>
+		/// <summary>The nodes of the visible map objects that the ray meets, nearest first, until the callback returns false.</summary>
 		public void GetSceneNodes( Ray ray, GetSceneNodesDelegate callback )
 		{
+			if( Map.Instance == null )
+				return;
+			Map.Instance.GetObjects( ray, delegate( MapObject obj, float scale )
+			{
+				if( !obj.Visible )
+					return true;
+				SceneNode node = new SceneNode();
+				node.UserData = obj;
+				return callback( node, scale );
+			} );
 		}
 	}
 

@@ -159,7 +159,7 @@ namespace Engine.UISystem
 			bool handled = base.OnMouseDown( button );
 			if( IsMouseInside() )
 			{
-				if( button == EMouseButtons.Left )
+				if( button == EMouseButtons.Left && Enable )
 				{
 					pushed = true;
 					ControlManager manager = GetControlManager();

@@ -593,16 +593,18 @@ namespace Engine.UISystem
 			return false;
 		}
 
+		/// <summary>A disabled control still hears of mouse buttons (the game's handlers check Enable); a disabled button doesn't click.</summary>
 		internal bool CallMouseDown( EMouseButtons button )
 		{
-			if( !visible || !enable )
+			if( !visible )
 				return false;
 			return OnMouseDown( button );
 		}
 
+		/// <summary>A disabled control still hears of mouse buttons (the game's handlers check Enable); a disabled button doesn't click.</summary>
 		internal bool CallMouseUp( EMouseButtons button )
 		{
-			if( !visible || !enable )
+			if( !visible )
 				return false;
 			return OnMouseUp( button );
 		}
@@ -625,7 +627,7 @@ namespace Engine.UISystem
 		{
 			foreach( Control child in GetInputOrder() )
 			{
-				if( child.parent == this && child.visible && child.enable && child.IsMouseInsideTree() )
+				if( child.parent == this && child.visible && child.IsMouseInsideTree() )
 				{
 					if( child.CallMouseDown( button ) )
 						return true;
@@ -645,7 +647,7 @@ namespace Engine.UISystem
 		{
 			foreach( Control child in GetInputOrder() )
 			{
-				if( child.parent == this && child.visible && child.enable && child.IsMouseInsideTree() )
+				if( child.parent == this && child.visible && child.IsMouseInsideTree() )
 				{
 					if( child.CallMouseUp( button ) )
 						return true;
