@@ -184,8 +184,6 @@ namespace Engine.EntitySystem
 				if( obj != null && !obj.IsDestroyed )
 					obj.UpdateAttachedMapObjects();
 			}
-			if( LogicSystemManager.Instance != null )
-				LogicSystemManager.Instance.TickDesignerMethods();
 			Entities.Instance.DeleteEntitiesQueuedForDeletion();
 		}
 
@@ -219,9 +217,6 @@ namespace Engine.EntitySystem
 
 			string levelName = GetLevelName( virtualFileName );
 			LogicSystemManager.Init( LoadLogicAssembly( levelName ) );
-			//the map file, where there is one, holds the designer methods of the logic classes
-			if( Engine.FileSystem.VirtualFile.Exists( virtualFileName ) )
-				LogicSystemManager.Instance.LoadDesignerMethods( TextBlockUtils.LoadFromVirtualFile( virtualFileName ) );
 
 			Type mapClass = FindMapClass();
 			Map map = (Map)Entities.Instance.Create( Entities.Instance.GetTypeByClass( mapClass ), null );

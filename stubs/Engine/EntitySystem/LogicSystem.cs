@@ -3,8 +3,7 @@
 // constructed with the entity it drives; LogicSystemManager finds such a class by name in the
 // loaded map's assembly, and an entity whose LogicClass is set gets an instance at PostCreate.
 // A logic class may also have designer methods: sequences made in the map editor and kept in the
-// map file (its "logicSystem" block), each a list of steps that call the script class's methods
-// and wait; they run on the world's entity ticks.
+// map file. There are no map files here, so no logic class has one.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,127 +34,15 @@ namespace Engine.EntitySystem.LogicSystem
 		}
 	}
 
-	/// <summary>
-	/// A method of a logic class made in the map editor: steps that call methods of the script
-	/// object it runs on (by name, without arguments) and waits between them, in seconds of the
-	/// world's entity ticks.
-	/// </summary>
+	/// <summary>A method of a logic class made in the map editor and kept in the map file.</summary>
 	public sealed class LogicDesignerMethod
 	{
-		internal struct Step
+		LogicDesignerMethod()
 		{
-			public string CallMethod;
-			public float WaitTime;
 		}
 
-		readonly string name;
-		readonly List<Step> steps = new List<Step>();
-
-		internal LogicDesignerMethod( string name )
-		{
-			this.name = name;
-		}
-
-		public string Name
-		{
-			get { return name; }
-		}
-
-		internal void AddCall( string methodName )
-		{
-			Step step = new Step();
-			step.CallMethod = methodName;
-			steps.Add( step );
-		}
-
-		internal void AddWait( float seconds )
-		{
-			Step step = new Step();
-			step.WaitTime = seconds;
-			steps.Add( step );
-		}
-
-		internal IList<Step> Steps
-		{
-			get { return steps.AsReadOnly(); }
-		}
-
-		/// <summary>
-		/// Runs the method on the script object: the steps up to the first wait at once, the rest on
-		/// the following entity ticks. The run stops when the map is unloaded or the object's entity
-		/// is destroyed. The designer methods of the maps take no parameters.
-		/// </summary>
 		public void Execute( LogicEntityObject thisObject, params object[] parameters )
 		{
-			if( thisObject == null )
-				throw new ArgumentNullException( "thisObject" );
-			LogicSystemManager manager = LogicSystemManager.Instance;
-			if( manager == null )
-				return;
-			manager.StartDesignerMethod( new LogicDesignerMethodRun( this, thisObject ) );
-		}
-
-		public override string ToString()
-		{
-			return name;
-		}
-	}
-
-	/// <summary>One running designer method: the step it is at and the time it still waits.</summary>
-	sealed class LogicDesignerMethodRun
-	{
-		readonly LogicDesignerMethod method;
-		readonly LogicEntityObject thisObject;
-		int stepIndex;
-		float waitTime;
-
-		public LogicDesignerMethodRun( LogicDesignerMethod method, LogicEntityObject thisObject )
-		{
-			this.method = method;
-			this.thisObject = thisObject;
-		}
-
-		bool IsOwnerGone
-		{
-			get { return thisObject.Owner != null && thisObject.Owner.IsDestroyed; }
-		}
-
-		/// <summary>Runs the steps that are due after the elapsed time; false when the run is over.</summary>
-		public bool Run( float elapsed )
-		{
-			waitTime -= elapsed;
-			IList<LogicDesignerMethod.Step> steps = method.Steps;
-			while( waitTime <= 0 )
-			{
-				if( stepIndex >= steps.Count || IsOwnerGone )
-					return false;
-				LogicDesignerMethod.Step step = steps[ stepIndex++ ];
-				if( step.CallMethod != null )
-					Call( step.CallMethod );
-				else
-					waitTime += step.WaitTime;
-			}
-			return true;
-		}
-
-		void Call( string methodName )
-		{
-			MethodInfo methodInfo = thisObject.GetType().GetMethod( methodName,
-				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null );
-			if( methodInfo == null )
-			{
-				Log.Warning( "LogicSystem: designer method \"{0}\": \"{1}\" has no method \"{2}\" without parameters.",
-					method.Name, thisObject.GetType().Name, methodName );
-				return;
-			}
-			try
-			{
-				methodInfo.Invoke( thisObject, null );
-			}
-			catch( TargetInvocationException e )
-			{
-				Log.Error( "LogicSystem: designer method \"{0}\": calling \"{1}\" failed: {2}", method.Name, methodName, e.InnerException );
-			}
 		}
 	}
 }
@@ -166,7 +53,6 @@ namespace Engine.EntitySystem
 	public sealed class LogicClass
 	{
 		readonly Type classType;
-		readonly Dictionary<string, LogicDesignerMethod> designerMethods = new Dictionary<string, LogicDesignerMethod>();
 
 		internal LogicClass( Type classType )
 		{
@@ -183,18 +69,10 @@ namespace Engine.EntitySystem
 			get { return classType; }
 		}
 
-		/// <summary>The designer method of the name that the map file gives this class, or null.</summary>
+		/// <summary>The designer method of the name that the map file gives this class: none, as there are no map files.</summary>
 		public LogicDesignerMethod GetMethodByName( string name )
 		{
-			LogicDesignerMethod method;
-			if( name != null && designerMethods.TryGetValue( name, out method ) )
-				return method;
 			return null;
-		}
-
-		internal void AddDesignerMethod( LogicDesignerMethod method )
-		{
-			designerMethods[ method.Name ] = method;
 		}
 
 		/// <summary>Makes an instance for the entity through the constructor that takes it.</summary>
@@ -267,7 +145,6 @@ namespace Engine.EntitySystem
 
 		readonly Assembly assembly;
 		readonly LogicClassManager mapClassManager;
-		readonly List<LogicDesignerMethodRun> designerMethodRuns = new List<LogicDesignerMethodRun>();
 
 		LogicSystemManager( Assembly assembly )
 		{
@@ -299,63 +176,6 @@ namespace Engine.EntitySystem
 		internal static void Shutdown()
 		{
 			instance = null;
-		}
-
-		/// <summary>
-		/// Reads the designer methods of the map's logic classes from the map file's "logicSystem"
-		/// block: "class <name> { method <name> { call <method> {} wait <seconds> {} ... } }".
-		/// </summary>
-		internal void LoadDesignerMethods( TextBlock mapBlock )
-		{
-			TextBlock logicSystemBlock = mapBlock != null ? mapBlock.FindChild( "logicSystem" ) : null;
-			if( logicSystemBlock == null )
-				return;
-			foreach( TextBlock classBlock in logicSystemBlock.Children )
-			{
-				if( classBlock.Name != "class" )
-					continue;
-				LogicClass logicClass = mapClassManager.GetByName( classBlock.Data );
-				if( logicClass == null )
-				{
-					Log.Warning( "LogicSystem: the map file names the logic class \"{0}\", which the map's scripts do not have.", classBlock.Data );
-					continue;
-				}
-				foreach( TextBlock methodBlock in classBlock.Children )
-				{
-					if( methodBlock.Name != "method" )
-						continue;
-					LogicDesignerMethod method = new LogicDesignerMethod( methodBlock.Data );
-					foreach( TextBlock stepBlock in methodBlock.Children )
-					{
-						float seconds;
-						if( stepBlock.Name == "call" )
-							method.AddCall( stepBlock.Data );
-						else if( stepBlock.Name == "wait" && float.TryParse( stepBlock.Data, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds ) )
-							method.AddWait( seconds );
-						else
-							Log.Warning( "LogicSystem: designer method \"{0}.{1}\": unknown step \"{2} {3}\".", classBlock.Data, methodBlock.Data, stepBlock.Name, stepBlock.Data );
-					}
-					logicClass.AddDesignerMethod( method );
-				}
-			}
-		}
-
-		internal void StartDesignerMethod( LogicDesignerMethodRun run )
-		{
-			if( run.Run( 0 ) )
-				designerMethodRuns.Add( run );
-		}
-
-		/// <summary>Called by the world each entity tick: goes on with the running designer methods.</summary>
-		internal void TickDesignerMethods()
-		{
-			foreach( LogicDesignerMethodRun run in designerMethodRuns.ToArray() )
-			{
-				if( instance != this )
-					return;
-				if( !run.Run( Entity.TickDelta ) )
-					designerMethodRuns.Remove( run );
-			}
 		}
 
 		/// <summary>
