@@ -25,10 +25,18 @@ namespace Game
 			AddWindowButton( "Options", delegate() { return new HOOptionsWindow(); } );
 			AddWindowButton( "Help", delegate() { return new HOHelpWindow(); } );
 			AddWindowButton( "About", delegate() { return new AboutWindow(); } );
-			AddWindowButton( "Load", delegate() { return new HOLoadWindow(); } );
-			AddWindowButton( "Continue", delegate() { return new HOConfirmContinueWindow(); } );
+			AddWindowButton( "Load", delegate() { return WithProfile( new HOLoadWindow() ); } );
+			AddWindowButton( "Continue", delegate() { return WithProfile( new HOConfirmContinueWindow() ); } );
 			AddWindowButton( "NewGame", delegate() { return new NewspaperWindow(); } );
 			AddWindowButton( "Exit", delegate() { return new HOConfirmExitWindow(); } );
+		}
+
+		/// <summary>The saves are the current profile's: with no profile yet, the player makes one first.</summary>
+		static Control WithProfile( Control window )
+		{
+			if( HOUserProfileManager.Instance.CurentUserProfile == null )
+				return new ProfileAdd();
+			return window;
 		}
 
 		/// <summary>Closes the level and every window on the screen, and opens the main menu.</summary>
