@@ -6,7 +6,6 @@ using Engine.MapSystem;
 using Engine.MathEx;
 using Engine.UISystem;
 using Game;
-using GameCommon;
 using GameEntities;
 using Xunit;
 
@@ -18,72 +17,16 @@ namespace Tests.Game
 	/// and drags; checked by the report that reaches the level through GameMap's DialogClosed event,
 	/// or by what the machine of the level got.
 	/// </summary>
-	public class Puzzles10Tests : IDisposable
+	public class Puzzles10Tests : PuzzleTest
 	{
-		GameEngineApp app;
-		List<string> reports = new List<string>();
-
-		void StartLevel( string level, bool easyMode = false )
-		{
-			if( app != null )
-				Dispose();
-			reports.Clear();
-			app = StartTests.StartToMainMenu();
-			app.EasyMode = easyMode;
-			app.SetNeedMapLoad( "Maps\\" + level + "\\Map.map" );
-			StartTests.Frames( app, 3 );
-			Assert.NotNull( StartTests.Find<HiddenObjectGameWindow>( app.ControlManager ) );
-			GameMap.Instance.DialogClosed += delegate( GameMap map, string name ) { reports.Add( name ); };
-		}
-
-		public void Dispose()
-		{
-			if( app == null )
-				return;
-			app.SetNeedExit();
-			app.Run();
-			app = null;
-		}
-
-		void Send( string opener )
-		{
-			if( opener.StartsWith( "wnd:" ) || opener.StartsWith( "CannonWindow:" ) || opener.StartsWith( "Close" ) )
-				GameMap.Instance.AddScreenMessage( opener );
-			else
-				EngineConsole.Instance.ExecuteString( opener );
-		}
-
-		/// <summary>Opens a puzzle as the level does and waits out its fade-in; returns its layout's root.</summary>
-		Control Open<T>( string opener, string root ) where T : PuzzleTemplate
-		{
-			Send( opener );
-			StartTests.Frames( app, 15 );
-			T window = StartTests.Find<T>( app.ControlManager );
-			Assert.NotNull( window );
-			Assert.Equal( WindowStatus.WindowShown, window.Status );
-			return Child( window, root );
-		}
-
 		/// <summary>Opens a machine panel as the level does and waits while it slides in; returns its layout's root.</summary>
 		Control Panel<T>( string opener, string root ) where T : Control
 		{
 			Send( opener );
-			StartTests.Frames( app, 30 );
-			T window = StartTests.Find<T>( app.ControlManager );
+			Frames( 30 );
+			T window = Find<T>();
 			Assert.NotNull( window );
 			return Child( window, root );
-		}
-
-		static Control Child( Control window, string path )
-		{
-			Control control = window.Controls[ path ];
-			Assert.NotNull( control );
-			return control;
-		}
-
-		void Wait( float seconds )
-		{
-			StartTests.Frames( app, (int)Math.Ceiling( seconds / .05f ) );
 		}
 
 		/// <summary>Frames in real time, for what runs on the entity world's clock.</summary>
@@ -96,19 +39,6 @@ namespace Tests.Game
 			}
 		}
 
-		void Click( Control window, string path )
-		{
-			StartTests.Click( app, Child( window, path ) );
-		}
-
-		void ClickAt( Vec2 point )
-		{
-			app.DoMouseMove( point );
-			app.DoMouseDown( EMouseButtons.Left );
-			app.DoMouseUp( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-		}
-
 		/// <summary>A click on a scroll bar at a fraction of its length (left or top is 0).</summary>
 		void ClickBar( Control window, string path, float x, float y )
 		{
@@ -119,38 +49,17 @@ namespace Tests.Game
 		/// <summary>Holds the left button on a control for a number of frames.</summary>
 		void Hold( Control window, string path, int frames )
 		{
-			app.DoMouseMove( Child( window, path ).GetScreenRectangle().GetCenter() );
+			app.DoMouseMove( Centre( Child( window, path ) ) );
 			app.DoMouseDown( EMouseButtons.Left );
-			StartTests.Frames( app, frames );
+			Frames( frames );
 			app.DoMouseUp( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-		}
-
-		void Drag( Control window, string from, string to )
-		{
-			app.DoMouseMove( Child( window, from ).GetScreenRectangle().GetCenter() );
-			app.DoMouseDown( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-			app.DoMouseMove( Child( window, to ).GetScreenRectangle().GetCenter() );
-			StartTests.Frames( app, 1 );
-			app.DoMouseUp( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-		}
-
-		/// <summary>Frames until the report arrives (a minute of game time at most); the window must report once.</summary>
-		void AssertReport( string name )
-		{
-			for( int n = 0; n < 1200 && !reports.Contains( name ); n++ )
-				app.DoTick( .05f );
-			StartTests.Frames( app, 10 );
-			string plain = name.Replace( "Complete", "" );
-			Assert.Equal( new string[] { name }, reports.FindAll( delegate( string r ) { return r == plain || r == plain + "Complete"; } ) );
+			Frames( 1 );
 		}
 
 		void AssertClosed<T>() where T : Control
 		{
 			Wait( 3 );
-			Assert.Null( StartTests.Find<T>( app.ControlManager ) );
+			Assert.Null( Find<T>() );
 		}
 
 		static T Create<T>( string type, string name, Vec3 position ) where T : MapObject
@@ -198,20 +107,20 @@ namespace Tests.Game
 			// OK at once: the arrow is still at the left end, far from the target.
 			Click( window, "Start" );
 			Click( window, "Ok" );
-			StartTests.Frames( app, 12 );
+			Frames( 12 );
 			Assert.True( Child( window, "ResetButton" ).Visible );
 			Click( window, "ResetButton\\ResetButton" );
-			StartTests.Frames( app, 12 );
+			Frames( 12 );
 			Assert.False( Child( window, "ResetButton" ).Visible );
 			for( int n = 1; n < 7; n++ )
 				Hit( window, n );
-			AssertReport( "FishPuzzleComplete" );
+			AssertReportOnce( "FishPuzzleComplete" );
 
 			StartLevel( "Level13" );
 			window = Open<FishWindow>( "FishPuzzle AlienFishPuzzle.gui", "AlienFishPuzzle" );
 			for( int n = 0; n < 7; n++ )
 				Hit( window, n );
-			AssertReport( "AlienFishPuzzleComplete" );
+			AssertReportOnce( "AlienFishPuzzleComplete" );
 		}
 
 		void SolveParts( Control window )
@@ -231,7 +140,7 @@ namespace Tests.Game
 		{
 			StartLevel( "Level13" );
 			SolveParts( Open<MisterWindow>( "MisterPuzzle GolovaPuzzle.gui", "GolovaPuzzle" ) );
-			AssertReport( "GolovaPuzzleComplete" );
+			AssertReportOnce( "GolovaPuzzleComplete" );
 		}
 
 		[Fact]
@@ -239,7 +148,7 @@ namespace Tests.Game
 		{
 			StartLevel( "Level12" );
 			SolveParts( Open<LampWindow>( "LampPuzzle", "LampPuzzle" ) );
-			AssertReport( "LampPuzzleComplete" );
+			AssertReportOnce( "LampPuzzleComplete" );
 		}
 
 		[Fact]
@@ -249,7 +158,7 @@ namespace Tests.Game
 			Control window = Open<NinjasWindow>( "wnd:NinjasPuzzle", "NinjasPuzzle" );
 			for( int n = 1; n <= 4; n++ )
 				Click( window, "Bad" + n );
-			AssertReport( "NinjasPuzzleComplete" );
+			AssertReportOnce( "NinjasPuzzleComplete" );
 		}
 
 		[Fact]
@@ -257,7 +166,7 @@ namespace Tests.Game
 		{
 			StartLevel( "Level11" );
 			Click( Open<NightWindow>( "NightPuzzle", "NightPuzzle" ), "HiddenKrem" );
-			AssertReport( "NightPuzzleComplete" );
+			AssertReportOnce( "NightPuzzleComplete" );
 		}
 
 		[Fact]
@@ -265,13 +174,13 @@ namespace Tests.Game
 		{
 			StartLevel( "Level11", true );
 			Click( Open<NightWindow>( "NightPuzzle", "NightPuzzle" ), "Close" );
-			AssertReport( "NightPuzzle" );
+			AssertReportOnce( "NightPuzzle" );
 			reports.Clear();
 			Control window = Open<NightWindow>( "NightPuzzle", "NightPuzzle" );
 			Assert.True( Child( window, "SkipButton" ).Visible );
 			Wait( 10.5f );
 			Click( window, "SkipButton" );
-			AssertReport( "NightPuzzleComplete" );
+			AssertReportOnce( "NightPuzzleComplete" );
 		}
 
 		[Fact]
@@ -293,7 +202,7 @@ namespace Tests.Game
 				}
 				Click( window, "Ok" );
 			}
-			AssertReport( "KolodetsPuzzleComplete" );
+			AssertReportOnce( "KolodetsPuzzleComplete" );
 		}
 
 		[Fact]
@@ -309,7 +218,7 @@ namespace Tests.Game
 			int locked = 0;
 			Action frame = delegate()
 			{
-				StartTests.Frames( app, 1 );
+				Frames( 1 );
 				for( int i = locked; i < 5; i++ )
 				{
 					angles[ i ] += speeds[ i ] * .05f;
@@ -317,7 +226,7 @@ namespace Tests.Game
 						angles[ i ] -= Math.Sign( angles[ i ] ) * 360;
 				}
 			};
-			app.DoMouseMove( Child( window, "start" ).GetScreenRectangle().GetCenter() );
+			app.DoMouseMove( Centre( Child( window, "start" ) ) );
 			app.DoMouseDown( EMouseButtons.Left );
 			app.DoMouseUp( EMouseButtons.Left );
 			frame();
@@ -325,13 +234,13 @@ namespace Tests.Game
 			{
 				while( Math.Abs( Math.Abs( angles[ locked ] ) - marks[ locked ] ) > 6 )
 					frame();
-				app.DoMouseMove( Child( window, "ok" ).GetScreenRectangle().GetCenter() );
+				app.DoMouseMove( Centre( Child( window, "ok" ) ) );
 				app.DoMouseDown( EMouseButtons.Left );
 				app.DoMouseUp( EMouseButtons.Left );
 				Assert.False( Child( window, "Error" ).Visible );
 				frame();
 			}
-			AssertReport( "SundukPuzzleComplete" );
+			AssertReportOnce( "SundukPuzzleComplete" );
 		}
 
 		/// <summary>Each icon picked up and dropped on its place; dropped on another place, it stays held.</summary>
@@ -347,9 +256,9 @@ namespace Tests.Game
 			for( int n = 0; n < pieces.Count; n++ )
 			{
 				Click( window, pieces[ n ] + "_ico" );
-				ClickAt( Child( window, pieces[ ( n + 1 ) % pieces.Count ] ).GetScreenRectangle().GetCenter() );
+				ClickAt( Centre( Child( window, pieces[ ( n + 1 ) % pieces.Count ] ) ) );
 				Assert.True( Child( window, pieces[ n ] + "_ico" ).Visible );
-				ClickAt( Child( window, pieces[ n ] ).GetScreenRectangle().GetCenter() );
+				ClickAt( Centre( Child( window, pieces[ n ] ) ) );
 				Assert.False( Child( window, pieces[ n ] + "_ico" ).Visible );
 			}
 		}
@@ -359,11 +268,11 @@ namespace Tests.Game
 		{
 			StartLevel( "Level3" );
 			PlacePictures( Open<PicturesWindow>( "wnd:PicturesPuzzle", "PicturesPuzzle" ) );
-			AssertReport( "PicturesPuzzleComplete" );
+			AssertReportOnce( "PicturesPuzzleComplete" );
 
 			StartLevel( "Level7a" );
 			PlacePictures( Open<PicturesWindow>( "wnd:KartinkiPuzzle", "KartinkiPuzzle" ) );
-			AssertReport( "KartinkiPuzzleComplete" );
+			AssertReportOnce( "KartinkiPuzzleComplete" );
 		}
 
 		[Fact]
@@ -371,13 +280,13 @@ namespace Tests.Game
 		{
 			StartLevel( "Level3" );
 			PlacePictures( Open<MolbertWindow>( "wnd:MolbertPuzzle", "MolbertPuzzle" ) );
-			AssertReport( "MolbertPuzzleComplete" );
+			AssertReportOnce( "MolbertPuzzleComplete" );
 			AssertClosed<MolbertBGWindow>();
 
 			// Closed unsolved, the puzzle takes its backdrop with it.
 			reports.Clear();
 			Click( Open<MolbertWindow>( "wnd:MolbertPuzzle", "MolbertPuzzle" ), "Close" );
-			AssertReport( "MolbertPuzzle" );
+			AssertReportOnce( "MolbertPuzzle" );
 			AssertClosed<MolbertBGWindow>();
 		}
 
@@ -390,11 +299,11 @@ namespace Tests.Game
 			mine.PostCreate();
 			mine.Toggle( .2f, true );
 			RealSeconds( 1 );
-			ShahtaWindow window = StartTests.Find<ShahtaWindow>( app.ControlManager );
+			ShahtaWindow window = Find<ShahtaWindow>();
 			Assert.NotNull( window );
 			for( int n = 1; n <= 3; n++ )
 				Click( window, "ShahtaPuzzle\\Bad" + n );
-			AssertReport( "ShahtaPuzzleComplete" );
+			AssertReportOnce( "ShahtaPuzzleComplete" );
 			AssertClosed<ShahtaWindow>();
 			// The fade of the scene going back runs on the entity world's clock.
 			RealSeconds( 2.5f );
@@ -471,7 +380,7 @@ namespace Tests.Game
 			Assert.True( krane.IsMagneting );
 			Assert.Equal( "Gruz", krane.MagnetedObjectName );
 			ClickBar( window, "HorizScroll", .25f, .5f );
-			StartTests.Frames( app, 1 );
+			Frames( 1 );
 			Assert.InRange( krane.HorizontalValue, -45.5f, -44.5f );
 			Assert.True( ( load.Position - krane.GetPosition() ).Length() < .01f );
 			Click( window, "Button" );

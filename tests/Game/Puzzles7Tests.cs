@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Engine;
 using Engine.EntitySystem;
 using Engine.MapSystem;
 using Engine.MathEx;
 using Engine.UISystem;
-using Game;
-using GameCommon;
 using GameEntities;
 using Xunit;
 
@@ -17,81 +14,8 @@ namespace Tests.Game
 	/// "wnd:" screen message), solved with the player's clicks and drags, and the report that
 	/// reaches the level logic through GameMap's DialogClosed event.
 	/// </summary>
-	public class Puzzles7Tests
+	public class Puzzles7Tests : PuzzleTest
 	{
-		GameEngineApp app;
-		HiddenObjectGameWindow level;
-		List<string> reports = new List<string>();
-
-		void StartLevel( bool easyMode = false )
-		{
-			app = StartTests.StartToMainMenu();
-			StartTests.Find<HOMainMenuWindow>( app.ControlManager ).SetShouldDetach();
-			app.EasyMode = easyMode;
-			app.SetNeedMapLoad( "Maps\\Level1\\Map.map" );
-			StartTests.Frames( app, 3 );
-			level = StartTests.Find<HiddenObjectGameWindow>( app.ControlManager );
-			Assert.NotNull( level );
-			GameMap.Instance.DialogClosed += delegate( GameMap map, string name ) { reports.Add( name ); };
-		}
-
-		void Stop()
-		{
-			app.SetNeedExit();
-			app.Run();
-		}
-
-		/// <summary>Opens a puzzle the way a level does and waits for its fade-in; returns its layout's root.</summary>
-		Control Open( string command, string root )
-		{
-			if( command.StartsWith( "wnd:" ) )
-				GameMap.Instance.AddScreenMessage( command );
-			else
-				EngineConsole.Instance.ExecuteString( command );
-			return Opened( root );
-		}
-
-		/// <summary>The puzzle that has just opened, after its fade-in; returns its layout's root.</summary>
-		Control Opened( string root )
-		{
-			StartTests.Frames( app, 14 );
-			PuzzleTemplate puzzle = StartTests.Find<PuzzleTemplate>( level );
-			Assert.NotNull( puzzle );
-			Assert.Equal( WindowStatus.WindowShown, puzzle.Status );
-			Control window = puzzle.Controls[ root ];
-			Assert.NotNull( window );
-			return window;
-		}
-
-		void Wait( float seconds )
-		{
-			StartTests.Frames( app, (int)Math.Ceiling( seconds / .05f ) );
-		}
-
-		void Click( Control window, string name )
-		{
-			StartTests.Click( app, window.Controls[ name ] );
-		}
-
-		void Drag( Control from, Control to )
-		{
-			app.DoMouseMove( from.GetScreenRectangle().GetCenter() );
-			app.DoMouseDown( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-			app.DoMouseMove( to.GetScreenRectangle().GetCenter() );
-			StartTests.Frames( app, 1 );
-			app.DoMouseUp( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-		}
-
-		/// <summary>Waits out the closing fade and checks the one report the level got.</summary>
-		void AssertReport( string expected )
-		{
-			Wait( 3 );
-			Assert.Equal( new string[] { expected }, reports.ToArray() );
-			Assert.Null( StartTests.Find<PuzzleTemplate>( level ) );
-		}
-
 		/// <summary>
 		/// Slides the pieces back to the picture of the layout (the player's shortest way, found by a
 		/// breadth-first search over the arrangements): each move clicks the piece next to the gap.
@@ -160,118 +84,83 @@ namespace Tests.Game
 		public void NasosPipesJoinedFromStartToFinish()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "wnd:NasosPuzzle", "NasosPuzzle" );
-				SolveSlider( window, "NasosPuzzle.gui", 40, .5f );
-				Assert.True( window.Controls[ "PiecFinish1" ].Enable );
-				AssertReport( "NasosPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "wnd:NasosPuzzle", "NasosPuzzle" );
+			SolveSlider( window, "NasosPuzzle.gui", 40, .5f );
+			Assert.True( window.Controls[ "PiecFinish1" ].Enable );
+			AssertReports( "NasosPuzzleComplete" );
 		}
 
 		[Fact]
 		public void TrubaPipesReportTrubaPuzzle()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "wnd:TrubaPuzzle", "TrubaPuzzle" );
-				SolveSlider( window, "TrybaPuzzle.gui", 40, .5f );
-				AssertReport( "TrubaPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "wnd:TrubaPuzzle", "TrubaPuzzle" );
+			SolveSlider( window, "TrybaPuzzle.gui", 40, .5f );
+			AssertReports( "TrubaPuzzleComplete" );
 		}
 
 		[Fact]
 		public void ElPathThroughEveryNode()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "ElPuzzle El-3.gui", "El-3" );
-				Assert.False( window.Controls[ "button4" ].Visible );
-				Click( window, "button2" );
-				Click( window, "button3" );
-				Assert.True( window.Controls[ "bridge_2_3" ].Visible );
-				Click( window, "button4" );
-				AssertReport( "El-3Complete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "ElPuzzle El-3.gui", "El-3" );
+			Assert.False( window.Controls[ "button4" ].Visible );
+			Click( window, "button2" );
+			Click( window, "button3" );
+			Assert.True( window.Controls[ "bridge_2_3" ].Visible );
+			Click( window, "button4" );
+			AssertReports( "El-3Complete" );
 		}
 
 		[Fact]
 		public void ElStuckPathOffersResetWhichReportsReset()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "ElPuzzle MikroshemaPuzzle.gui", "MikroshemaPuzzle" );
-				Click( window, "button3" );
-				Click( window, "button2" );
-				Wait( 1 );
-				Assert.True( window.Controls[ "ResetButton" ].Visible );
-				Click( window, "ResetButton\\ResetButton" );
-				Wait( .5f );
-				Assert.Equal( new string[] { "MikroshemaPuzzleReset" }, reports.ToArray() );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "ElPuzzle MikroshemaPuzzle.gui", "MikroshemaPuzzle" );
+			Click( window, "button3" );
+			Click( window, "button2" );
+			Wait( 1 );
+			Assert.True( window.Controls[ "ResetButton" ].Visible );
+			Click( window, "ResetButton\\ResetButton" );
+			Wait( .5f );
+			Assert.Equal( new string[] { "MikroshemaPuzzleReset" }, reports.ToArray() );
 		}
 
 		[Fact]
 		public void ChemodanLocksFoundByTrialInOrder()
 		{
 			StartLevel();
-			try
+			Control window = Open( "wnd:Chemodan", "ChemodanPuzzle" );
+			List<string> opened = new List<string>();
+			while( opened.Count < 7 )
 			{
-				Control window = Open( "wnd:Chemodan", "ChemodanPuzzle" );
-				List<string> opened = new List<string>();
-				while( opened.Count < 7 )
+				for( int n = 1; n <= 7; n++ )
 				{
-					for( int n = 1; n <= 7; n++ )
+					string name = "zamok" + n;
+					if( opened.Contains( name ) )
+						continue;
+					Click( window, name );
+					if( window.Controls[ name + "\\open" ].Visible )
 					{
-						string name = "zamok" + n;
-						if( opened.Contains( name ) )
-							continue;
-						Click( window, name );
-						if( window.Controls[ name + "\\open" ].Visible )
-						{
-							opened.Add( name );
-							break;
-						}
-						// A wrong lock closes them all again: open the ones found, in order.
-						foreach( string found in opened )
-						{
-							Assert.False( window.Controls[ found + "\\open" ].Visible );
-							Click( window, found );
-						}
+						opened.Add( name );
+						break;
+					}
+					// A wrong lock closes them all again: open the ones found, in order.
+					foreach( string found in opened )
+					{
+						Assert.False( window.Controls[ found + "\\open" ].Visible );
+						Click( window, found );
 					}
 				}
-				AssertReport( "ChemodanPuzzleComplete" );
 			}
-			finally
-			{
-				Stop();
-			}
+			AssertReports( "ChemodanPuzzleComplete" );
 		}
 
 		void SolveShards( Control window )
 		{
 			for( int n = 1; n <= 3; n++ )
 			{
-				Drag( window.Controls[ "Oskolok" + n ], window.Controls[ "zOskolok" + n ] );
+				Drag( window, "Oskolok" + n, "zOskolok" + n );
 				Assert.True( window.Controls[ "zOskolok" + n ].Visible );
 				Assert.False( window.Controls[ "Oskolok" + n ].Visible );
 			}
@@ -281,82 +170,54 @@ namespace Tests.Game
 		public void DoorShardsDraggedOntoTheirMarks()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "DoorPuzzle ListokPuzzle.gui", "ListokPuzzle" );
-				// Dropped away from its mark, a shard stays loose.
-				Drag( window.Controls[ "Oskolok1" ], window.Controls[ "zOskolok3" ] );
-				Assert.False( window.Controls[ "zOskolok1" ].Visible );
-				SolveShards( window );
-				AssertReport( "ListokPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "DoorPuzzle ListokPuzzle.gui", "ListokPuzzle" );
+			// Dropped away from its mark, a shard stays loose.
+			Drag( window, "Oskolok1", "zOskolok3" );
+			Assert.False( window.Controls[ "zOskolok1" ].Visible );
+			SolveShards( window );
+			AssertReports( "ListokPuzzleComplete" );
 		}
 
 		[Fact]
 		public void ParusAndSnegovikShards()
 		{
 			StartLevel();
-			try
-			{
-				SolveShards( Open( "wnd:Parus2", "Parus2Puzzle" ) );
-				AssertReport( "Parus2PuzzleComplete" );
-				reports.Clear();
-				SolveShards( Open( "wnd:SnegovikPuzzle", "SnegovikPuzzle" ) );
-				AssertReport( "SnegovikPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			SolveShards( Open( "wnd:Parus2", "Parus2Puzzle" ) );
+			AssertReports( "Parus2PuzzleComplete" );
+			reports.Clear();
+			SolveShards( Open( "wnd:SnegovikPuzzle", "SnegovikPuzzle" ) );
+			AssertReports( "SnegovikPuzzleComplete" );
 		}
 
 		[Fact]
 		public void BalistaPartsInOrderAfterAWrongOne()
 		{
 			StartLevel();
-			try
+			Control window = Open( "BalistaPuzzle", "BalistaPuzzle" );
+			Click( window, "Part1" );
+			Wait( .6f );
+			Click( window, "Part3" );
+			Wait( 1 );
+			Assert.True( window.Controls[ "Error" ].Visible );
+			Assert.True( window.Controls[ "Part1" ].Visible );
+			for( int n = 1; n <= 6; n++ )
 			{
-				Control window = Open( "BalistaPuzzle", "BalistaPuzzle" );
-				Click( window, "Part1" );
+				Click( window, "Part" + n );
 				Wait( .6f );
-				Click( window, "Part3" );
-				Wait( 1 );
-				Assert.True( window.Controls[ "Error" ].Visible );
-				Assert.True( window.Controls[ "Part1" ].Visible );
-				for( int n = 1; n <= 6; n++ )
-				{
-					Click( window, "Part" + n );
-					Wait( .6f );
-					Assert.True( window.Controls[ "zPart" + n ].Visible );
-				}
-				AssertReport( "BalistaPuzzleComplete" );
+				Assert.True( window.Controls[ "zPart" + n ].Visible );
 			}
-			finally
-			{
-				Stop();
-			}
+			AssertReports( "BalistaPuzzleComplete" );
 		}
 
 		[Fact]
 		public void ConverterButtonsShowEveryImage()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "ConverterPuzzle ConverterPinguinPuzzle.gui", "PinguinPuzzle" );
-				Click( window, "Button1" );
-				Wait( .6f );
-				Click( window, "Button2" );
-				AssertReport( "PinguinPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "ConverterPuzzle ConverterPinguinPuzzle.gui", "PinguinPuzzle" );
+			Click( window, "Button1" );
+			Wait( .6f );
+			Click( window, "Button2" );
+			AssertReports( "PinguinPuzzleComplete" );
 		}
 
 		void CreateDancers()
@@ -373,122 +234,87 @@ namespace Tests.Game
 		public void DancerCopiedForAMinute()
 		{
 			StartLevel();
-			try
-			{
-				CreateDancers();
-				Control window = Open( "DancerPuzzle RobotPuzzle.gui", "RobotPuzzle" );
-				Assert.False( window.Controls[ "Button1" ].Enable );
-				Click( window, "Start" );
-				Click( window, "Button3" );
-				Assert.Equal( "Pa3", ( (HOCollected)Entities.Instance.GetByName( "Dancer_Dest" ) ).TextUserData );
-				// The source dancer's logic checks each copy and answers right or wrong.
-				GameMap.Instance.AddScreenMessage( "wnd:dpRight" );
-				Wait( 30 );
-				Assert.Equal( "30", window.Controls[ "Time\\Counter" ].Text );
-				Wait( 30 );
-				AssertReport( "RobotPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			CreateDancers();
+			Control window = Open( "DancerPuzzle RobotPuzzle.gui", "RobotPuzzle" );
+			Assert.False( window.Controls[ "Button1" ].Enable );
+			Click( window, "Start" );
+			Click( window, "Button3" );
+			Assert.Equal( "Pa3", ( (HOCollected)Entities.Instance.GetByName( "Dancer_Dest" ) ).TextUserData );
+			// The source dancer's logic checks each copy and answers right or wrong.
+			GameMap.Instance.AddScreenMessage( "wnd:dpRight" );
+			Wait( 30 );
+			Assert.Equal( "30", window.Controls[ "Time\\Counter" ].Text );
+			Wait( 30 );
+			AssertReports( "RobotPuzzleComplete" );
 		}
 
 		[Fact]
 		public void DancerWrongMoveEndsTheAttemptAndStartRetries()
 		{
 			StartLevel();
-			try
-			{
-				CreateDancers();
-				Control window = Open( "DancerPuzzle RobotPuzzle.gui", "RobotPuzzle" );
-				Click( window, "Start" );
-				Wait( 5 );
-				GameMap.Instance.AddScreenMessage( "wnd:dpWrong" );
-				Wait( 1 );
-				Assert.True( window.Controls[ "Error" ].Visible );
-				Assert.Equal( "00", window.Controls[ "Time\\Counter" ].Text );
-				Assert.False( window.Controls[ "Button1" ].Enable );
-				Click( window, "Start" );
-				Wait( 1 );
-				Assert.True( window.Controls[ "Button1" ].Enable );
-				Assert.Equal( "59", window.Controls[ "Time\\Counter" ].Text );
-				Click( window, "Close" );
-				AssertReport( "RobotPuzzle" );
-			}
-			finally
-			{
-				Stop();
-			}
+			CreateDancers();
+			Control window = Open( "DancerPuzzle RobotPuzzle.gui", "RobotPuzzle" );
+			Click( window, "Start" );
+			Wait( 5 );
+			GameMap.Instance.AddScreenMessage( "wnd:dpWrong" );
+			Wait( 1 );
+			Assert.True( window.Controls[ "Error" ].Visible );
+			Assert.Equal( "00", window.Controls[ "Time\\Counter" ].Text );
+			Assert.False( window.Controls[ "Button1" ].Enable );
+			Click( window, "Start" );
+			Wait( 1 );
+			Assert.True( window.Controls[ "Button1" ].Enable );
+			Assert.Equal( "59", window.Controls[ "Time\\Counter" ].Text );
+			Click( window, "Close" );
+			AssertReports( "RobotPuzzle" );
 		}
 
 		[Fact]
 		public void DinamitRemovedInTheOrderTheyAreFreed()
 		{
 			StartLevel();
-			try
+			Control window = Open( "DinamitPuzzle DinamitPuzzle.gui", "DinamitPuzzle" );
+			foreach( string name in new string[] { "Bad1", "Bad2", "Bad3", "Bad4" } )
 			{
-				Control window = Open( "DinamitPuzzle DinamitPuzzle.gui", "DinamitPuzzle" );
-				foreach( string name in new string[] { "Bad1", "Bad2", "Bad3", "Bad4" } )
-				{
-					Click( window, name );
-					Wait( .6f );
-					Assert.False( window.Controls[ name ].Visible );
-				}
-				AssertReport( "DinamitPuzzleComplete" );
+				Click( window, name );
+				Wait( .6f );
+				Assert.False( window.Controls[ name ].Visible );
 			}
-			finally
-			{
-				Stop();
-			}
+			AssertReports( "DinamitPuzzleComplete" );
 		}
 
 		[Fact]
 		public void DinamitStillFixedExplodesAndResetReopens()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "DinamitPuzzle DinamitPuzzle.gui", "DinamitPuzzle" );
-				Click( window, "Bad3" );
-				Wait( .6f );
-				Assert.True( window.Controls[ "ResetButton" ].Visible );
-				Click( window, "Bad1" );
-				Wait( .6f );
-				Assert.True( window.Controls[ "Bad1" ].Visible );
-				Click( window, "ResetButton\\ResetButton" );
-				window = Opened( "DinamitPuzzle" );
-				Assert.True( window.Controls[ "Bad1" ].Enable );
-				Assert.False( window.Controls[ "ResetButton" ].Visible );
-				Assert.Empty( reports );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "DinamitPuzzle DinamitPuzzle.gui", "DinamitPuzzle" );
+			Click( window, "Bad3" );
+			Wait( .6f );
+			Assert.True( window.Controls[ "ResetButton" ].Visible );
+			Click( window, "Bad1" );
+			Wait( .6f );
+			Assert.True( window.Controls[ "Bad1" ].Visible );
+			Click( window, "ResetButton\\ResetButton" );
+			window = Opened( "DinamitPuzzle" );
+			Assert.True( window.Controls[ "Bad1" ].Enable );
+			Assert.False( window.Controls[ "ResetButton" ].Visible );
+			Assert.Empty( reports );
 		}
 
 		[Fact]
 		public void FifteenSlidBackFromEveryOpener()
 		{
 			StartLevel();
-			try
+			string[][] openers = new string[][] {
+				new string[] { "wnd:FifteensPuzzle", "FifteenPuzzle.gui" },
+				new string[] { "FifteenPuzzle FifteenProvodkaPuzzle.gui", "FifteenProvodkaPuzzle.gui" },
+				new string[] { "wnd:FifteensUFOPuzzle", "FifteenUFOPuzzle.gui" },
+				new string[] { "wnd:SapfirSunduk", "SapfirSundukPuzzle.gui" } };
+			foreach( string[] opener in openers )
 			{
-				string[][] openers = new string[][] {
-					new string[] { "wnd:FifteensPuzzle", "FifteenPuzzle.gui" },
-					new string[] { "FifteenPuzzle FifteenProvodkaPuzzle.gui", "FifteenProvodkaPuzzle.gui" },
-					new string[] { "wnd:FifteensUFOPuzzle", "FifteenUFOPuzzle.gui" },
-					new string[] { "wnd:SapfirSunduk", "SapfirSundukPuzzle.gui" } };
-				foreach( string[] opener in openers )
-				{
-					reports.Clear();
-					SolveSlider( Open( opener[ 0 ], "FifteenPuzzle" ), opener[ 1 ], 80, .25f );
-					AssertReport( "FifteenPuzzleComplete" );
-				}
-			}
-			finally
-			{
-				Stop();
+				reports.Clear();
+				SolveSlider( Open( opener[ 0 ], "FifteenPuzzle" ), opener[ 1 ], 80, .25f );
+				AssertReports( "FifteenPuzzleComplete" );
 			}
 		}
 
@@ -496,29 +322,22 @@ namespace Tests.Game
 		public void FreskaPartsTurnedUpright()
 		{
 			StartLevel();
-			try
+			Control window = Open( "FreskaPuzzle ProvodaPuzzle.gui", "ProvodaPuzzle" );
+			List<Control> turns = new List<Control>();
+			for( int n = 1; n <= 4; n++ )
 			{
-				Control window = Open( "FreskaPuzzle ProvodaPuzzle.gui", "ProvodaPuzzle" );
-				List<Control> turns = new List<Control>();
-				for( int n = 1; n <= 4; n++ )
-				{
-					Control part = window.Controls[ "Part" + n ];
-					for( float angle = (float)part.UserData; angle % 360 != 0; angle += 90 )
-						turns.Add( part );
-				}
-				if( turns.Count == 0 )
-					turns.AddRange( new Control[] { window.Controls[ "Part1" ], window.Controls[ "Part1" ], window.Controls[ "Part1" ], window.Controls[ "Part1" ] } );
-				foreach( Control part in turns )
-				{
-					StartTests.Click( app, part );
-					Wait( .5f );
-				}
-				AssertReport( "ProvodaPuzzleComplete" );
+				Control part = window.Controls[ "Part" + n ];
+				for( float angle = (float)part.UserData; angle % 360 != 0; angle += 90 )
+					turns.Add( part );
 			}
-			finally
+			if( turns.Count == 0 )
+				turns.AddRange( new Control[] { window.Controls[ "Part1" ], window.Controls[ "Part1" ], window.Controls[ "Part1" ], window.Controls[ "Part1" ] } );
+			foreach( Control part in turns )
 			{
-				Stop();
+				Click( part );
+				Wait( .5f );
 			}
+			AssertReports( "ProvodaPuzzleComplete" );
 		}
 
 		void Pair( Control window, int geisha, int samurai )
@@ -532,90 +351,62 @@ namespace Tests.Game
 		public void GirlEachGeishaToHerSamurai()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "GirlPuzzle", "GirlPuzzle" );
-				// While carried, a geisha stays under the cursor.
-				Click( window, "Geisha1" );
-				app.DoMouseMove( new Vec2( .5f, .5f ) );
-				StartTests.Frames( app, 1 );
-				Assert.True( ( window.Controls[ "Geisha1" ].GetScreenRectangle().GetCenter() - new Vec2( .5f, .5f ) ).Length() < .001f );
-				Click( window, "Samurai1" );
-				Pair( window, 2, 2 );
-				Pair( window, 3, 3 );
-				Assert.False( window.Controls[ "Error" ].Visible );
-				AssertReport( "GirlPuzzleComplete" );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "GirlPuzzle", "GirlPuzzle" );
+			// While carried, a geisha stays under the cursor.
+			Click( window, "Geisha1" );
+			app.DoMouseMove( new Vec2( .5f, .5f ) );
+			Frames( 1 );
+			Assert.True( ( window.Controls[ "Geisha1" ].GetScreenRectangle().GetCenter() - new Vec2( .5f, .5f ) ).Length() < .001f );
+			Click( window, "Samurai1" );
+			Pair( window, 2, 2 );
+			Pair( window, 3, 3 );
+			Assert.False( window.Controls[ "Error" ].Visible );
+			AssertReports( "GirlPuzzleComplete" );
 		}
 
 		[Fact]
 		public void GirlWrongPairsOfferResetWhichReportsReset()
 		{
 			StartLevel();
-			try
-			{
-				Control window = Open( "GirlPuzzle", "GirlPuzzle" );
-				Pair( window, 1, 2 );
-				Pair( window, 2, 1 );
-				Pair( window, 3, 3 );
-				Wait( 1 );
-				Assert.True( window.Controls[ "Error" ].Visible );
-				Click( window, "Error\\ResetButton" );
-				Wait( .5f );
-				Assert.Equal( new string[] { "GirlPuzzleReset" }, reports.ToArray() );
-			}
-			finally
-			{
-				Stop();
-			}
+			Control window = Open( "GirlPuzzle", "GirlPuzzle" );
+			Pair( window, 1, 2 );
+			Pair( window, 2, 1 );
+			Pair( window, 3, 3 );
+			Wait( 1 );
+			Assert.True( window.Controls[ "Error" ].Visible );
+			Click( window, "Error\\ResetButton" );
+			Wait( .5f );
+			Assert.Equal( new string[] { "GirlPuzzleReset" }, reports.ToArray() );
 		}
 
 		[Fact]
 		public void GoldCoinsClickedAway()
 		{
 			StartLevel();
-			try
+			Control window = Open( "GoldCoinsPuzzle", "GoldCoinsPuzzle" );
+			for( int n = 1; n <= 4; n++ )
 			{
-				Control window = Open( "GoldCoinsPuzzle", "GoldCoinsPuzzle" );
-				for( int n = 1; n <= 4; n++ )
-				{
-					Click( window, "Bad" + n );
-					Wait( .6f );
-				}
-				AssertReport( "GoldCoinsPuzzleComplete" );
+				Click( window, "Bad" + n );
+				Wait( .6f );
 			}
-			finally
-			{
-				Stop();
-			}
+			AssertReports( "GoldCoinsPuzzleComplete" );
 		}
 
 		[Fact]
 		public void EasyModeSkipButtonSolvesAndClosedUnsolvedReportsThePlainName()
 		{
-			StartLevel( true );
-			try
-			{
-				Control window = Open( "GoldCoinsPuzzle", "GoldCoinsPuzzle" );
-				Assert.True( window.Controls[ "SkipButton" ].Visible );
-				Assert.False( window.Controls[ "SkipButton" ].Enable );
-				Wait( 10.5f );
-				Click( window, "SkipButton" );
-				AssertReport( "GoldCoinsPuzzleComplete" );
-				Assert.Equal( 1, GameMap.Instance.HelpUsed );
-				reports.Clear();
-				window = Open( "wnd:Chemodan", "ChemodanPuzzle" );
-				Click( window, "Close" );
-				AssertReport( "ChemodanPuzzle" );
-			}
-			finally
-			{
-				Stop();
-			}
+			StartLevel( "Level1", true );
+			Control window = Open( "GoldCoinsPuzzle", "GoldCoinsPuzzle" );
+			Assert.True( window.Controls[ "SkipButton" ].Visible );
+			Assert.False( window.Controls[ "SkipButton" ].Enable );
+			Wait( 10.5f );
+			Click( window, "SkipButton" );
+			AssertReports( "GoldCoinsPuzzleComplete" );
+			Assert.Equal( 1, GameMap.Instance.HelpUsed );
+			reports.Clear();
+			window = Open( "wnd:Chemodan", "ChemodanPuzzle" );
+			Click( window, "Close" );
+			AssertReports( "ChemodanPuzzle" );
 		}
 	}
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Engine;
 using Engine.MathEx;
 using Engine.UISystem;
-using GameCommon;
 using GameEntities;
 using Game;
 using Xunit;
@@ -14,68 +12,8 @@ namespace Tests.Game
 	/// Puzzles, part 2: each opened in its level the way the level opens it, solved with a player's
 	/// clicks and drags, and checked by the report that reaches the level through GameMap.
 	/// </summary>
-	public class Puzzles8Tests : IDisposable
+	public class Puzzles8Tests : PuzzleTest
 	{
-		GameEngineApp app;
-		List<string> reports = new List<string>();
-
-		/// <summary>Loads the level, then opens the puzzle by a screen message ("wnd:X") or a console command, and waits out its fade-in.</summary>
-		T Open<T>( string level, string opener, bool easyMode = false ) where T : PuzzleTemplate
-		{
-			app = StartTests.StartToMainMenu();
-			app.EasyMode = easyMode;
-			app.SetNeedMapLoad( "Maps\\" + level + "\\Map.map" );
-			StartTests.Frames( app, 3 );
-			GameMap.Instance.DialogClosed += delegate( GameMap map, string name ) { reports.Add( name ); };
-			if( opener.StartsWith( "wnd:" ) )
-				GameMap.Instance.AddScreenMessage( opener );
-			else
-				EngineConsole.Instance.ExecuteString( opener );
-			StartTests.Frames( app, 15 );
-			T window = StartTests.Find<T>( app.ControlManager );
-			Assert.NotNull( window );
-			Assert.Equal( WindowStatus.WindowShown, window.Status );
-			return window;
-		}
-
-		static Control Child( Control window, string path )
-		{
-			Control control = window.Controls[ path ];
-			Assert.NotNull( control );
-			return control;
-		}
-
-		void Click( Control window, string path )
-		{
-			StartTests.Click( app, Child( window, path ) );
-		}
-
-		/// <summary>A click where the mouse is now, or after moving it to a point.</summary>
-		void ClickAt( Vec2 point )
-		{
-			app.DoMouseMove( point );
-			app.DoMouseDown( EMouseButtons.Left );
-			app.DoMouseUp( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-		}
-
-		/// <summary>Frames until the report arrives (a minute of game time at most); the window must report once.</summary>
-		void AssertReport( string name )
-		{
-			for( int n = 0; n < 1200 && !reports.Contains( name ); n++ )
-				app.DoTick( .05f );
-			StartTests.Frames( app, 2 );
-			Assert.Equal( new string[] { name }, reports.FindAll( delegate( string r ) { return r.StartsWith( name.Replace( "Complete", "" ) ); } ) );
-		}
-
-		public void Dispose()
-		{
-			if( app == null )
-				return;
-			app.SetNeedExit();
-			app.Run();
-		}
-
 		/// <summary>A timing puzzle: start the arrow and press OK while it is on the current mark.</summary>
 		void StopOnMark( Control window, string start, string ok, string finishPrefix )
 		{
@@ -102,48 +40,52 @@ namespace Tests.Game
 		[Fact]
 		public void KaminBakesThreeBuns()
 		{
-			Control window = Open<KaminWindow>( "Level3", "wnd:Kamin" ).Controls[ "KaminPuzzle" ];
+			StartLevel( "Level3" );
+			Control window = Open<KaminWindow>( "wnd:Kamin", "KaminPuzzle" );
 			for( int bun = 0; bun < 3; bun++ )
 				StopOnMark( window, "buttonFire", "buttonOk", "Finish" );
-			AssertReport( "KaminPuzzleComplete" );
+			AssertReportOnce( "KaminPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KaminMissOffersAResetThatStartsOver()
 		{
-			Control window = Open<KaminWindow>( "Level3", "wnd:Kamin" ).Controls[ "KaminPuzzle" ];
+			StartLevel( "Level3" );
+			Control window = Open<KaminWindow>( "wnd:Kamin", "KaminPuzzle" );
 			Click( window, "buttonFire" );
 			Click( window, "buttonOk" );
-			StartTests.Frames( app, 12 );
+			Frames( 12 );
 			Click( window, "ResetButton\\ResetButton" );
-			StartTests.Frames( app, 15 );
-			KaminWindow again = StartTests.Find<KaminWindow>( app.ControlManager );
+			Frames( 15 );
+			KaminWindow again = Find<KaminWindow>();
 			Assert.NotSame( window.Parent, again );
 			window = again.Controls[ "KaminPuzzle" ];
 			for( int bun = 0; bun < 3; bun++ )
 				StopOnMark( window, "buttonFire", "buttonOk", "Finish" );
-			AssertReport( "KaminPuzzleComplete" );
+			AssertReportOnce( "KaminPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KislorodFillsFiveBubbles()
 		{
-			Control window = Open<KislorodWindow>( "Level11", "KislorodPuzzle" ).Controls[ "KislorodPuzzle" ];
+			StartLevel( "Level11" );
+			Control window = Open<KislorodWindow>( "KislorodPuzzle", "KislorodPuzzle" );
 			for( int bubble = 0; bubble < 5; bubble++ )
 				StopOnMark( window, "Start", "Ok", "Finish" );
-			AssertReport( "KislorodPuzzleComplete" );
+			AssertReportOnce( "KislorodPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KislorodSkipButtonOfEasyModeSolvesIt()
 		{
-			Control window = Open<KislorodWindow>( "Level11", "KislorodPuzzle", true ).Controls[ "KislorodPuzzle" ];
+			StartLevel( "Level11", true );
+			Control window = Open<KislorodWindow>( "KislorodPuzzle", "KislorodPuzzle" );
 			Control skip = Child( window, "SkipButton" );
 			Assert.True( skip.Visible );
-			StartTests.Frames( app, 220 );
+			Frames( 220 );
 			Assert.True( skip.Enable );
 			Click( window, "SkipButton" );
-			AssertReport( "KislorodPuzzleComplete" );
+			AssertReportOnce( "KislorodPuzzleComplete" );
 			Assert.Equal( 1, GameMap.Instance.HelpUsed );
 		}
 
@@ -152,7 +94,8 @@ namespace Tests.Game
 		{
 			// Level4 opens it so; its logic answers the report by running a designer method that the
 			// stand-in does not have yet, so the puzzle is played in Level1 here.
-			Control window = Open<KolbaWindow>( "Level1", "KolbaPuzzle" ).Controls[ "KolbaPuzzle" ];
+			StartLevel( "Level1" );
+			Control window = Open<KolbaWindow>( "KolbaPuzzle", "KolbaPuzzle" );
 			List<Rect> places = new List<Rect>();
 			for( int i = 0; i < 7; i++ )
 				places.Add( Child( window, "Kolba" + i ).GetScreenRectangle() );
@@ -165,175 +108,188 @@ namespace Tests.Game
 					continue;
 				Click( window, "Kolba" + i );
 				ClickAt( places[ i ].GetCenter() );
-				StartTests.Frames( app, 6 );
+				Frames( 6 );
 				Assert.True( Math.Abs( flask.GetScreenRectangle().Left - places[ i ].Left ) < .001f );
 			}
-			AssertReport( "KolbaPuzzleComplete" );
+			AssertReportOnce( "KolbaPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KosmonaftPartsInOrder()
 		{
-			Control window = Open<KosmonaftWindow>( "Level11", "KosmonaftPuzzle" ).Controls[ "KosmonaftPuzzle" ];
+			StartLevel( "Level11" );
+			Control window = Open<KosmonaftWindow>( "KosmonaftPuzzle", "KosmonaftPuzzle" );
 			for( int i = 1; i <= 6; i++ )
 				Click( window, "Part" + i );
-			AssertReport( "KosmonaftPuzzleComplete" );
+			AssertReportOnce( "KosmonaftPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KosmonaftWrongPartThenResetReopensIt()
 		{
-			Control window = Open<KosmonaftWindow>( "Level11", "KosmonaftPuzzle" ).Controls[ "KosmonaftPuzzle" ];
+			StartLevel( "Level11" );
+			Control window = Open<KosmonaftWindow>( "KosmonaftPuzzle", "KosmonaftPuzzle" );
 			Click( window, "Part2" );
-			StartTests.Frames( app, 12 );
+			Frames( 12 );
 			Assert.False( Child( window, "Info" ).Visible );
 			Click( window, "ResetButton\\ResetButton" );
-			StartTests.Frames( app, 15 );
-			KosmonaftWindow again = StartTests.Find<KosmonaftWindow>( app.ControlManager );
+			Frames( 15 );
+			KosmonaftWindow again = Find<KosmonaftWindow>();
 			Assert.NotSame( window.Parent, again );
 			Assert.Empty( reports );
 			window = again.Controls[ "KosmonaftPuzzle" ];
 			for( int i = 1; i <= 6; i++ )
 				Click( window, "Part" + i );
-			AssertReport( "KosmonaftPuzzleComplete" );
+			AssertReportOnce( "KosmonaftPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KremFindsTheHiddenBottle()
 		{
-			Control window = Open<KremWindow>( "Level4", "wnd:Krem" ).Controls[ "KremPuzzle" ];
+			StartLevel( "Level4" );
+			Control window = Open<KremWindow>( "wnd:Krem", "KremPuzzle" );
 			Click( window, "HiddenKrem" );
-			AssertReport( "KremPuzzleComplete" );
+			AssertReportOnce( "KremPuzzleComplete" );
 		}
 
 		[Fact]
 		public void LypaFindsEveryItem()
 		{
-			Control window = Open<LypaWindow>( "Level10", "LypaPuzzle" ).Controls[ "LypaPuzzle" ];
+			StartLevel( "Level10" );
+			Control window = Open<LypaWindow>( "LypaPuzzle", "LypaPuzzle" );
 			foreach( string kind in new string[] { "Kimano", "Nynchaki", "Star", "Passport", "Sword" } )
 			{
 				for( int i = 1; i <= 3; i++ )
 					Click( window, kind + "-0" + i );
 				Assert.False( Child( window, "ico_" + kind ).Enable );
 			}
-			AssertReport( "LypaPuzzleComplete" );
+			AssertReportOnce( "LypaPuzzleComplete" );
 		}
 
 		[Fact]
 		public void MagicRingTurnsBackToItsColours()
 		{
-			Control window = Open<MagicRingsWindow>( "Level1", "MagicRingsPuzzle MagicRingsOnePuzzle.gui" ).Controls[ "MagicRingsOnePuzzle" ];
+			StartLevel( "Level1" );
+			Control window = Open<MagicRingsWindow>( "MagicRingsPuzzle MagicRingsOnePuzzle.gui", "MagicRingsOnePuzzle" );
 			for( int turn = 0; turn < 6 && reports.Count == 0; turn++ )
 			{
 				Click( window, "right1" );
-				StartTests.Frames( app, 25 );
+				Frames( 25 );
 			}
-			AssertReport( "MagicRingsOnePuzzleComplete" );
+			AssertReportOnce( "MagicRingsOnePuzzleComplete" );
 		}
 
 		[Fact]
 		public void MozgMatchesEveryPairInTime()
 		{
-			Control window = Open<MozgWindow>( "Level4", "wnd:Mozg" ).Controls[ "MozgPuzzle" ];
+			StartLevel( "Level4" );
+			Control window = Open<MozgWindow>( "wnd:Mozg", "MozgPuzzle" );
 			for( int i = 0; i < 4; i++ )
 			{
 				Click( window, "Pair" + i + "0" );
 				Click( window, "Pair" + i + "1" );
 				Assert.True( Child( window, "Poloska" + i ).Visible );
 			}
-			AssertReport( "MozgPuzzleComplete" );
+			AssertReportOnce( "MozgPuzzleComplete" );
 		}
 
 		[Fact]
 		public void MemoryMismatchStartsTheRoundOver()
 		{
-			Control window = Open<MozgWindow>( "Level10", "MozgPuzzle MemoryPuzzle.gui" ).Controls[ "MemoryPuzzle" ];
+			StartLevel( "Level10" );
+			Control window = Open<MozgWindow>( "MozgPuzzle MemoryPuzzle.gui", "MemoryPuzzle" );
 			Click( window, "Pair00" );
 			Click( window, "Pair01" );
 			Click( window, "Pair10" );
 			Click( window, "Pair20" );
 			Assert.True( Child( window, "Time\\Error" ).Visible );
-			app.DoMouseMove( window.GetScreenRectangle().GetCenter() );
+			app.DoMouseMove( Centre( window ) );
 			Assert.False( Child( window, "Poloska0" ).Visible );
 			for( int i = 0; i < 6; i++ )
 			{
 				Click( window, "Pair" + i + "0" );
 				Click( window, "Pair" + i + "1" );
 			}
-			AssertReport( "MemoryPuzzleComplete" );
+			AssertReportOnce( "MemoryPuzzleComplete" );
 		}
 
 		[Fact]
 		public void MusicPlaysTheMelodyBack()
 		{
-			Control window = Open<MusicWindow>( "Level12", "MusicPuzzle PianoPuzzle.gui" ).Controls[ "PianoPuzzle" ];
+			StartLevel( "Level12" );
+			Control window = Open<MusicWindow>( "MusicPuzzle PianoPuzzle.gui", "PianoPuzzle" );
 			Click( window, "Start" );
 			Assert.True( Child( window, "Info" ).Visible );
 			foreach( string note in window.Text.Split( ' ' ) )
 				Click( window, note );
-			AssertReport( "PianoPuzzleComplete" );
+			AssertReportOnce( "PianoPuzzleComplete" );
 		}
 
 		[Fact]
 		public void OleniIcePathLeadsEveryDeerOut()
 		{
-			Control window = Open<OleniWindow>( "Level8", "wnd:OleniPuzzle" ).Controls[ "OleniPuzzle" ];
+			StartLevel( "Level8" );
+			Control window = Open<OleniWindow>( "wnd:OleniPuzzle", "OleniPuzzle" );
 			// Each floe is swapped with the water beside it.
 			foreach( string[] move in new string[][] { new string[] { "Ice4", "Water5" }, new string[] { "Ice5", "Water5" }, new string[] { "Ice6", "Water9" } } )
 			{
 				Click( window, move[ 0 ] );
 				Click( window, move[ 1 ] );
-				StartTests.Frames( app, 12 );
+				Frames( 12 );
 			}
-			AssertReport( "OleniPuzzleComplete" );
+			AssertReportOnce( "OleniPuzzleComplete" );
 		}
 
 		[Fact]
 		public void PicHorsePartsInOrder()
 		{
-			Control window = Open<PicHorseWindow>( "Level3", "PicHorsePuzzle" ).Controls[ "PicHorsePuzzle" ];
+			StartLevel( "Level3" );
+			Control window = Open<PicHorseWindow>( "PicHorsePuzzle", "PicHorsePuzzle" );
 			for( int i = 1; i <= 8; i++ )
 				Click( window, "Part" + i );
-			AssertReport( "PicHorsePuzzleComplete" );
+			AssertReportOnce( "PicHorsePuzzleComplete" );
 		}
 
 		[Fact]
 		public void PicHorseWrongPartThenResetStartsOver()
 		{
-			Control window = Open<PicHorseWindow>( "Level3", "PicHorsePuzzle" ).Controls[ "PicHorsePuzzle" ];
+			StartLevel( "Level3" );
+			Control window = Open<PicHorseWindow>( "PicHorsePuzzle", "PicHorsePuzzle" );
 			Click( window, "Part1" );
 			Click( window, "Part3" );
-			StartTests.Frames( app, 12 );
+			Frames( 12 );
 			Click( window, "ResetButton\\ResetButton" );
-			StartTests.Frames( app, 12 );
+			Frames( 12 );
 			Assert.True( Child( window, "Part1" ).Visible );
 			Assert.False( Child( window, "zPart1" ).Visible );
 			for( int i = 1; i <= 8; i++ )
 				Click( window, "Part" + i );
-			AssertReport( "PicHorsePuzzleComplete" );
+			AssertReportOnce( "PicHorsePuzzleComplete" );
 		}
 
 		[Fact]
 		public void KartinaPiecesDroppedOnTheirPlaces()
 		{
-			Control window = Open<KartinaWindow>( "Level7", "wnd:KartinaPuzzle" ).Controls[ "KartinaPuzzle" ];
-			Assert.NotNull( StartTests.Find<MolbertBGWindow>( app.ControlManager ) );
+			StartLevel( "Level7" );
+			Control window = Open<KartinaWindow>( "wnd:KartinaPuzzle", "KartinaPuzzle" );
+			Assert.NotNull( Find<MolbertBGWindow>() );
 			foreach( string piece in new string[] { "Sun", "Tree", "House", "Cloud", "Bird", "Boat", "Flower", "Moon" } )
 			{
 				Click( window, piece + "_ico" );
-				ClickAt( Child( window, piece ).GetScreenRectangle().GetCenter() );
+				ClickAt( Centre( Child( window, piece ) ) );
 				Assert.False( Child( window, piece + "_ico" ).Visible );
 			}
-			AssertReport( "KartinaPuzzleComplete" );
+			AssertReportOnce( "KartinaPuzzleComplete" );
 		}
 
 		[Fact]
 		public void KartinaClosedUnsolvedReportsOnce()
 		{
-			Control window = Open<KartinaWindow>( "Level7", "wnd:KartinaPuzzle" ).Controls[ "KartinaPuzzle" ];
+			StartLevel( "Level7" );
+			Control window = Open<KartinaWindow>( "wnd:KartinaPuzzle", "KartinaPuzzle" );
 			Click( window, "Close" );
-			AssertReport( "KartinaPuzzle" );
-			Assert.Null( StartTests.Find<MolbertBGWindow>( app.ControlManager ) );
+			AssertReportOnce( "KartinaPuzzle" );
+			Assert.Null( Find<MolbertBGWindow>() );
 		}
 	}
 }

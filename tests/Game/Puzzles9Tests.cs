@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
-using Engine;
 using Engine.MathEx;
 using Engine.UISystem;
 using Game;
-using GameCommon;
-using GameEntities;
 using Xunit;
 
 namespace Tests.Game
@@ -15,98 +11,17 @@ namespace Tests.Game
 	/// "wnd:" screen message), solved with the player's clicks and drags, and the report that
 	/// reaches the level logic through GameMap's DialogClosed event.
 	/// </summary>
-	public class Puzzles9Tests : IDisposable
+	public class Puzzles9Tests : PuzzleTest
 	{
-		GameEngineApp app;
-		HiddenObjectGameWindow level;
-		PuzzleTemplate puzzle;
-		List<string> reports = new List<string>();
-
 		public Puzzles9Tests()
 		{
-			Start( false );
-		}
-
-		void Start( bool easyMode )
-		{
-			app = StartTests.StartToMainMenu();
-			StartTests.Find<HOMainMenuWindow>( app.ControlManager ).SetShouldDetach();
-			app.EasyMode = easyMode;
-			app.SetNeedMapLoad( "Maps\\Level1\\Map.map" );
-			StartTests.Frames( app, 3 );
-			level = StartTests.Find<HiddenObjectGameWindow>( app.ControlManager );
-			Assert.NotNull( level );
-			GameMap.Instance.DialogClosed += delegate( GameMap map, string name ) { reports.Add( name ); };
-		}
-
-		/// <summary>The program ends after each test, passed or failed.</summary>
-		public void Dispose()
-		{
-			app.SetNeedExit();
-			app.Run();
-		}
-
-		/// <summary>Opens a puzzle the way a level does and waits for its fade-in; returns its layout's root.</summary>
-		Control Open( string command, string root )
-		{
-			if( command.StartsWith( "wnd:" ) )
-				GameMap.Instance.AddScreenMessage( command );
-			else
-				EngineConsole.Instance.ExecuteString( command );
-			return Opened( root );
-		}
-
-		/// <summary>The puzzle that has just opened, after its fade-in; returns its layout's root.</summary>
-		Control Opened( string root )
-		{
-			StartTests.Frames( app, 14 );
-			puzzle = StartTests.Find<PuzzleTemplate>( level );
-			Assert.NotNull( puzzle );
-			Assert.Equal( WindowStatus.WindowShown, puzzle.Status );
-			Control window = puzzle.Controls[ root ];
-			Assert.NotNull( window );
-			return window;
-		}
-
-		void Wait( float seconds )
-		{
-			StartTests.Frames( app, (int)Math.Ceiling( seconds / .05f ) );
-		}
-
-		void Click( Control window, string name )
-		{
-			StartTests.Click( app, window.Controls[ name ] );
-		}
-
-		static Vec2 Centre( Control control )
-		{
-			return control.GetScreenRectangle().GetCenter();
+			StartLevel();
 		}
 
 		/// <summary>Presses on a control, moves the mouse by an offset (screen units) and lets go.</summary>
 		void DragBy( Control control, Vec2 offset )
 		{
-			Vec2 from = Centre( control );
-			app.DoMouseMove( from );
-			app.DoMouseDown( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-			app.DoMouseMove( from + offset );
-			StartTests.Frames( app, 1 );
-			app.DoMouseUp( EMouseButtons.Left );
-			StartTests.Frames( app, 1 );
-		}
-
-		void Drag( Control window, string from, string to )
-		{
-			DragBy( window.Controls[ from ], Centre( window.Controls[ to ] ) - Centre( window.Controls[ from ] ) );
-		}
-
-		/// <summary>Waits out the closing fade and checks the reports the level got.</summary>
-		void AssertReports( params string[] expected )
-		{
-			Wait( 3 );
-			Assert.Equal( expected, reports.ToArray() );
-			Assert.Null( StartTests.Find<PuzzleTemplate>( level ) );
+			Drag( control, Centre( control ) + offset );
 		}
 
 		float X( Control window, string name )
@@ -127,7 +42,7 @@ namespace Tests.Game
 					float x = X( window, "Strelka" );
 					if( x >= target.Position.Value.X && x <= target.Position.Value.X + target.Size.Value.X * .8f )
 						break;
-					StartTests.Frames( app, 1 );
+					Frames( 1 );
 				}
 				Click( window, "Ok" );
 				Assert.True( window.Controls[ "Zmeia" + hit ].Visible );
@@ -138,8 +53,7 @@ namespace Tests.Game
 		[Fact]
 		public void PoisonClosedReportsPlainThenEasyModeSkipSolves()
 		{
-			Dispose();
-			Start( true );
+			StartLevel( "Level1", true );
 			Control window = Open( "PoisonPuzzle", "PoisonPuzzle" );
 			Click( window, "Close" );
 			Wait( 1 );
@@ -241,7 +155,7 @@ namespace Tests.Game
 				{
 					if( piece.Name.StartsWith( "Piece" ) && piece.Position.Value == below )
 					{
-						StartTests.Click( app, piece );
+						Click( piece );
 						break;
 					}
 				}
@@ -302,7 +216,7 @@ namespace Tests.Game
 			Control window = Open( "wnd:VolkTrap", "VolkTrapPuzzle" );
 			Click( window, "Start" );
 			for( int n = 0; n < 400 && Math.Abs( X( window, "Kletka" ) - X( window, "Volk" ) ) >= 10; n++ )
-				StartTests.Frames( app, 1 );
+				Frames( 1 );
 			Click( window, "Ok" );
 			Wait( 3 );
 			AssertReports( "VolkTrapPuzzleComplete" );
@@ -403,14 +317,11 @@ namespace Tests.Game
 				{
 					while( Math.Abs( Math.Abs( angles[ locked ] ) - marks[ locked ] ) > 6 )
 					{
-						StartTests.Frames( app, 1 );
+						Frames( 1 );
 						frame();
 					}
 					Assert.False( window.Controls[ "Error" ].Visible );
-					app.DoMouseMove( Centre( window.Controls[ "ok" ] ) );
-					app.DoMouseDown( EMouseButtons.Left );
-					app.DoMouseUp( EMouseButtons.Left );
-					StartTests.Frames( app, 1 );
+					ClickAt( Centre( window.Controls[ "ok" ] ) );
 					frame();
 				}
 				AssertReports( opener[ 1 ] + "Complete" );

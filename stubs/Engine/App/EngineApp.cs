@@ -98,7 +98,8 @@ namespace Engine
 		{
 			if( !created && !Create() )
 				return;
-			if( window == null )
+			// Exit was asked for before the loop started: the window is never shown.
+			if( window == null || needExit )
 			{
 				// Without a window the ticks run on a plain loop.
 				Stopwatch watch = Stopwatch.StartNew();

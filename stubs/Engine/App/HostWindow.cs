@@ -157,22 +157,8 @@ namespace Engine
 			case GuiRenderer.ItemType.Text:
 				{
 					System.Drawing.Font font = item.Font.GetSystemFont( height );
-					StringFormat format = new StringFormat( StringFormat.GenericTypographic );
-					format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap;
-					SizeF size = graphics.MeasureString( item.Text, font, new PointF( 0, 0 ), format );
-					float x = item.Start.X * width;
-					float y = item.Start.Y * height;
-					float lineHeight = item.Font.Height * height;
-					if( item.HorizontalAlign == HorizontalAlign.Center )
-						x -= size.Width * 0.5f;
-					else if( item.HorizontalAlign == HorizontalAlign.Right )
-						x -= size.Width;
-					if( item.VerticalAlign == VerticalAlign.Center )
-						y -= lineHeight * 0.5f;
-					else if( item.VerticalAlign == VerticalAlign.Bottom )
-						y -= lineHeight;
-					using( SolidBrush brush = new SolidBrush( ToColor( item.Color ) ) )
-						graphics.DrawString( item.Text, font, brush, x, y, format );
+					using( StringFormat format = new StringFormat( StringFormat.GenericTypographic ) )
+						DrawText( graphics, item, font, format, width, height );
 				}
 				break;
 
@@ -192,6 +178,25 @@ namespace Engine
 		/// gives the corners and the texture coordinates: top left, top right, bottom left), which
 		/// is how rotated rectangles come; untextured ones are filled in their first vertex's colour.
 		/// </summary>
+		static void DrawText( Graphics graphics, GuiRenderer.Item item, System.Drawing.Font font, StringFormat format, int width, int height )
+		{
+			format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap;
+			SizeF size = graphics.MeasureString( item.Text, font, new PointF( 0, 0 ), format );
+			float x = item.Start.X * width;
+			float y = item.Start.Y * height;
+			float lineHeight = item.Font.Height * height;
+			if( item.HorizontalAlign == HorizontalAlign.Center )
+				x -= size.Width * 0.5f;
+			else if( item.HorizontalAlign == HorizontalAlign.Right )
+				x -= size.Width;
+			if( item.VerticalAlign == VerticalAlign.Center )
+				y -= lineHeight * 0.5f;
+			else if( item.VerticalAlign == VerticalAlign.Bottom )
+				y -= lineHeight;
+			using( SolidBrush brush = new SolidBrush( ToColor( item.Color ) ) )
+				graphics.DrawString( item.Text, font, brush, x, y, format );
+		}
+
 		static void DrawTriangles( Graphics graphics, GuiRenderer.Item item, int width, int height )
 		{
 			List<GuiRenderer.TriangleVertex> v = item.Vertices;

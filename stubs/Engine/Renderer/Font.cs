@@ -81,9 +81,11 @@ namespace Engine.Renderer
 			SizeF size;
 			lock( measureGraphics )
 			{
-				StringFormat format = StringFormat.GenericTypographic;
-				format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
-				size = measureGraphics.MeasureString( text, font, new PointF( 0, 0 ), format );
+				using( StringFormat format = new StringFormat( StringFormat.GenericTypographic ) )
+				{
+					format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+					size = measureGraphics.MeasureString( text, font, new PointF( 0, 0 ), format );
+				}
 			}
 			return size.Width / screen.X;
 		}
