@@ -31,7 +31,13 @@ namespace Game
 		public static float SoundVolume = .8f;
 		public static float _Gamma = 1;
 		public static bool ShowRealSystemCursor;
-		public static string CurrentProfileName = string.Empty;
+
+		/// <summary>The name of the current player profile (the profile manager keeps which one it is).</summary>
+		public static string CurrentProfileName
+		{
+			get { return HOUserProfileManager.CurrentUserName; }
+			set { HOUserProfileManager.CurrentUserName = value; }
+		}
 
 		public GameEngineApp()
 			: base( ApplicationTypes.Simulation )
@@ -80,7 +86,6 @@ namespace Game
 			if( !EntitySystemWorld.Init() )
 				return false;
 
-			CurrentProfileName = HOUserProfileManager.CurrentUserName;
 			ControlManager.Controls.Add( new SplashWindow() );
 			return true;
 		}

@@ -189,7 +189,7 @@ namespace Game
 				return false;
 			}
 			HOUserProfileManager.Instance.CreateUserProfile( ProfileName );
-			GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
+			GameEngineApp.CurrentProfileName = ProfileName;
 			return true;
 		}
 	}

@@ -16,7 +16,6 @@ namespace Game
 		protected override bool OK()
 		{
 			HOUserProfileManager.Instance.DeleteUserProfile( ProfileName );
-			GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 			return true;
 		}
 	}

@@ -36,7 +36,6 @@ namespace Game
 				else
 				{
 					HOUserProfileManager.Instance.ChangeUserName(oldName, ProfileName);
-					GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 				}
 			}
 

@@ -29,7 +29,6 @@ namespace Tests.Game
 						HOUserProfileManager.Instance.DeleteUserProfile( name );
 				}
 				HOUserProfileManager.Instance.SetCurrentUserProfile( current );
-				GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 			}
 		}
 
@@ -112,7 +111,6 @@ namespace Tests.Game
 		static void UseNewProfile( string name )
 		{
 			HOUserProfileManager.Instance.CreateUserProfile( name );
-			GameEngineApp.CurrentProfileName = HOUserProfileManager.CurrentUserName;
 		}
 
 		/// <summary>New game, the newspaper's Start, a mode flag: Level1 and its level window.</summary>

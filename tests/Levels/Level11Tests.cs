@@ -18,8 +18,6 @@ namespace Tests.Levels
 			HOCollected king = Create( "King", "KingLogic" );
 			HOCollected oil = Create( "l11_Neft_0", "OilCollectible" );
 			oil.Enabled = false;
-			//the objects stand behind the camera: clicks on the inventory don't hit them
-			oil.Position = new Vec3( -10, 0, 0 );
 
 			//the king asks for the saucer to be fuelled
 			king.OnClick();
@@ -34,8 +32,6 @@ namespace Tests.Levels
 			HOCollected ufo = Create( "UFO", "UfoPuzzleStages" );
 			HOCollected lamp = Create( "l11_Fonarik_0", "fonarick" );
 			lamp.Enabled = false;
-			ufo.Position = new Vec3( -10, 0, 0 );
-			lamp.Position = new Vec3( -10, 0, 0 );
 			ufo.Status = 9;
 			map.OnDialogClosed( "KosmonaftPuzzleComplete" );
 			Assert.Equal( 2, map.ProgressCurrent );

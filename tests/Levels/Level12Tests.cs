@@ -37,8 +37,6 @@ namespace Tests.Levels
 
 			//the android calibrated wants its system: the disks found and given end the level
 			HOCollected android = Create( "Dancer_Dest", "android_dest" );
-			//behind the camera: a click on the inventory does not hit it
-			android.Position = new Vec3( -10, 0, 0 );
 			android.Status = 6;
 			android.Enabled = false;
 			for( int n = 1; n <= 7; n++ )

@@ -10,24 +10,16 @@ namespace Tests.Levels
 	/// <summary>Level 13: the emperor's torn recipe, and the princess's cat with bow and pencil to the end of the game.</summary>
 	public class Level13Tests : LevelTest
 	{
-		/// <summary>An object of the level behind the camera, so that clicks on the inventory don't hit it.</summary>
-		static HOCollected Place( string name, string logicClass )
-		{
-			HOCollected obj = Create( name, logicClass );
-			obj.Position = new Vec3( -10, 0, 0 );
-			return obj;
-		}
-
 		[Fact]
 		public void TheRecipeAndThePrincesssCatEndTheGame()
 		{
 			GameMap map = LoadLevel( "Level13", 40 );
 			Assert.Equal( new object[] { "0", "00" }, Notes() );
-			HOCollected emperor = Place( "Imperator", "imperator" );
+			HOCollected emperor = Create( "Imperator", "imperator" );
 			HOCollected[] pieces = new HOCollected[ 7 ];
 			for( int n = 0; n < pieces.Length; n++ )
 			{
-				pieces[ n ] = Place( "l13_List0" + ( n + 1 ) + "_0", "listik" );
+				pieces[ n ] = Create( "l13_List0" + ( n + 1 ) + "_0", "listik" );
 				pieces[ n ].Enabled = false;
 			}
 
@@ -57,9 +49,9 @@ namespace Tests.Levels
 
 			//the cat given to the princess comes back to the inventory; with the bow and the pencil
 			//(in either order) it is the princess's again
-			HOCollected princess = Place( "Princess", "princess" );
-			HOCollected bow = Place( "l13_Babochka_0", "bantik" );
-			HOCollected pencil = Place( "l13_Cylinder03_0", "karandash" );
+			HOCollected princess = Create( "Princess", "princess" );
+			HOCollected bow = Create( "l13_Babochka_0", "bantik" );
+			HOCollected pencil = Create( "l13_Cylinder03_0", "karandash" );
 			princess.Status = 2;
 			princess.Enabled = false;
 			map.OnDialogClosed( "princess2a" );

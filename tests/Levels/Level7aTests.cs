@@ -16,8 +16,6 @@ namespace Tests.Levels
 			GameMap map = LoadLevel( "Level7a", 40 );
 			Assert.Equal( new object[] { "0", "00" }, Notes() );
 			HOCollected pump = Create( "l7a_nasos1_0", "nasos" );
-			//behind the camera: a click on the inventory does not hit it
-			pump.Position = new Vec3( -10, 0, 0 );
 			string[] names = { "l7a_Pryjinka01_0", "l7a_Pryjinka02_0", "l7a_Pryjinka03_0", "l7a_Pryjinka04_0",
 				"l7a_Pryjinka05_0", "l7a_Gvozd01_0", "l7a_Gvozd02_0", "l7a_Gvozd03_0" };
 			HOCollected[] parts = new HOCollected[ names.Length ];

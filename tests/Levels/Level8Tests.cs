@@ -10,21 +10,13 @@ namespace Tests.Levels
 	/// <summary>Level 8: the chukchi's plea, Santa's three fir trees and their puzzles, and the bear's telescope to the next level.</summary>
 	public class Level8Tests : LevelTest
 	{
-		/// <summary>An object of the level behind the camera, so that clicks on the inventory don't hit it.</summary>
-		static HOCollected Place( string name, string logicClass )
-		{
-			HOCollected obj = Create( name, logicClass );
-			obj.Position = new Vec3( -10, 0, 0 );
-			return obj;
-		}
-
 		[Fact]
 		public void TheChukchiTheFirTreesAndTheBearLeadToTheNextLevel()
 		{
 			GameMap map = LoadLevel( "Level8", 60 );
 			Assert.Equal( new object[] { "0", "00", "a1", "a2", "a3", "a4" }, Notes() );
-			HOCollected chukchi = Place( "Chykcha", "chukcha" );
-			HOCollected shovel = Place( "l8_Lopata_0", null );
+			HOCollected chukchi = Create( "Chykcha", "chukcha" );
+			HOCollected shovel = Create( "l8_Lopata_0", null );
 			shovel.Enabled = false;
 
 			//the chukchi, frozen in, asks for a shovel
@@ -38,9 +30,9 @@ namespace Tests.Levels
 			Assert.Contains( "b3", Notes() );
 
 			//Santa wants his trees lit: each opens its lights puzzle, whose restart opens it anew
-			HOCollected tree1 = Place( "l8_EL01_0", "el1" );
-			HOCollected tree2 = Place( "l8_EL02_0", "el2" );
-			HOCollected tree3 = Place( "l8_EL_0", "el3" );
+			HOCollected tree1 = Create( "l8_EL01_0", "el1" );
+			HOCollected tree2 = Create( "l8_EL02_0", "el2" );
+			HOCollected tree3 = Create( "l8_EL_0", "el3" );
 			tree1.Enabled = false;
 			map.OnDialogClosed( "santa2a" );
 			Assert.Equal( 2, map.ProgressCurrent );
@@ -71,11 +63,11 @@ namespace Tests.Levels
 			Assert.DoesNotContain( "n3", Notes() );
 
 			//the bear's things found, the telescope given ends the level
-			HOCollected bear = Place( "Medved", "medved" );
+			HOCollected bear = Create( "Medved", "medved" );
 			bear.Status = 4;
 			bear.Enabled = false;
 			foreach( string name in new string[] { "l8_Globus_0", "l8_Teleskop_0", "l8_lineika_0", "l8_Lypa_0", "l8_Kompas_0" } )
-				Place( name, "for_medved2" ).OnClick();
+				Create( name, "for_medved2" ).OnClick();
 			Assert.Equal( 10, map.ProgressCurrent );
 			Assert.True( bear.Enabled );
 			Frames( 40 );
