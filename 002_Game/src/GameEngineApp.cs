@@ -55,10 +55,16 @@ namespace Game
 			get { return ScreenControlManager; }
 		}
 
+		/// <summary>The mode chosen for new levels; while a level is loaded, that level's own (kept in its saves).</summary>
 		public bool EasyMode
 		{
-			get { return easyMode; }
-			set { easyMode = value; }
+			get { return GameMap.Instance != null ? GameMap.Instance.EasyMode : easyMode; }
+			set
+			{
+				easyMode = value;
+				if( GameMap.Instance != null )
+					GameMap.Instance.EasyMode = value;
+			}
 		}
 
 		/// <summary>The debug keys of the level window; off in the game.</summary>
