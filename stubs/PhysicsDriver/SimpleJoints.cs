@@ -1,7 +1,8 @@
 // Stand-in for the engine's physics driver: its joints and their axes. A joint breaks when the
 // bodies it joins are pushed apart by a force or torque above its break limits; a rotation axis
-// measures the turn of the second body against the first, and drives that turn to a desired
-// velocity for the motors.
+// measures the turn of the first body against the second, and drives that turn to a desired
+// velocity for the motors. Its sign is the one GearedMotor's torques imply (+ on the first body,
+// - on the second).
 using System;
 using Engine.MathEx;
 using Engine.PhysicsSystem;
@@ -27,12 +28,12 @@ namespace PhysicsDriver
 		Radian desiredVelocity;
 		float desiredMaxTorque;
 
-		/// <summary>The turn of the second body against the first about this axis.</summary>
+		/// <summary>The turn of the first body against the second about this axis.</summary>
 		public override Radian Angle
 		{
 			get
 			{
-				Quat relative = Joint.Body1.Rotation.GetInverse() * Joint.Body2.Rotation;
+				Quat relative = Joint.Body2.Rotation.GetInverse() * Joint.Body1.Rotation;
 				Vec3 axis = Direction;
 				float sin = relative.X * axis.X + relative.Y * axis.Y + relative.Z * axis.Z;
 				return new Radian( 2 * (float)Math.Atan2( sin, relative.W ) );
@@ -43,7 +44,7 @@ namespace PhysicsDriver
 		{
 			get
 			{
-				Vec3 relative = Joint.Body2.AngularVelocity - Joint.Body1.AngularVelocity;
+				Vec3 relative = Joint.Body1.AngularVelocity - Joint.Body2.AngularVelocity;
 				return new Radian( relative.X * Direction.X + relative.Y * Direction.Y + relative.Z * Direction.Z );
 			}
 		}
@@ -62,14 +63,14 @@ namespace PhysicsDriver
 				SimplePhysicsWorld.Instance.drivenAxes.Add( this );
 		}
 
-		/// <summary>Turns the second body about the axis at the desired velocity.</summary>
+		/// <summary>Turns the second body about the axis so that the axis turns at the desired velocity.</summary>
 		internal void ApplyDesiredVelocity()
 		{
 			Body body = Joint.Body2;
 			if( Joint.Broken || !Joint.PushedToWorld || body.Static )
 				return;
 			float change = (float)desiredVelocity - (float)Velocity;
-			body.AngularVelocity += Direction * change;
+			body.AngularVelocity -= Direction * change;
 		}
 	}
 

@@ -112,7 +112,7 @@ namespace Tests.Physics
 		}
 
 		[Fact]
-		public void ServoAndGearedMotorsTurnTheirJointInAStep()
+		public void ServoSettlesOnItsAngleAndGearedMotorOnThrottleTimesMaxVelocity()
 		{
 			Body body1 = CreateSphereBody( Vec3.Zero, 1 );
 			body1.Static = true;
@@ -124,19 +124,23 @@ namespace Tests.Physics
 
 			ServoMotor servo = World.CreateServoMotor( hinge, hinge.Axis );
 			servo.DesiredAngle = new Degree( 90 ).InRadians();
+			servo.ODE_VelocityMultiplier = 5;
 			servo.PushedToWorld = true;
-			Step( 1 );
-			Assert.True( body2.AngularVelocity.Z > 1, body2.AngularVelocity.ToString() );
+			Step( 180 );
+			Assert.Equal( new Degree( 90 ).InRadians(), (float)hinge.Axis.Angle, 2 );
 			servo.Enabled = false;
 			servo.Dispose();
 			body2.AngularVelocity = Vec3.Zero;
 
 			GearedMotor geared = World.CreateGearedMotor( hinge, hinge.Axis );
 			geared.MaxTorque = 10;
-			geared.Throttle = 1;
+			geared.MaxVelocity = new Radian( 2 );
+			geared.Throttle = .5f;
 			geared.PushedToWorld = true;
 			Step( 1 );
-			Assert.True( body2.AngularVelocity.Z < 0, body2.AngularVelocity.ToString() );
+			Assert.True( (float)hinge.Axis.Velocity > 0, hinge.Axis.Velocity.ToString() );
+			Step( 90 );
+			Assert.Equal( 1, (float)hinge.Axis.Velocity, 1 );
 			geared.Dispose();
 			body1.Dispose();
 			body2.Dispose();
@@ -153,7 +157,7 @@ namespace Tests.Physics
 				"\t\tshape\n\t\t{\n\t\t\ttype = box\n\t\t\tdimensions = \"1 2 3\"\n\t\t\tcontactGroup = collision\n\t\t}\n\t}\n" +
 				"\tbody frame\n\t{\n\t\tshape\n\t\t{\n\t\t\ttype = sphere\n\t\t\tcontactGroup = noContact\n\t\t}\n\t}\n" +
 				"\tjoint axle\n\t{\n\t\ttype = hinge\n\t\tbody1 = frame\n\t\tbody2 = wheel\n\t}\n" +
-				"\tmotor drive\n\t{\n\t\ttype = servo\n\t\tjoint = axle\n\t\tjointAxis = 0\n\t}\n}\n" );
+				"\tmotor drive\n\t{\n\t\ttype = servo\n\t\tjoint = axle\n\t\tjointAxis = 1\n\t}\n}\n" );
 			try
 			{
 				PhysicsModel model = World.LoadPhysicsModel( fileName );
