@@ -24,12 +24,20 @@ namespace Game
 		string needMapLoadName;
 		string needWorldLoadName;
 		float fadeOutRemaining = -1;
-		bool easyMode;
-		bool usePostEffects = true;
+		[Config( "Game", "easyMode" )]
+		static bool easyMode;
+		[Config( "Game", "usePostEffects" )]
+		static bool usePostEffects = true;
+		[Config( "Game", "cheats" )]
+		static bool cheats;
 
+		[Config( "Game", "musicVolume" )]
 		public static float MusicVolume = .8f;
+		[Config( "Game", "soundVolume" )]
 		public static float SoundVolume = .8f;
+		[Config( "Game", "gamma" )]
 		public static float _Gamma = 1;
+		[Config( "Game", "showRealSystemCursor" )]
 		public static bool ShowRealSystemCursor;
 
 		/// <summary>The name of the current player profile (the profile manager keeps which one it is).</summary>
@@ -67,10 +75,10 @@ namespace Game
 			}
 		}
 
-		/// <summary>The debug keys of the level window; off in the game.</summary>
+		/// <summary>The debug keys of the level and puzzle windows; off unless the user's configuration turns them on.</summary>
 		public bool Cheats
 		{
-			get { return false; }
+			get { return cheats; }
 		}
 
 		public bool UsePostEffects

@@ -15,11 +15,15 @@ namespace Tests.Game
 	/// <summary>The menus, profiles, options and saves as a player reaches them from the main menu.</summary>
 	public class MenuTests
 	{
-		/// <summary>The profiles a test makes (with their saves) are deleted when it ends; the player's own stay current as they were.</summary>
+		/// <summary>
+		/// The profiles a test makes (with their saves) are deleted when it ends; the player's own stay current as they were.
+		/// The configuration, which names the current profile too, is set aside meanwhile.
+		/// </summary>
 		sealed class ProfileSandbox : IDisposable
 		{
 			List<string> before = HOUserProfileManager.Instance.UserProfiles;
 			string current = HOUserProfileManager.CurrentUserName;
+			ConfigSandbox config = new ConfigSandbox();
 
 			public void Dispose()
 			{
@@ -29,6 +33,28 @@ namespace Tests.Game
 						HOUserProfileManager.Instance.DeleteUserProfile( name );
 				}
 				HOUserProfileManager.Instance.SetCurrentUserProfile( current );
+				config.Dispose();
+			}
+		}
+
+		/// <summary>The user's configuration file is set aside while a test writes its own, and put back after.</summary>
+		sealed class ConfigSandbox : IDisposable
+		{
+			internal static readonly string FilePath = Path.Combine( Engine.FileSystem.VirtualFileSystem.UserDirectoryPath, "Engine.config" );
+			string saved = File.Exists( FilePath ) ? File.ReadAllText( FilePath ) : null;
+
+			public ConfigSandbox()
+			{
+				if( saved != null )
+					File.Delete( FilePath );
+			}
+
+			public void Dispose()
+			{
+				if( File.Exists( FilePath ) )
+					File.Delete( FilePath );
+				if( saved != null )
+					File.WriteAllText( FilePath, saved );
 			}
 		}
 
@@ -228,60 +254,111 @@ namespace Tests.Game
 
 		// 2
 		[Fact]
-		public void OptionsOkKeepsTheChangesAndQuitLeavesThemAsTheyWere()
+		public void OptionsOkIsKeptAfterARestartAndQuitLeavesThemAsTheyWere()
 		{
 			float sound = GameEngineApp.SoundVolume, music = GameEngineApp.MusicVolume, gamma = GameEngineApp._Gamma;
 			bool cursor = GameEngineApp.ShowRealSystemCursor;
-			GameEngineApp app = StartToMainMenu();
-			Vec2i oldMode = app.VideoMode;
-			try
+			using( new ConfigSandbox() )
 			{
-				OpenFromMainMenu( app, "Options" );
-				Control options = Find<HOOptionsWindow>( app.ControlManager ).Controls[ "HOOptions" ];
-				ClickAt( app, options.Controls[ "SoundVolume" ], 0.25f, 0.5f );
-				ClickAt( app, options.Controls[ "MusicVolume" ], 0.75f, 0.5f );
-				Click( app, options.Controls[ "EasyMode" ] );
-				Click( app, options.Controls[ "SystemCursor" ] );
-				ComboBox resolution = (ComboBox)options.Controls[ "ScreenResolution" ];
-				Click( app, resolution );
-				string mode = (string)resolution.SelectedItem;
-				// Without a GPU that has its own post effects, gamma takes their place.
-				Assert.False( options.Controls[ "PostEffects" ].Visible );
-				ClickAt( app, options.Controls[ "GammaControl" ], 0.6f, 0.5f );
-				Click( app, options.Controls[ "Ok" ] );
-				Frames( app, 1 );
-				Assert.Null( Find<HOOptionsWindow>( app.ControlManager ) );
-				Assert.Equal( 0.25f, GameEngineApp.SoundVolume, 2 );
-				Assert.Equal( 0.75f, GameEngineApp.MusicVolume, 2 );
-				Assert.Equal( 1.4f, GameEngineApp._Gamma, 2 );
-				Assert.True( app.EasyMode );
-				Assert.Equal( !cursor, GameEngineApp.ShowRealSystemCursor );
-				Assert.Equal( mode, string.Format( "{0}x{1}", app.VideoMode.X, app.VideoMode.Y ) );
-				Assert.NotEqual( oldMode, app.VideoMode );
+				GameEngineApp app = StartToMainMenu();
+				Vec2i oldMode = app.VideoMode;
+				// The values as they were before the test.
+				void Reset()
+				{
+					GameEngineApp.SoundVolume = sound;
+					GameEngineApp.MusicVolume = music;
+					GameEngineApp._Gamma = gamma;
+					GameEngineApp.ShowRealSystemCursor = cursor;
+					app.EasyMode = false;
+					app.VideoMode = oldMode;
+				}
+				try
+				{
+					OpenFromMainMenu( app, "Options" );
+					Control options = Find<HOOptionsWindow>( app.ControlManager ).Controls[ "HOOptions" ];
+					ClickAt( app, options.Controls[ "SoundVolume" ], 0.25f, 0.5f );
+					// The slider's thumb stands at its value.
+					Control thumb = options.Controls[ "SoundVolume\\Bar" ];
+					Assert.InRange( options.Controls[ "SoundVolume" ].ScreenToLocal( thumb.GetScreenRectangle().GetCenter() ).X, .2f, .3f );
+					ClickAt( app, options.Controls[ "MusicVolume" ], 0.75f, 0.5f );
+					Click( app, options.Controls[ "EasyMode" ] );
+					Click( app, options.Controls[ "SystemCursor" ] );
+					ComboBox resolution = (ComboBox)options.Controls[ "ScreenResolution" ];
+					Click( app, resolution );
+					string mode = (string)resolution.SelectedItem;
+					// Without a GPU that has its own post effects, gamma takes their place.
+					Assert.False( options.Controls[ "PostEffects" ].Visible );
+					ClickAt( app, options.Controls[ "GammaControl" ], 0.6f, 0.5f );
+					Click( app, options.Controls[ "Ok" ] );
+					Frames( app, 1 );
+					Assert.Null( Find<HOOptionsWindow>( app.ControlManager ) );
 
-				OpenFromMainMenu( app, "Options" );
-				options = Find<HOOptionsWindow>( app.ControlManager ).Controls[ "HOOptions" ];
-				Assert.True( ( (CheckBox)options.Controls[ "EasyMode" ] ).Checked );
-				ClickAt( app, options.Controls[ "SoundVolume" ], 0.9f, 0.5f );
-				ClickAt( app, options.Controls[ "GammaControl" ], 0.9f, 0.5f );
-				Click( app, options.Controls[ "EasyMode" ] );
-				Click( app, options.Controls[ "SystemCursor" ] );
-				Click( app, options.Controls[ "Quit" ] );
-				Frames( app, 1 );
-				Assert.Null( Find<HOOptionsWindow>( app.ControlManager ) );
-				Assert.Equal( 0.25f, GameEngineApp.SoundVolume, 2 );
-				Assert.Equal( 1.4f, GameEngineApp._Gamma, 2 );
-				Assert.True( app.EasyMode );
-				Assert.Equal( !cursor, GameEngineApp.ShowRealSystemCursor );
+					// The program ends and starts again: what it had in memory is gone.
+					Exit( app );
+					Reset();
+					app = StartToMainMenu();
+					Assert.Equal( 0.25f, GameEngineApp.SoundVolume, 2 );
+					Assert.Equal( 0.75f, GameEngineApp.MusicVolume, 2 );
+					Assert.Equal( 1.4f, GameEngineApp._Gamma, 2 );
+					Assert.True( app.EasyMode );
+					Assert.Equal( !cursor, GameEngineApp.ShowRealSystemCursor );
+					Assert.Equal( mode, string.Format( "{0}x{1}", app.VideoMode.X, app.VideoMode.Y ) );
+					Assert.NotEqual( oldMode, app.VideoMode );
+
+					OpenFromMainMenu( app, "Options" );
+					options = Find<HOOptionsWindow>( app.ControlManager ).Controls[ "HOOptions" ];
+					Assert.True( ( (CheckBox)options.Controls[ "EasyMode" ] ).Checked );
+					ClickAt( app, options.Controls[ "SoundVolume" ], 0.9f, 0.5f );
+					ClickAt( app, options.Controls[ "GammaControl" ], 0.9f, 0.5f );
+					Click( app, options.Controls[ "EasyMode" ] );
+					Click( app, options.Controls[ "SystemCursor" ] );
+					Click( app, options.Controls[ "Quit" ] );
+					Frames( app, 1 );
+					Assert.Null( Find<HOOptionsWindow>( app.ControlManager ) );
+					Exit( app );
+					app = StartToMainMenu();
+					Assert.Equal( 0.25f, GameEngineApp.SoundVolume, 2 );
+					Assert.Equal( 1.4f, GameEngineApp._Gamma, 2 );
+					Assert.True( app.EasyMode );
+					Assert.Equal( !cursor, GameEngineApp.ShowRealSystemCursor );
+				}
+				finally
+				{
+					Reset();
+					Exit( app );
+				}
 			}
-			finally
+		}
+
+		[Fact]
+		public void F3InALevelFinishesItOnlyWithTheCheatsOnInTheUsersConfiguration()
+		{
+			using( new ProfileSandbox() )
 			{
-				GameEngineApp.SoundVolume = sound;
-				GameEngineApp.MusicVolume = music;
-				GameEngineApp._Gamma = gamma;
-				GameEngineApp.ShowRealSystemCursor = cursor;
-				app.VideoMode = oldMode;
-				Exit( app );
+				UseNewProfile( "MenuTest Cheats" );
+				GameEngineApp app = StartToMainMenu();
+				try
+				{
+					NewGame( app, "FlagNormal" );
+					Key( app, EKeys.F3 );
+					Frames( app, 50 );
+					Assert.Null( Find<HOStatisticsWindow>( Level( app ) ) );
+					Exit( app );
+
+					File.WriteAllText( ConfigSandbox.FilePath, "Game\n{\n\tcheats = true\n}\n" );
+					app = StartToMainMenu();
+					NewGame( app, "FlagNormal" );
+					Key( app, EKeys.F3 );
+					Frames( app, 50 );
+					Assert.NotNull( Find<HOStatisticsWindow>( Level( app ) ) );
+				}
+				finally
+				{
+					Exit( app );
+					// The cheats off again, for the tests after this one.
+					File.WriteAllText( ConfigSandbox.FilePath, "Game\n{\n\tcheats = false\n}\n" );
+					Exit( StartToMainMenu() );
+				}
 			}
 		}
 

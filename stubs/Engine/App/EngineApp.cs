@@ -2,7 +2,8 @@
 // screen's control tree. A timer ticks the application about 60 times a second; each tick runs
 // OnTick, the controls' ticks and a frame drawn into the window. The window's mouse and keys go
 // through the Do* entry points, which tests may also call directly (Create and DoTick work
-// without Run).
+// without Run). The configuration (EngineConfig) is read when the application is created and
+// written when it ends.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -39,8 +40,10 @@ namespace Engine
 		HashSet<EKeys> pressedKeys = new HashSet<EKeys>();
 		HashSet<EMouseButtons> pressedButtons = new HashSet<EMouseButtons>();
 
-		Vec2i videoMode = new Vec2i( 1024, 768 );
-		bool fullScreen;
+		[Config( "Video", "videoMode" )]
+		static Vec2i videoMode = new Vec2i( 1024, 768 );
+		[Config( "Video", "fullScreen" )]
+		static bool fullScreen;
 		bool showSystemCursor = true;
 		float timeScale = 1;
 		float time;
@@ -77,6 +80,7 @@ namespace Engine
 			if( created )
 				return true;
 			created = true;
+			EngineConfig.Load();
 			screenGuiRenderer = new GuiRenderer();
 			screenControlManager = new ControlManager();
 			try
@@ -145,6 +149,7 @@ namespace Engine
 				return;
 			destroyed = true;
 			OnDestroy();
+			EngineConfig.Save();
 			if( window != null && !window.IsDisposed )
 				window.Dispose();
 		}

@@ -26,7 +26,7 @@ namespace Engine
 			StartPosition = FormStartPosition.CenterScreen;
 			KeyPreview = true;
 			SetStyle( ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.Opaque, true );
-			ClientSize = new Size( app.VideoMode.X, app.VideoMode.Y );
+			ApplyVideoMode( app.VideoMode, app.FullScreen );
 		}
 
 		public void ApplyVideoMode( Vec2i size, bool fullScreen )

@@ -4,7 +4,7 @@ using System;
 
 namespace Engine
 {
-	/// <summary>Marks a static property as a value of the user's configuration (group, name). Only a mark: nothing reads or writes a config file.</summary>
+	/// <summary>Marks a static property or field as a value of the user's configuration (group, name), read and written by EngineConfig.</summary>
 	[AttributeUsage( AttributeTargets.Property | AttributeTargets.Field )]
 	public class ConfigAttribute : Attribute
 	{

@@ -201,12 +201,8 @@ namespace Engine.UISystem
 		protected override void OnRenderUI( GuiRenderer renderer )
 		{
 			base.OnRenderUI( renderer );
-			if( Text != "" )
-			{
-				Rect rect = GetScreenRectangle();
-				renderer.AddText( font, Text, rect.GetCenter(), HorizontalAlign.Center, VerticalAlign.Center,
-					textColor * GetTotalColorMultiplier() );
-			}
+			TextBox.DrawText( renderer, this, font, Text, HorizontalAlign.Center, VerticalAlign.Center,
+				textColor * GetTotalColorMultiplier() );
 		}
 	}
 }

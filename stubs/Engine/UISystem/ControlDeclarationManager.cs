@@ -200,6 +200,8 @@ namespace Engine.UISystem
 				float[] v = ParseFloats( value, 2, 2 );
 				return new Vec2( v[ 0 ], v[ 1 ] );
 			}
+			if( type == typeof( Vec2i ) )
+				return Vec2i.Parse( value );
 			if( type == typeof( ColorValue ) )
 			{
 				float[] v = ParseFloats( value, 3, 4 );

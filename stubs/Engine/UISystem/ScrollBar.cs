@@ -1,7 +1,7 @@
 // Stand-in for the engine's scroll bar: Value within ValueRange (ValueChange on every change),
 // set by pressing the left button on the bar and dragging. It is horizontal when it is wider
-// than high on the screen. Its thumb, BarControl, is the child named Bar in the layout (an empty
-// control when there is none), placed by the value.
+// than high on the screen. Its thumb, BarControl, is the child named Bar in the layout (a plain
+// light control, made when the bar is attached, when there is none), placed by the value.
 using System;
 using Engine.MathEx;
 using Engine.Renderer;
@@ -52,18 +52,23 @@ namespace Engine.UISystem
 			{
 				if( barControl == null )
 				{
-					barControl = Controls[ "Bar" ];
-					if( barControl == null )
-					{
-						barControl = new Control();
-						barControl.Name = "Bar";
-						barControl.BackColor = new ColorValue( 1, 1, 1, 0.8f );
-						barControl.TopMost = true;
-						Controls.Add( barControl );
-					}
+					CreateBar();
 					UpdateBar();
 				}
 				return barControl;
+			}
+		}
+
+		void CreateBar()
+		{
+			barControl = Controls[ "Bar" ];
+			if( barControl == null )
+			{
+				barControl = new Control();
+				barControl.Name = "Bar";
+				barControl.BackColor = new ColorValue( 1, 1, 1, 0.8f );
+				barControl.TopMost = true;
+				Controls.Add( barControl );
 			}
 		}
 
@@ -120,7 +125,7 @@ namespace Engine.UISystem
 		{
 			base.OnAttach();
 			if( barControl == null )
-				barControl = Controls[ "Bar" ];
+				CreateBar();
 			UpdateBar();
 		}
 

@@ -1,7 +1,9 @@
 // Stand-in for the engine's text box and edit box. A text box draws its Text (lines split at
-// line breaks) in its colour and font, placed by its text alignments. An edit box holds a text
-// that its owner edits (TextChange on every change) and draws it at its left.
+// line breaks, and with WordWrap between words within its width) in its colour and font, placed
+// by its text alignments. An edit box holds a text that its owner edits (TextChange on every
+// change) and draws it at its left.
 using System;
+using System.Collections.Generic;
 using Engine.MathEx;
 using Engine.Renderer;
 
@@ -13,6 +15,7 @@ namespace Engine.UISystem
 		ColorValue textColor = new ColorValue( 1, 1, 1 );
 		HorizontalAlign textHorizontalAlign = HorizontalAlign.Left;
 		VerticalAlign textVerticalAlign = VerticalAlign.Top;
+		bool wordWrap;
 
 		public Font Font
 		{
@@ -38,15 +41,28 @@ namespace Engine.UISystem
 			set { textVerticalAlign = value; }
 		}
 
+		public bool WordWrap
+		{
+			get { return wordWrap; }
+			set { wordWrap = value; }
+		}
+
 		internal static void DrawText( GuiRenderer renderer, Control control, Font font, string text, HorizontalAlign horizontalAlign,
-			VerticalAlign verticalAlign, ColorValue color )
+			VerticalAlign verticalAlign, ColorValue color, bool wordWrap = false )
 		{
 			if( string.IsNullOrEmpty( text ) )
 				return;
 			Font f = font != null ? font : renderer.DefaultFont;
 			Rect rect = control.GetScreenRectangle();
-			string[] lines = text.Replace( "\r", "" ).Split( '\n' );
-			float height = f.Height * lines.Length;
+			List<string> lines = new List<string>();
+			foreach( string line in text.Replace( "\r", "" ).Split( '\n' ) )
+			{
+				if( wordWrap )
+					lines.AddRange( BreakLine( renderer, f, line, rect.GetSize().X ) );
+				else
+					lines.Add( line );
+			}
+			float height = f.Height * lines.Count;
 			float top;
 			if( verticalAlign == VerticalAlign.Center )
 				top = rect.GetCenter().Y - height * 0.5f;
@@ -61,14 +77,34 @@ namespace Engine.UISystem
 				x = rect.Right;
 			else
 				x = rect.Left;
-			for( int n = 0; n < lines.Length; n++ )
+			for( int n = 0; n < lines.Count; n++ )
 				renderer.AddText( f, lines[ n ], new Vec2( x, top + n * f.Height ), horizontalAlign, VerticalAlign.Top, color );
+		}
+
+		/// <summary>A line broken between words into lines no wider than the width (a word wider than it stands alone).</summary>
+		static List<string> BreakLine( GuiRenderer renderer, Font font, string line, float width )
+		{
+			List<string> lines = new List<string>();
+			string current = "";
+			foreach( string word in line.Split( ' ' ) )
+			{
+				string longer = current == "" ? word : current + " " + word;
+				if( current != "" && font.GetTextLength( renderer, longer ) > width )
+				{
+					lines.Add( current );
+					current = word;
+				}
+				else
+					current = longer;
+			}
+			lines.Add( current );
+			return lines;
 		}
 
 		protected override void OnRenderUI( GuiRenderer renderer )
 		{
 			base.OnRenderUI( renderer );
-			DrawText( renderer, this, font, Text, textHorizontalAlign, textVerticalAlign, textColor * GetTotalColorMultiplier() );
+			DrawText( renderer, this, font, Text, textHorizontalAlign, textVerticalAlign, textColor * GetTotalColorMultiplier(), wordWrap );
 		}
 	}
 
