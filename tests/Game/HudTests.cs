@@ -22,6 +22,8 @@ namespace Tests.Game
 		{
 			if( app != null )
 			{
+				// The mode for new levels is kept by the configuration, past this program: normal again for the tests after.
+				app.EasyMode = false;
 				app.SetNeedExit();
 				app.Run();
 			}

@@ -42,6 +42,8 @@ namespace Tests.Game
 		{
 			if( app == null )
 				return;
+			// The mode for new levels is kept by the configuration, past this program: normal again for the tests after.
+			app.EasyMode = false;
 			app.SetNeedExit();
 			app.Run();
 			app = null;
