@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using Engine.EntitySystem;
 using Engine.FileSystem;
 using Engine.UISystem;
 using Engine.Utils;
@@ -40,19 +41,8 @@ namespace Engine
 				if( assembly.IsDynamic || ( assembly != engine &&
 					!Array.Exists( assembly.GetReferencedAssemblies(), name => name.Name == engine.GetName().Name ) ) )
 					continue;
-				Type[] types;
-				try
+				foreach( Type type in Entities.GetTypes( assembly ) )
 				{
-					types = assembly.GetTypes();
-				}
-				catch( ReflectionTypeLoadException e )
-				{
-					types = e.Types;
-				}
-				foreach( Type type in types )
-				{
-					if( type == null )
-						continue;
 					foreach( MemberInfo member in type.GetMembers( BindingFlags.Static | BindingFlags.Public |
 						BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
 					{

@@ -32,6 +32,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using Engine.EntitySystem;
 using Engine.MathEx;
 using Engine.Renderer;
 using Engine.Utils;
@@ -126,18 +127,9 @@ namespace Engine.UISystem
 			}
 			foreach( Assembly assembly in assemblies )
 			{
-				Type[] assemblyTypes;
-				try
+				foreach( Type t in Entities.GetTypes( assembly ) )
 				{
-					assemblyTypes = assembly.GetTypes();
-				}
-				catch( ReflectionTypeLoadException e )
-				{
-					assemblyTypes = e.Types;
-				}
-				foreach( Type t in assemblyTypes )
-				{
-					if( t == null || t.IsAbstract || !typeof( Control ).IsAssignableFrom( t ) )
+					if( t.IsAbstract || !typeof( Control ).IsAssignableFrom( t ) )
 						continue;
 					if( t.Name == name || t.FullName == name )
 					{
