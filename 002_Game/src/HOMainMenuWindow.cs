@@ -27,11 +27,11 @@ namespace Game
 			AddWindowButton( "About", delegate() { return new AboutWindow(); } );
 			AddWindowButton( "Load", delegate() { return WithProfile( new HOLoadWindow() ); } );
 			AddWindowButton( "Continue", delegate() { return WithProfile( new HOConfirmContinueWindow() ); } );
-			AddWindowButton( "NewGame", delegate() { return new NewspaperWindow(); } );
+			AddWindowButton( "NewGame", delegate() { return WithProfile( new NewspaperWindow() ); } );
 			AddWindowButton( "Exit", delegate() { return new HOConfirmExitWindow(); } );
 		}
 
-		/// <summary>The saves are the current profile's: with no profile yet, the player makes one first.</summary>
+		/// <summary>The saves and statistics are the current profile's: with no profile yet, the player makes one first.</summary>
 		static Control WithProfile( Control window )
 		{
 			if( HOUserProfileManager.Instance.CurentUserProfile == null )

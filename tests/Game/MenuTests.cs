@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Engine;
 using Engine.MathEx;
 using Engine.UISystem;
@@ -55,6 +56,36 @@ namespace Tests.Game
 					File.Delete( FilePath );
 				if( saved != null )
 					File.WriteAllText( FilePath, saved );
+			}
+		}
+
+		/// <summary>
+		/// No profile at all, as on a first start: the player's profiles folder is set aside and the game reads its profiles
+		/// again from an empty one; after, the folder is back and read again.
+		/// </summary>
+		sealed class NoProfiles : IDisposable
+		{
+			static readonly string root = HOUserProfileManager.UserProfilesRootPath;
+			ConfigSandbox config = new ConfigSandbox();
+
+			public NoProfiles()
+			{
+				Directory.Move( root, root + ".aside" );
+				ReadProfilesAgain();
+			}
+
+			public void Dispose()
+			{
+				if( Directory.Exists( root ) )
+					Directory.Delete( root, true );
+				Directory.Move( root + ".aside", root );
+				ReadProfilesAgain();
+				config.Dispose();
+			}
+
+			static void ReadProfilesAgain()
+			{
+				typeof( HOUserProfileManager ).GetField( "_instance", BindingFlags.Static | BindingFlags.NonPublic ).SetValue( null, null );
 			}
 		}
 
@@ -394,26 +425,37 @@ namespace Tests.Game
 
 		// 4
 		[Fact]
-		public void NewGameGoesThroughTheNewspaperAndTheModeToLevel1()
+		public void NewGameAsksForAProfileFirstThenGoesThroughTheNewspaperAndTheModeToLevel1()
 		{
-			GameEngineApp app = StartToMainMenu();
-			try
+			using( new NoProfiles() )
 			{
-				HiddenObjectGameWindow level = NewGame( app, "FlagEasy" );
-				Assert.NotNull( level );
-				Assert.Equal( "Level1", GameMap.Instance.Name );
-				Assert.True( GameMap.Instance.EasyMode );
-				Assert.Null( MainMenu( app ) );
+				GameEngineApp app = StartToMainMenu();
+				try
+				{
+					OpenFromMainMenu( app, "NewGame" );
+					Assert.Null( Find<NewspaperWindow>( app.ControlManager ) );
+					ProfileAdd add = Find<ProfileAdd>( app.ControlManager );
+					Type( app, "MenuTest New" );
+					Click( app, add.Controls[ "ProfileAdd\\OK" ] );
+					Frames( app, 1 );
+					Assert.Equal( "MenuTest New", HOUserProfileManager.Instance.CurentUserProfile.Name );
 
-				HOMainMenuWindow.ReturnToMainMenu();
-				Frames( app, 1 );
-				level = NewGame( app, "FlagNormal" );
-				Assert.NotNull( level );
-				Assert.False( GameMap.Instance.EasyMode );
-			}
-			finally
-			{
-				Exit( app );
+					HiddenObjectGameWindow level = NewGame( app, "FlagEasy" );
+					Assert.NotNull( level );
+					Assert.Equal( "Level1", GameMap.Instance.Name );
+					Assert.True( GameMap.Instance.EasyMode );
+					Assert.Null( MainMenu( app ) );
+
+					HOMainMenuWindow.ReturnToMainMenu();
+					Frames( app, 1 );
+					level = NewGame( app, "FlagNormal" );
+					Assert.NotNull( level );
+					Assert.False( GameMap.Instance.EasyMode );
+				}
+				finally
+				{
+					Exit( app );
+				}
 			}
 		}
 
@@ -625,30 +667,34 @@ namespace Tests.Game
 		[Fact]
 		public void TheEndVideoReturnsToTheMainMenuAndTheSurveyExits()
 		{
-			GameEngineApp app = StartToMainMenu();
-			try
+			using( new ProfileSandbox() )
 			{
-				NewGame( app, "FlagNormal" );
-				// What the last level runs at its end.
-				EngineConsole.Instance.ExecuteString( "HideHUD" );
-				EngineConsole.Instance.ExecuteString( "VideoWindow TheEnd.gui" );
-				Frames( app, 1 );
-				VideoWindow video = Find<VideoWindow>( Level( app ) );
-				Assert.NotNull( video.Controls[ "TheEnd" ] );
-				Click( app, video );
-				Frames( app, 1 );
-				Assert.NotNull( MainMenu( app ) );
-				Assert.Null( Level( app ) );
+				UseNewProfile( "MenuTest End" );
+				GameEngineApp app = StartToMainMenu();
+				try
+				{
+					NewGame( app, "FlagNormal" );
+					// What the last level runs at its end.
+					EngineConsole.Instance.ExecuteString( "HideHUD" );
+					EngineConsole.Instance.ExecuteString( "VideoWindow TheEnd.gui" );
+					Frames( app, 1 );
+					VideoWindow video = Find<VideoWindow>( Level( app ) );
+					Assert.NotNull( video.Controls[ "TheEnd" ] );
+					Click( app, video );
+					Frames( app, 1 );
+					Assert.NotNull( MainMenu( app ) );
+					Assert.Null( Level( app ) );
 
-				NewGame( app, "FlagNormal" );
-				EngineConsole.Instance.ExecuteString( "Survey" );
-				Click( app, Find<HOSurveyWindow>( Level( app ) ).Controls[ "HOSurvey\\Ok" ] );
-				Frames( app, 30 );
-				Assert.True( app.IsNeedExit );
-			}
-			finally
-			{
-				Exit( app );
+					NewGame( app, "FlagNormal" );
+					EngineConsole.Instance.ExecuteString( "Survey" );
+					Click( app, Find<HOSurveyWindow>( Level( app ) ).Controls[ "HOSurvey\\Ok" ] );
+					Frames( app, 30 );
+					Assert.True( app.IsNeedExit );
+				}
+				finally
+				{
+					Exit( app );
+				}
 			}
 		}
 
