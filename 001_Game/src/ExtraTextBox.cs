@@ -53,6 +53,9 @@ namespace Game
 		{
 			base.OnRenderUI(renderer);
 			Vec2 pos = GetScreenPosition();
+			Font font = this.font;
+			if (font == null)
+				font = renderer.DefaultFont;
 
 			// Lines are built lazily because RecalcStrings needs a renderer to measure characters.
 			if (strings.Count == 0)
