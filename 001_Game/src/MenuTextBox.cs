@@ -142,6 +142,10 @@ namespace Game
 			}
 			else
 			{
+				Font font = this.font;
+				if (font == null)
+					font = renderer.DefaultFont;
+
 				// Starts again from the control's corner because localPos already holds the first
 				// alignment offset.
 				Vec2 screenPos = this.GetScreenPosition();
