@@ -199,7 +199,7 @@ namespace Game
 
 		public void RemoveGlow( MapGeneralObject obj )
 		{
-			if( UnregisterGlowObject( obj ) )
+			if( obj != null && UnregisterGlowObject( obj ) )
 				ActivateGlowRender();
 		}
 
@@ -221,7 +221,7 @@ namespace Game
 				// The texture is handed out only after a pass has finished and
 				// DeactivateGlowRender has reset the stage to Disabled. While a pass is pending,
 				// this returns null.
-				if( HasObjectsToGlow && _listener.GlowRenderStage
+				if( HasObjectsToGlow && _listener != null && _listener.GlowRenderStage
 					 == GlowRenderStage.GlowRenderDisabled )
 				{
 					return _glowTexture;
