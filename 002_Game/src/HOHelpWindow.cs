@@ -28,10 +28,10 @@ namespace Game
 			GuiRenderer guiRenderer = EngineApp.Instance.ScreenGuiRenderer;
 			if (guiRenderer != null)
 			{
-				// A wider screen (aspect ratio above 1.3, e.g. 16:9 ≈ 1.78) gets the full layout,
+				// A wider screen (aspect ratio above 4:3, e.g. 16:9 ≈ 1.78) gets the full layout,
 				// narrower ones such as 4:3 get the small one, and no renderer falls back to the
 				// full layout.
-				if (guiRenderer.AspectRatio > 1.3f)
+				if (guiRenderer.AspectRatio > 4f / 3f)
 					ret = ControlDeclarationManager.Instance.CreateControl(@"Gui\MyGUI\HOHelp.gui");
 				else
 					ret = ControlDeclarationManager.Instance.CreateControl(@"Gui\MyGUI\HOHelpSmall.gui");

@@ -402,7 +402,7 @@ namespace Tests.Game
 			{
 				OpenFromMainMenu( app, "Help" );
 				HOHelpWindow help = Find<HOHelpWindow>( app.ControlManager );
-				string layout = app.ScreenGuiRenderer.AspectRatio > 1.3f ? "HOHelp" : "HOHelpSmall";
+				string layout = app.ScreenGuiRenderer.AspectRatio > 4f / 3f ? "HOHelp" : "HOHelpSmall";
 				Click( app, help.Controls[ layout + "\\ExitButton" ] );
 				Frames( app, 1 );
 				Assert.Null( Find<HOHelpWindow>( app.ControlManager ) );
@@ -492,7 +492,7 @@ namespace Tests.Game
 					Frames( app, 10 );
 					Assert.Equal( time, GameMap.Instance.Time );
 					// Each window the menu opens closes by its own button.
-					string[] windows = { "Pause", "HOPause", "Options", "HOOptions\\Quit", "Help", "HOHelp\\ExitButton",
+					string[] windows = { "Pause", "HOPause", "Options", "HOOptions\\Quit", "Help", "HOHelpSmall\\ExitButton",
 						"Load", "HOLoadLevel\\Quit", "Save", "HOSaveLevel\\Quit" };
 					for( int n = 0; n < windows.Length; n += 2 )
 					{
