@@ -84,6 +84,7 @@ namespace Game
 		protected List<MoveTask>[] tasks = new List<MoveTask>[] { new List<MoveTask>(), new List<MoveTask>() };
 		int _currentIndex = 0;
 		int currentNumber = 1;
+		int arrivedNumber = 1;
 	//============================================================
 	// конструктор
 	//============================================================
@@ -125,6 +126,7 @@ namespace Game
 										tasks[_currentIndex].Add(new MoveTask(sender, Controls[Name].Controls["Helper2"], delegate(Control arg1)
 										{
 											HideControl(sender);
+											arrivedNumber++;
 											TestForComplite();
 										}));
 									}));
@@ -176,8 +178,8 @@ namespace Game
 	//============================================================
 		protected bool TestForComplite()
 		{
-			// currentNumber is 7 only after Part6 has been accepted.
-			if (currentNumber == 7)
+			// arrivedNumber is 7 only after all six pieces have finished their glides.
+			if (arrivedNumber == 7)
                 PuzzleComplete(2f);
 			return false;
 		}
