@@ -111,8 +111,8 @@ namespace Game
 				return;
 			Button nbutton = (Button)sender;
 
-			// Any wrong note stops counting progress and offers the reset button; the entered
-			// sequence is not cleared here.
+			// Any wrong note stops input, clears the entered sequence and offers the reset
+			// button.
 			if(nbutton.Name == notes[currentNote])
 			{
 				currentNote++;
@@ -120,6 +120,8 @@ namespace Game
 					return;
 			}
 
+			active = false;
+			currentNote = 0;
 			HideControl(Name + "\\Info");
 			ShowControl(Name + "\\ResetButton");
 		}
