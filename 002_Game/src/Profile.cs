@@ -133,7 +133,10 @@ namespace Game
 			if( e.Key == EKeys.Enter )
 			{
 				// OK_Click ignores its sender, so null is accepted.
-				OK_Click( null );
+				if( ( editBox == null ) || ( editBox.Text.Trim().Length != 0 ) )
+				{
+					OK_Click( null );
+				}
 				return true;
 			}
 
