@@ -135,7 +135,7 @@ namespace Game
             }
 
             //change VideoMode
-            needChangeVideoMode = needChangeVideoMode || ChangeVideoMode();
+            needChangeVideoMode = ChangeVideoMode() || needChangeVideoMode;
 
             //process
             EngineApp.AllowChangeVideoMode = true;
@@ -212,6 +212,9 @@ namespace Game
             {
                 // An entry such as "1024x768" becomes "1024 768" so Vec2i.Parse can read it.
                 string s = (string)comboBoxResolution.SelectedItem;
+                int space = s.IndexOf(' ');
+                if (space != -1)
+                    s = s.Substring(0, space);
                 s = s.Replace("x", " ");
                 currentVideoMode = Vec2i.Parse(s);
             }
