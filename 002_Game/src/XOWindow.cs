@@ -63,6 +63,9 @@ namespace Game
                 int xPos = int.Parse(pos[0]);
                 int yPos = int.Parse(pos[1]);
 
+                if (pole[xPos, yPos] != XOStatus.None)
+                    return;
+
                 pole[xPos, yPos] = XOStatus.X;
 
                 // Victory is tested before the draw, so a win made on the last free cell counts as
