@@ -163,8 +163,8 @@ namespace Engine.PhysicsSystem
 
 			Vec3 vec = Body1.Position - Body2.Position;
 			float sqrLength = vec.LengthSqr();
-			// Coincident bodies would divide by zero; the exponent-2 path uses 0.001 instead. The
-			// Pow path uses the real length and does not get this guard.
+			// Coincident bodies would divide by zero; both paths use 0.001 as the squared length
+			// instead.
 			if( sqrLength == 0 )
 				sqrLength = 0.001f;
 			Vec3 force = vec;
@@ -173,7 +173,7 @@ namespace Engine.PhysicsSystem
 			if( Exponent == 2 )
 				force *= ( str / sqrLength );
 			else
-				force *= ( str / MathFunctions.Pow( vec.Length(), Exponent ) );
+				force *= ( str / MathFunctions.Pow( MathFunctions.Sqrt( sqrLength ), Exponent ) );
 
 			// Body1 is pushed toward Body2 and Body2 toward Body1 with equal and opposite forces.
 			Body1.AddForce( ForceType.Global, 0, -force, Vec3.Zero );
