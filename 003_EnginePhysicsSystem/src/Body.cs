@@ -146,6 +146,8 @@ namespace Engine.PhysicsSystem
 				if( isStatic )
 				{
 					Sleeping = true;
+					linearVelocity = Vec3.Zero;
+					angularVelocity = Vec3.Zero;
 					LinearVelocity = Vec3.Zero;
 					AngularVelocity = Vec3.Zero;
 					forces = null;
