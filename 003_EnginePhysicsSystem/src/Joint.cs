@@ -554,9 +554,10 @@ namespace Engine.PhysicsSystem
 
 					// On joints with a third axis, that axis is always kept as the cross product
 					// of axes 1 and 2. Setting axis 3 itself ignores the given value, and setting
-					// any other axis recomputes axis 3. Axis 3 is recomputed before this axis
-					// stores its own new value, so it is built from the old direction of the axis
+					// any other axis recomputes axis 3. This axis stores its own new value before
+					// axis 3 is recomputed, so axis 3 is built from the new direction of the axis
 					// being set.
+					direction = value;
 					BaseAxis thirdAxis = joint.GetAxisByIndex( 3 );
 					if( thirdAxis != null )
 					{
