@@ -41,6 +41,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 		public bool isStatic=false;
 		public float localTimer;
 		public bool isMult = false;
+		private bool isMultDone = false;
 		
 		/// <summary>
 		/// Every contact stops the spear's own body. A tree hit only disables the catapult, contact
@@ -126,6 +127,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 			    body.Collision += body_Collision;
 			isStatic = false;
 			isMult = false;
+			isMultDone = false;
 			// A negative timer means the spear is still waiting to be fired.
 			localTimer = -1.0f;
 
@@ -160,10 +162,11 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 				}
 			}
 
-			// isMult is set only by a tree hit. This block then runs on each tick that isMult is
-			// still set.
-			if (isMult)
+			// isMult is set only by a tree hit. This block then runs once, on the first tick
+			// after it is set.
+			if (isMult && !isMultDone)
 			{
+				isMultDone = true;
 				mult();
 				util.Exec("Skip hide");
 				util.StrikeoutNote("b5");
