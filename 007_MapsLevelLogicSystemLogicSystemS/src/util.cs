@@ -519,7 +519,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
         }
 
         /// <summary>
-        /// Easy mode succeeds when the collected count exactly equals half the list rounded up
+        /// Easy mode succeeds when the collected count reaches half the list rounded up
         /// (e.g. 5 of 10, 4 of 7). It then disables every listed item so no more can be clicked,
         /// and enables the rewards.
         /// </summary>
@@ -538,7 +538,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 
             objCount = (Int32)Math.Ceiling((double)objCount / 2F);
 
-            if (objCount == objContains)
+            if (objContains >= objCount)
             {
                 foreach (string st in a_objList)
                 {
