@@ -73,10 +73,13 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
         public void PostCreated(bool loaded)
         {
-            offset = 0;
-            // Base position is taken here, so the owner must already be placed when PostCreated
-            // runs.
-            origPos = Owner.Position;
+            if (!loaded)
+            {
+                offset = 0;
+                // Base position is taken here, so the owner must already be placed when PostCreated
+                // runs.
+                origPos = Owner.Position;
+            }
             Owner.AddTimer();
         }
 
