@@ -19,6 +19,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
     {
     
         Region __ownerEntity;
+        string __deliveredObjectName;
 
         public Region_0(Region ownerEntity)
             : base( ownerEntity)
@@ -60,6 +61,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		      {
 		        // Releasing the magnet and setting status 4 lets ObjectOut pick the step back up
 		        // if the object leaves.
+		        __deliveredObjectName = collected.Name;
 		        collected.IsMagnetic = false;
 		        krane.MagnetedObjectName = String.Empty;
 		        krane.Enabled = false;
@@ -85,7 +87,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		  int s = util.ObjectGetStatus("KranInit");
 		  // If the delivered object leaves the region at status 4, it is re-magnetized and the
 		  // crane goes back to status 3, so the delivery must be repeated.
-		  if ((collected != null) && ( s == 4))
+		  if ((collected != null) && ( s == 4) && (String.Compare(__deliveredObjectName, collected.Name) == 0))
 		  {
 			  HOCrane krane = Entities.Instance.GetByName("Krane") as HOCrane;
 			  if (krane != null)
