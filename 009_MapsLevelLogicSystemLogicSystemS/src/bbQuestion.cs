@@ -62,11 +62,14 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 		public void PostCreated( bool loaded )
 		{
+		  if( !loaded )
+		  {
 		  offset = 0.0f;
 		  // The base transform is captured at creation, and every frame is computed from it, so
 		  // the offsets don't add up over time.
 		  origPos = Owner.Position;
 		  origScale = Owner.Scale;
+		  }
 		  Owner.AddTimer();
 		}
 		
