@@ -94,8 +94,11 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
             // Restarting at zero puts a marker created or loaded mid-bob back at the top of its
             // cycle.
             offset = 0;
-            origPos = Owner.Position;
-            origScale = Owner.Scale;
+            if( !loaded )
+            {
+                origPos = Owner.Position;
+                origScale = Owner.Scale;
+            }
             Owner.AddTimer();
 		}
 	}
