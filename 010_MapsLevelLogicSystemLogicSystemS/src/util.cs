@@ -450,10 +450,9 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
             // not resolve.
             itemCount = (int)Math.Ceiling((double)itemCount / (double)2);
 
-            // Uses exact equality, so the condition is met only on the call where the collected
-            // count reaches the half. Later collections move past it, and the check then returns
-            // false.
-            if (itemCount == collectedCount)
+            // The condition is met once the collected count reaches or passes the half, including
+            // when several items are collected between checks.
+            if (collectedCount >= itemCount)
             {
                 foreach (string str in a_objList)
                 {
