@@ -502,12 +502,11 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
                 }
             }
 
-            // objCount is also halved and rounded up, and the check below is exact equality. If
-            // more than the reduced target is collected before this runs, for example 3 of 4 with
-            // a target of 2, it never returns true.
+            // objCount is also halved and rounded up, and the check below accepts any count at or
+            // above that reduced target, for example 3 of 4 with a target of 2.
             objCount = (int)Math.Ceiling( objCount / 2.0f );
 
-            if( objCount == collCount )
+            if( collCount >= objCount )
             {
                 // Once the target is met, every listed item is disabled so that the leftovers can
                 // no longer be picked up.
