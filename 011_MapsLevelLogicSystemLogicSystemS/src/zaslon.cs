@@ -89,11 +89,14 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		
 		public void PostCreated( bool loaded )
 		{
-			// origPos and origScale are taken here on every load as well, so they must be read
-			// while the object is at rest. Otherwise the offset gets built on top of itself.
-			offset = 0;
-			origPos = Owner.Position;
-			origScale = Owner.Scale;
+			// origPos and origScale are taken here only on first creation, while the object is at
+			// rest. On load the saved values are kept, so the offset is not built on top of itself.
+			if ( !loaded )
+			{
+				offset = 0;
+				origPos = Owner.Position;
+				origScale = Owner.Scale;
+			}
 			
 			Owner.AddTimer();
 		}
