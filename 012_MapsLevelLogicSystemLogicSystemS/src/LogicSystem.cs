@@ -53,9 +53,12 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			// Rest pose is captured once after creation; Render always works from it, so moving or
 			// scaling the owner elsewhere is overwritten each frame.
-			offset = 0.0f;
-			origPos = Owner.Position;
-			origScale = Owner.Scale;
+			if( !loaded )
+			{
+				offset = 0.0f;
+				origPos = Owner.Position;
+				origScale = Owner.Scale;
+			}
 			Owner.AddTimer();
 		}
 
