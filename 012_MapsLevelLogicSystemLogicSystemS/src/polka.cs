@@ -113,7 +113,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
     	                __key.MoveOnPath = MoveTypes.PATH;
         	            __key.AddTimer();
 						__key.PlaySound("HO/Sounds/library_key_drop.ogg", 1.8667f);
-            	        __bask.Status = 2;
+            	        __key.Status = 2;
                 	}
                 	// Status 5 stops Tick from firing again and starts the AnimFinished sequence.
                 	Owner.Status = 5;
