@@ -51,7 +51,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 		public void PostCreated( bool loaded )
 		{
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			if( EntitySystemWorld.Instance.SerializationMode != SerializationModes.Map )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{
@@ -60,7 +60,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			}
 			else
 			{
-				// Outside map loading, the status resets to 0 so the door waits for the pedestal.
+				// On map loading, the status resets to 0 so the door waits for the pedestal.
 				Owner.Status = 0;
 			}
 
