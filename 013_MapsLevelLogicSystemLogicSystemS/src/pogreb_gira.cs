@@ -55,7 +55,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
                 Owner.Name, "l6d_Skull_0", "l6d_L-hand_0", "l6d_L-Leg-1_0", "l6d_Spine_0", "l6d_almaz_0"
             };
 
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Client && util.GlobalHelpIndex < Owner.HelpIndex)
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World && util.GlobalHelpIndex < Owner.HelpIndex)
                 util.GlobalHelpIndex = Owner.HelpIndex;
         }
 
