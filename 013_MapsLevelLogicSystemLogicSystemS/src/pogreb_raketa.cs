@@ -91,7 +91,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
                 Owner.Name, "l6d_almaz07_0", "l6d_wolf_0"
             };
 
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Client && util.GlobalHelpIndex < Owner.HelpIndex)
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World && util.GlobalHelpIndex < Owner.HelpIndex)
                 util.GlobalHelpIndex = Owner.HelpIndex;
         }
 	};
