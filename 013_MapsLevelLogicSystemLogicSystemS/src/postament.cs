@@ -58,7 +58,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 		public void PostCreated( bool loaded )
 		{
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			if( EntitySystemWorld.Instance.SerializationMode != SerializationModes.Map )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{
@@ -67,7 +67,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			}
 			else
 			{
-				// Outside map loading, status goes back to 0 so a spin does not resume.
+				// On a new map the status starts at 0, so the pedestal waits until it is set going.
 				Owner.Status = 0;
 			}
 
