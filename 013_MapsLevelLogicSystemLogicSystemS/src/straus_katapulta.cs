@@ -93,10 +93,12 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
             // Status 3 and 4 survive reload; 0 to 2 reset to 0 so the creature is put back on the
             // catapult.
             if (Owner.Status <= 2)
+            {
                 Owner.Status = 0;
-            PutOnKatapulta();
-            // Set to 1 even when status was above 2 and PutOnKatapulta did nothing.
-            Owner.Status = 1;
+                PutOnKatapulta();
+                // Set to 1 once put back on the catapult.
+                Owner.Status = 1;
+            }
         }
 
         public void Click()
