@@ -633,10 +633,10 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			if (minValue < maxValue)
 			{
 				double num2 = ((double)maxValue) - ((double)minValue);
-				return (float)(dRnd * num2) + minValue;
+				return (float)(dRnd * num2 + minValue);
 			}
 			double num = ((double)minValue) - ((double)maxValue);
-			return (float)(dRnd * num) + maxValue;
+			return (float)(dRnd * num + maxValue);
 		}
 
 		/// <summary>
