@@ -700,11 +700,11 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
                 }
             }
             // The target is half of all listed names, rounded up, and names with no entity still
-            // count toward it. The check below is strict equality, so if more than the target are
-            // already collected it returns false.
+            // count toward it. The check below also succeeds when more than the target are
+            // already collected.
             count = (int) Math.Ceiling(count/2.0f);
 
-            if (count == count_ok)
+            if (count_ok >= count)
             {
                 // On success every listed object is disabled, including uncollected ones, so the
                 // rest of the set can no longer be picked once the easy-mode target is met.
