@@ -32,9 +32,12 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			// The base position and scale are captured here because Render overwrites Position and
 			// Scale every frame; using the current values would compound the motion.
-			offset = 0;
-			origPos = Owner.Position;
-			origScale = Owner.Scale;
+			if ( !loaded )
+			{
+				offset = 0;
+				origPos = Owner.Position;
+				origScale = Owner.Scale;
+			}
 			// The timer is needed for Tick to run, which advances the phase.
 			Owner.AddTimer();
 		}
