@@ -539,9 +539,8 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
             AddSmallBlackNote(a_key, a_value, objRest);
         }
         /// <summary>
-        /// Succeeds only when the collected count exactly equals half the list, rounded up,
-        /// counting unresolved names too. Callers must check after every single pickup, or the
-        /// count can pass the target.
+        /// Succeeds when the collected count reaches half the list, rounded up, counting
+        /// unresolved names too.
         /// </summary>
         public static bool IsAllItemsCollectedEasyMode(string[] a_objList, string[] a_subjList)
         {
@@ -561,7 +560,7 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 
             }
             counter = (int)Math.Ceiling(counter / 2.0f);
-            if (counter == current)
+            if (current >= counter)
             {
                 // Disables every listed part so the rest can no longer be clicked once the half is
                 // reached.

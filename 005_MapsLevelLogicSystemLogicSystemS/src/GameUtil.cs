@@ -464,11 +464,11 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 				}
 			}
 
-			// The needed number is half the list, rounded up, and it is compared with "==", so
-			// collecting more than that never returns true.
+			// The needed number is half the list, rounded up; collecting more than that also
+			// returns true.
 			objCount = (int)Math.Ceiling(objCount / 2f);
 			
-			if (objCount == objCollectedCount)
+			if (objCollectedCount >= objCount)
 			{
 				// On success the remaining items of the list are disabled so they can no longer be
 				// picked.

@@ -586,7 +586,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
          allToCollect = (int)Math.Ceiling((float)allToCollect/2);
 
 
-         if (allToCollect == collected)
+         if (collected >= allToCollect)
          {
             foreach (string a_objName in a_objList)
             {

@@ -428,11 +428,11 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 				}
 			}
 			
-			// Unlike the note helper, this counts missing names in the total, and matches only
-			// when the collected count equals the half exactly, so going past it returns false.
+			// Unlike the note helper, this counts missing names in the total; it matches once the
+			// collected count reaches the half.
 			_full = (int)Math.Ceiling( _full/2.0f );
 			
-			if (_collected == _full) 
+			if (_collected >= _full) 
 			{
 				foreach(string _i in a_objList)
 				{

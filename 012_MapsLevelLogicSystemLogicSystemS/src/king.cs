@@ -481,9 +481,9 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 			// here counts every name, including names with no matching entity.
 			objCount = (int)Math.Ceiling( (double)( objCount / 2.0f ) );
 
-			// This is an exact match, not "at least". If collectedCount passes the halved target
-			// without ever equalling it at the moment of a check, this returns false from then on.
-			if( objCount == collectedCount )
+			// This is "at least", so a count that passes the halved target between checks still
+			// matches.
+			if( collectedCount >= objCount )
 			{
 				// In easy mode the rest of the source objects are disabled so that the uncollected
 				// half can no longer be clicked once the target is reached.

@@ -879,8 +879,8 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		}
 
 		/// <summary>
-		/// Succeeds only at exactly half rounded up. Collecting past that count without calling
-		/// this in between never triggers it.
+		/// Succeeds once half the list, rounded up, is collected, also when the count has passed
+		/// it between calls.
 		/// </summary>
 		public static bool IsAllItemsCollectedEasyMode(string[] a_objList, string[] a_subjList)
 		{
@@ -897,7 +897,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 			all = (int)Math.Ceiling((float)all / 2f);
 
-			if (all == founded)
+			if (founded >= all)
 			{
 				foreach (string a_object in a_objList)
 				{
