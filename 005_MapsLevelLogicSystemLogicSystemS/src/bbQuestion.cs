@@ -93,10 +93,13 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 		/// </summary>
 		public void PostCreated( bool loaded )
 		{
-			offset = 0;
-			// Must be captured before any Render call changes Position and Scale.
-			origPos = Owner.Position;
-			origScale = Owner.Scale;
+			if( !loaded )
+			{
+				offset = 0;
+				// Must be captured before any Render call changes Position and Scale.
+				origPos = Owner.Position;
+				origScale = Owner.Scale;
+			}
 			// Registers the owner for ticks so Tick keeps advancing the phase.
 			Owner.AddTimer();
 		}

@@ -248,10 +248,13 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		public void PostCreated( bool loaded )
 		{
 			// origPos must be captured before the first Tick, because Tick overwrites Position
-			// every frame from it.
-			origPos = Owner.Position;
+			// every frame from it. A load keeps the saved origPos and offset.
+			if( !loaded )
+			{
+				origPos = Owner.Position;
 
-			offset = 0;
+				offset = 0;
+			}
 			
 			//активируем Chest
 			MapObjectAttachedMapObject ChestChild = Owner.GetAttachedObjectByAlias("Chest") as MapObjectAttachedMapObject;

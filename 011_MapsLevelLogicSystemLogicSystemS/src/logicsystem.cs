@@ -157,11 +157,14 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 		public void PostCreated( System.Boolean loaded )
 		{
-			// PostCreated resets offset and recaptures the base pose even when loading, so the bob
-			// always restarts from the current placement rather than from the saved fields.
-			offset = 0;
-			origPos = Owner.Position;
-			origScale = Owner.Scale;
+			// PostCreated resets offset and captures the base pose on creation only; a load keeps
+			// the saved fields, so the bob does not build on a displaced pose.
+			if( !loaded )
+			{
+				offset = 0;
+				origPos = Owner.Position;
+				origScale = Owner.Scale;
+			}
 			// The timer keeps Tick running so offset advances; without it the marker would freeze
 			// in its start pose.
 			Owner.AddTimer();
