@@ -86,7 +86,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			Owner.AddTimer();
 
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{

@@ -44,9 +44,9 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
             Owner.AddTimer();
 
-            // Only on the client, raise the global help index to at least this object's index so
-            // hints never go backwards.
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Client && util.GlobalHelpIndex < Owner.HelpIndex)
+            // Only on loading a saved game, raise the global help index to at least this object's
+            // index so hints never go backwards.
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World && util.GlobalHelpIndex < Owner.HelpIndex)
                 util.GlobalHelpIndex = Owner.HelpIndex;
         }
 

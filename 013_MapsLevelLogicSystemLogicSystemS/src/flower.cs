@@ -88,7 +88,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			// The timer is added on every creation, whatever the serialization mode.
 			Owner.AddTimer();
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{

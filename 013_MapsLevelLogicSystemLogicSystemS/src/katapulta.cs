@@ -52,7 +52,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
             // Writing back the current horizontal value reapplies it to the visuals after load.
             Owner.SetHorizontalValue( Owner.GetHorizontalValue() );
 
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Client && util.GlobalHelpIndex < Owner.HelpIndex)
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World && util.GlobalHelpIndex < Owner.HelpIndex)
                 util.GlobalHelpIndex = Owner.HelpIndex;
         }
 	};

@@ -57,8 +57,8 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
         public void PostCreated(bool loaded)
         {
-            // Clients lift the global help index; otherwise status resets to 0.
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Client)
+            // Loading a saved game lifts the global help index; a new map resets status to 0.
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World)
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                     util.GlobalHelpIndex = Owner.HelpIndex;

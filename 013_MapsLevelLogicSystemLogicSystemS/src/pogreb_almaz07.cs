@@ -117,7 +117,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		/// </summary>
 		public void PostCreated( bool loaded )
 		{
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Play && util.GlobalHelpIndex < Owner.HelpIndex )
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World && util.GlobalHelpIndex < Owner.HelpIndex )
 				util.GlobalHelpIndex = Owner.HelpIndex;
 		}
 }

@@ -84,7 +84,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
         public void PostCreated(bool loaded)
         {
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.Client && util.GlobalHelpIndex < Owner.HelpIndex)
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World && util.GlobalHelpIndex < Owner.HelpIndex)
                 util.GlobalHelpIndex = Owner.HelpIndex;
 
             _oldPosition = Owner.Position;

@@ -69,9 +69,9 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 		public void PostCreated( bool loaded )
 		{
-			// Only a map load raises the global help index, keeping the highest HelpIndex seen
-			// among objects.
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			// Only loading a saved game raises the global help index, keeping the highest HelpIndex
+			// seen among objects.
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{

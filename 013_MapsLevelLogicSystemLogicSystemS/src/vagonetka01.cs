@@ -51,9 +51,9 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		public void PostCreated( bool loaded )
 		{
 			// Registers the owner's timer before the help index step, on every creation, not only
-			// map loads.
+			// saved-game loads.
 			Owner.AddTimer();
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{

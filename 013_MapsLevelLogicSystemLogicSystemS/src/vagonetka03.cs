@@ -52,7 +52,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			// The timer is added before the help index check, on every creation.
 			Owner.AddTimer();
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Map )
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
 			{
 				if( util.GlobalHelpIndex < Owner.HelpIndex )
 				{
