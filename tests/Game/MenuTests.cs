@@ -302,6 +302,7 @@ namespace Tests.Game
 					GameEngineApp.ShowRealSystemCursor = cursor;
 					app.EasyMode = false;
 					app.VideoMode = oldMode;
+					app.FullScreen = false;
 				}
 				try
 				{
@@ -317,6 +318,8 @@ namespace Tests.Game
 					ComboBox resolution = (ComboBox)options.Controls[ "ScreenResolution" ];
 					Click( app, resolution );
 					string mode = (string)resolution.SelectedItem;
+					// Full screen and a new resolution chosen together: both are applied.
+					Click( app, options.Controls[ "FullScreen" ] );
 					// Without a GPU that has its own post effects, gamma takes their place.
 					Assert.False( options.Controls[ "PostEffects" ].Visible );
 					ClickAt( app, options.Controls[ "GammaControl" ], 0.6f, 0.5f );
@@ -335,6 +338,7 @@ namespace Tests.Game
 					Assert.Equal( !cursor, GameEngineApp.ShowRealSystemCursor );
 					Assert.Equal( mode, string.Format( "{0}x{1}", app.VideoMode.X, app.VideoMode.Y ) );
 					Assert.NotEqual( oldMode, app.VideoMode );
+					Assert.True( app.FullScreen );
 
 					OpenFromMainMenu( app, "Options" );
 					options = Find<HOOptionsWindow>( app.ControlManager ).Controls[ "HOOptions" ];

@@ -226,6 +226,21 @@ namespace Tests.Game
 		}
 
 		[Fact]
+		public void MusicWrongNoteEndsTheTry()
+		{
+			StartLevel( "Level12" );
+			Control window = Open<MusicWindow>( "MusicPuzzle PianoPuzzle.gui", "PianoPuzzle" );
+			Click( window, "Start" );
+			string[] melody = window.Text.Split( ' ' );
+			Click( window, melody[ 0 ] == "Note1" ? "Note2" : "Note1" );
+			foreach( string note in melody )
+				Click( window, note );
+			Wait( 3 );
+			Assert.Empty( reports );
+			Assert.True( Child( window, "ResetButton" ).Visible );
+		}
+
+		[Fact]
 		public void OleniIcePathLeadsEveryDeerOut()
 		{
 			StartLevel( "Level8" );

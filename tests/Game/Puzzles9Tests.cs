@@ -266,6 +266,15 @@ namespace Tests.Game
 			Assert.All( reports.GetRange( 0, reports.Count - 1 ), r => Assert.Equal( "XOPuzzle", r ) );
 		}
 
+		[Fact]
+		public void XOCrossClickedAgainGivesNoughtsNoMove()
+		{
+			Control window = Open( "wnd:XOPuzzle", "XOPuzzle" );
+			Click( window, "button_XO_1_1" );
+			Click( window, "button_XO_1_1" );
+			Assert.Single( Array.FindAll( Board( window ), c => c == 'O' ) );
+		}
+
 		static char[] Board( Control window )
 		{
 			char[] board = new char[ 9 ];

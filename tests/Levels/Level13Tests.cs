@@ -11,6 +11,21 @@ namespace Tests.Levels
 	public class Level13Tests : LevelTest
 	{
 		[Fact]
+		public void EasyModeChosenPastHalfTheRecipeStillCollectsTheRest()
+		{
+			GameMap map = LoadLevel( "Level13", 40 );
+			HOCollected[] pieces = new HOCollected[ 7 ];
+			for( int n = 0; n < pieces.Length; n++ )
+				pieces[ n ] = Create( "l13_List0" + ( n + 1 ) + "_0", "listik" );
+			for( int n = 0; n < 5; n++ )
+				pieces[ n ].OnClick();
+			app.EasyMode = true;
+			pieces[ 5 ].OnClick();
+			Assert.True( pieces[ 6 ].Collected );
+			Assert.Equal( 7, map.ProgressCurrent );
+		}
+
+		[Fact]
 		public void TheRecipeAndThePrincesssCatEndTheGame()
 		{
 			GameMap map = LoadLevel( "Level13", 40 );

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using Engine.EntitySystem;
 using GameEntities;
 using Xunit;
 
@@ -50,6 +53,26 @@ namespace Tests.Levels
 			Assert.Equal( progress + 2, map.ProgressCurrent );
 			CloseDialog( "kompas_me" );
 			LevelFinishes();
+		}
+
+		[Fact]
+		public void ThePedestalTheDoorAndTheHintCounterAreKeptBySaveAndLoad()
+		{
+			LoadLevel( "Level6", 30 );
+			HOCollected door = Create( "l6_door_0", "door" );
+			Create( "l6_Postament01_0", "postament" ).Status = 1;
+			door.Status = 2;
+			Create( "l6_kompas_0", "kompas" ).HelpIndex = 7;
+			Type util = door.LogicObject.GetType().Assembly.GetType( door.LogicObject.GetType().Namespace + ".util" );
+			string file = Path.Combine( Path.GetTempPath(), "Level6Tests.world" );
+			Assert.True( app.WorldSave( file ) );
+			util.GetField( "GlobalHelpIndex" ).SetValue( null, 0 );
+			app.SetNeedWorldLoad( file );
+			Frames( 3 );
+			File.Delete( file );
+			Assert.Equal( 1, ( (HOCollected)Entities.Instance.GetByName( "l6_Postament01_0" ) ).Status );
+			Assert.Equal( 2, ( (HOCollected)Entities.Instance.GetByName( "l6_door_0" ) ).Status );
+			Assert.Equal( 7, util.GetField( "GlobalHelpIndex" ).GetValue( null ) );
 		}
 	}
 }

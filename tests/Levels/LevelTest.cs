@@ -25,6 +25,8 @@ namespace Tests.Levels
 		{
 			if( app != null )
 			{
+				// The mode for new levels is kept by the configuration, past this program: normal again for the tests after.
+				app.EasyMode = false;
 				app.SetNeedExit();
 				app.Run();
 			}

@@ -67,6 +67,7 @@ namespace Tests.Physics
 			body.EnableGravity = false;
 			body.LinearDamping = 0;
 			body.PushedToWorld = true;
+			body.LinearVelocity = new Vec3( 5, 0, 0 );
 
 			body.Static = true;
 			Assert.Equal( 0, body.Mass );
@@ -109,6 +110,36 @@ namespace Tests.Physics
 				body2.Dispose();
 				Assert.True( body1.Joints == null || body1.Joints.Count == 0 );
 			}
+		}
+
+		[Fact]
+		public void BallJointsThirdAxisIsCrossOfTheOtherTwo()
+		{
+			Body body1 = CreateSphereBody( Vec3.Zero, 1 );
+			Body body2 = CreateSphereBody( new Vec3( 3, 0, 0 ), 1 );
+			BallJoint ball = World.CreateBallJoint( body1, body2 );
+			ball.Axis1.Direction = new Vec3( 0, 1, 0 );
+			ball.Axis2.Direction = new Vec3( 0, 0, 1 );
+			Assert.Equal( new Vec3( 1, 0, 0 ), ball.Axis3.Direction );
+			body1.Dispose();
+			body2.Dispose();
+		}
+
+		[Fact]
+		public void AttractorLeavesTwoBodiesAtOnePlaceAtRest()
+		{
+			Body body1 = CreateSphereBody( Vec3.Zero, 1 );
+			Body body2 = CreateSphereBody( Vec3.Zero, 1 );
+			body1.EnableGravity = false;
+			body2.EnableGravity = false;
+			AttractorMotor attractor = World.CreateAttractorMotor( body1, body2 );
+			attractor.Strength = 1;
+			attractor.PushedToWorld = true;
+			Step( 1 );
+			Assert.Equal( Vec3.Zero, body1.LinearVelocity );
+			attractor.Dispose();
+			body1.Dispose();
+			body2.Dispose();
 		}
 
 		[Fact]
