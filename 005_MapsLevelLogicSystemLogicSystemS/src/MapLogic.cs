@@ -28,9 +28,9 @@ namespace Maps_Level___LogicSystem_LogicSystemScripts
 
 		public void PostCreated(bool loaded)
 		{
-			// Skipped when the world is serialized in OnlyVID mode, so the header notes are only
-			// added on a full load.
-			if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.OnlyVID) return;
+			// Skipped when a saved world is loaded, so the header notes are only added on a fresh
+			// map load.
+			if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World) return;
 			
 			GameMap.Instance.AddNote("0", LanguageManager.Instance.Translate("UI","Find:"), GameUtil.BigSize, GameUtil.Black);
 			GameMap.Instance.AddNote("00", LanguageManager.Instance.Translate("UI", "Line"), GameUtil.SmallSize, GameUtil.Black);

@@ -475,7 +475,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 		public void PostCreated( bool loaded )
 		{
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Loaded ) return;
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World ) return;
 
 			GameMap.Instance.AddNote( "0", Engine.LanguageManager.Instance.Translate( "UI", "Find:" ), LevelScriptHelpers.BigSize, LevelScriptHelpers.Black );
 			GameMap.Instance.AddNote( "00", Engine.LanguageManager.Instance.Translate( "UI", "Line" ), LevelScriptHelpers.SmallSize, LevelScriptHelpers.Black );

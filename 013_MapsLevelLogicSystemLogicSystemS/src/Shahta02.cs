@@ -162,7 +162,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
         public void PostCreated(bool loaded)
         {
-            if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.LoadGame )
+            if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
             {
 
                 if (Owner.Status == 2 || Owner.Status == 1)

@@ -219,7 +219,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         {
             // On a saved-game load, status is kept and shared state rebuilt; any other creation
             // resets the quest to 0.
-            if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.LoadGame )
+            if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
             {
 
                 if (Owner.Status == 2 || Owner.Status == 1)

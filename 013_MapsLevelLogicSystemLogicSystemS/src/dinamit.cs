@@ -90,7 +90,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         {
             // The timer is added on every creation, loaded or not.
             Owner.AddTimer();
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.LoadGame)
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World)
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                     util.GlobalHelpIndex = Owner.HelpIndex;

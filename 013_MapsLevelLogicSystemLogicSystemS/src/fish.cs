@@ -48,7 +48,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			Owner.AddTimer();
 
-			if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.SaveGame)
+			if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World)
 			{
 				if (util.GlobalHelpIndex < Owner.HelpIndex)
 					util.GlobalHelpIndex = Owner.HelpIndex;

@@ -274,7 +274,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		}
 		public void PostCreated( bool loaded )
 		{
-			if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.LoadWithoutObjects)
+			if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
 			{
 				return;
 			}

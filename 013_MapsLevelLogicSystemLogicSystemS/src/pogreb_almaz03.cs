@@ -94,7 +94,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			// After loading a save, the global help index is raised to the highest index held by
 			// any entity, so new indices do not repeat ones already in use.
-			if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+			if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
 			{
 				if (util.GlobalHelpIndex < Owner.HelpIndex)
 				{

@@ -110,7 +110,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         public void PostCreated(bool loaded)
         {
             // On load, the global help index is never lowered, only raised to this entity's index.
-            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                 {

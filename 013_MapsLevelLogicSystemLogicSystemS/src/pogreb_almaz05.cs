@@ -87,7 +87,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
         public void PostCreated(bool loaded)
         {
-            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
             {
                 // This keeps the global help index at least as high as any loaded entity's index.
                 if (util.GlobalHelpIndex < Owner.HelpIndex)

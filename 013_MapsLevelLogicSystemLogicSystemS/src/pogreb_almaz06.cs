@@ -85,7 +85,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         public void PostCreated(bool loaded)
         {
             // This only runs on load, to raise the global help index.
-            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                 {

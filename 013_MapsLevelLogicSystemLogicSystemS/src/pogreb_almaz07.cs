@@ -112,8 +112,8 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 
 
 		/// <summary>
-		/// In Play mode, raises GlobalHelpIndex to at least this object's HelpIndex so loaded saves
-		/// continue the hint order.
+		/// On a saved game's load, raises GlobalHelpIndex to at least this object's HelpIndex so
+		/// loaded saves continue the hint order.
 		/// </summary>
 		public void PostCreated( bool loaded )
 		{

@@ -68,7 +68,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         }
         public void PostCreated(bool loaded)
         {
-            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                 {

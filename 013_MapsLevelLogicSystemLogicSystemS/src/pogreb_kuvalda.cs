@@ -92,7 +92,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         }
         public void PostCreated(bool loaded)
         {
-            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
             {
                 // This only applies to a loaded save. A new game keeps its current counter.
                 if(util.GlobalHelpIndex < Owner.HelpIndex)

@@ -105,7 +105,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         public void PostCreated(bool loaded)
         {
             // This keeps the help counter from going backwards after a load.
-            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.Load)
+            if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World)
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                 {

@@ -798,7 +798,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		/// </summary>
 		public static void Reset()
 		{
-			if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.SaveGame)
+			if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World)
 			{
 				HOCollected door = GetObject("l6_door_0");
 				if (door != null && door.Status == 1)

@@ -50,7 +50,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         public void PostCreated( bool loaded )
         {
             Owner.AddTimer();
-            if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.LoadGame )
+            if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
             {
                 if (util.GlobalHelpIndex < Owner.HelpIndex)
                     util.GlobalHelpIndex = Owner.HelpIndex;

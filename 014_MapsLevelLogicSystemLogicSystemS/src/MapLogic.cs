@@ -471,7 +471,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		/// </summary>
 		public void PostCreated(bool loaded)
 		{
-			if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode != Engine.EntitySystem.SerializationModes.RestoreState)
+			if (Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode != Engine.EntitySystem.SerializationModes.World)
 			{
 				GameEntities.GameMap.Instance.AddNote("0", Engine.LanguageManager.Instance.Translate("UI", "Find:"), GameUtil.BigSize, GameUtil.Black);
 				GameEntities.GameMap.Instance.AddNote("00", Engine.LanguageManager.Instance.Translate("UI", "Line"), GameUtil.SmallSize, GameUtil.Black);

@@ -42,7 +42,7 @@ namespace Maps_Level_a_LogicSystem_LogicSystemScripts
 		public void PostCreated( bool loaded )
 		{
 			//only start game
-			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.Loading )
+			if( EntitySystemWorld.Instance.SerializationMode == SerializationModes.World )
 				return;
 
 			GameMap.Instance.AddNote( "0", LanguageManager.Instance.Translate( "UI", "Find:" ), util.BigSize, util.Black );

@@ -753,7 +753,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
 		{
 			// A map restored by the logic system already carries its notes and pictures in the
 			// saved state. Adding them again here would show every heading and blank line twice.
-			if( Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.LoadingByLogicSystem )
+			if( Engine.EntitySystem.EntitySystemWorld.Instance.SerializationMode == Engine.EntitySystem.SerializationModes.World )
 				return;
 
 			// Notes "0" and "00" are the list header. The background picture at (17, 189) is the

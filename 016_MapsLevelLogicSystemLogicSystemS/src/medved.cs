@@ -109,7 +109,7 @@ namespace Maps_Level__LogicSystem_LogicSystemScripts
         /// </summary>
         public void PostCreated(bool loaded)
         {
-            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.LoadWithoutInit)
+            if (EntitySystemWorld.Instance.SerializationMode == SerializationModes.World)
                 if (Owner.Status >= 2)
                     util.ObjectMeshChangeMaterial("Medved", "Medved", "bearColor");
         }

@@ -11,27 +11,12 @@ using Engine.Utils;
 namespace Engine.EntitySystem
 {
 	/// <summary>
-	/// How the world was made. The level scripts name the same modes with several words: Map, Play
-	/// and Client are a map loaded fresh; World and the Load/Save words are a world loaded from a
-	/// saved game.
+	/// How the world was made: Map is a map loaded fresh, World a world loaded from a saved game.
 	/// </summary>
 	public enum SerializationModes
 	{
 		Map,
-		Play = Map,
-		Client = Map,
-
 		World,
-		Load = World,
-		LoadGame = World,
-		Loaded = World,
-		Loading = World,
-		LoadingByLogicSystem = World,
-		LoadWithoutInit = World,
-		LoadWithoutObjects = World,
-		RestoreState = World,
-		SaveGame = World,
-		OnlyVID = World,
 
 		/// <summary>A map saved by the map editor; never the case in the game.</summary>
 		MapForEditor,
