@@ -200,7 +200,6 @@ namespace Tests.Game
 			return Path.Combine( HOUserProfileManager.Instance.CurentUserProfile.DirectoryPath, fileName );
 		}
 
-		// 1
 		[Fact]
 		public void ProfilesAreAddedRenamedDeletedChosenAndKeptAfterARestart()
 		{
@@ -283,7 +282,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 2
 		[Fact]
 		public void OptionsOkIsKeptAfterARestartAndQuitLeavesThemAsTheyWere()
 		{
@@ -397,7 +395,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 3
 		[Fact]
 		public void HelpAndAboutOpenAndClose()
 		{
@@ -427,7 +424,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 4
 		[Fact]
 		public void NewGameAsksForAProfileFirstThenGoesThroughTheNewspaperAndTheModeToLevel1()
 		{
@@ -463,7 +459,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 5
 		[Fact]
 		public void InALevelPauseStopsTheClockAndEscapeOpensTheLevelMenu()
 		{
@@ -524,7 +519,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 6
 		[Fact]
 		public void SaveAsksBeforeItOverwritesAndLoadRestoresTheLevel()
 		{
@@ -583,7 +577,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 7
 		[Fact]
 		public void ContinueLoadsTheAutosaveOfTheLevelLeftOrOpensTheMap()
 		{
@@ -620,7 +613,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 8
 		[Fact]
 		public void TheEndOfALevelShowsItsStatisticsAndTheMapStartsTheNextLevel()
 		{
@@ -667,7 +659,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 9
 		[Fact]
 		public void TheEndVideoReturnsToTheMainMenuAndTheSurveyExits()
 		{
@@ -702,7 +693,6 @@ namespace Tests.Game
 			}
 		}
 
-		// 10
 		[Fact]
 		public void EscapeInTheMainMenuAsksToExitAndCancelStays()
 		{
