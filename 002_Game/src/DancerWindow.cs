@@ -93,7 +93,7 @@ namespace Game
 			}
 		}
 
-		private void SetDestDancer(string a_pa)
+		private void SetDestDancer(string a_animation)
 		{
 			if (!active)
 				return;
@@ -101,8 +101,8 @@ namespace Game
 			HOCollected dest = Engine.EntitySystem.Entities.Instance.GetByName("Dancer_Dest") as HOCollected;
 			if (dest != null)
 			{
-				dest.TextUserData = a_pa;
-				dest.SetAnimation(a_pa, false);
+				dest.TextUserData = a_animation;
+				dest.SetAnimation(a_animation, false);
 				dest.Status = 1;
 			}
 

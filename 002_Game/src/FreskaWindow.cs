@@ -116,7 +116,7 @@ namespace Game
                 }
                 Rect rect = sender.GetScreenRectangle();
                 Vec2 center = 0.5f * (rect.Minimum + rect.Maximum);
-                sender.UserData = (float)angle;
+                sender.UserData = angle;
                 (sender as ControlEx).Rotate((float)sender.UserData, center);
 
                 if(retval == 0f)

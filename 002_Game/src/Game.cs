@@ -368,12 +368,12 @@ namespace Game
 
 				// Texture coordinates are scaled by 1/alpha, so the icon appears zoomed out as it
 				// fades; at alpha 0.5 the range is -1..2.
-				float test = color.Alpha;
+				float alpha = color.Alpha;
 				Rect value = BackTextureCoord;
-				value.Bottom = 1.0f / test;
-				value.Top = 1.0f - 1.0f / test;
-				value.Left = 1.0f - 1.0f / test;
-				value.Right = 1.0f / test;
+				value.Bottom = 1.0f / alpha;
+				value.Top = 1.0f - 1.0f / alpha;
+				value.Left = 1.0f - 1.0f / alpha;
+				value.Right = 1.0f / alpha;
 				BackTextureCoord = value;
 			}
 			else if (m_status == WindowStatus.WindowFadeOff)
@@ -392,12 +392,12 @@ namespace Game
 				}
 				ColorMultiplier = color;
 
-				float test = color.Alpha;
+				float alpha = color.Alpha;
 				Rect value = BackTextureCoord;
-				value.Bottom = 1.0f / test;
-				value.Top = 1.0f - 1.0f / test;
-				value.Left = 1.0f - 1.0f / test;
-				value.Right = 1.0f / test;
+				value.Bottom = 1.0f / alpha;
+				value.Top = 1.0f - 1.0f / alpha;
+				value.Left = 1.0f - 1.0f / alpha;
+				value.Right = 1.0f / alpha;
 				BackTextureCoord = value;
 			}
 			else if (m_status == WindowStatus.WindowHidden)

@@ -1141,8 +1141,7 @@ namespace Game
 				}
 
 				PropertyInfo pi = instanceType.GetProperty("Instance");
-				System.Windows.Forms.Form instance = (System.Windows.Forms.Form)pi.GetValue(null, null);
-				return instance;
+				return (System.Windows.Forms.Form)pi.GetValue(null, null);
 			}
 			catch (Exception e)
 			{
@@ -1437,10 +1436,10 @@ namespace Game
 							// so no text shows before its frame.
 							if (c == 8)
 							{
-								Control cname = hudControl.Controls[dialogName + "\\" + "Message"];
-								ColorValue color = cname.ColorMultiplier;
+								Control messageControl = hudControl.Controls[dialogName + "\\" + "Message"];
+								ColorValue color = messageControl.ColorMultiplier;
 								color.Alpha = factor;
-								cname.ColorMultiplier = color;
+								messageControl.ColorMultiplier = color;
 
 								Control close = hudControl.Controls[dialogName + "\\" + "Close"];
 								if (close != null)
@@ -1452,10 +1451,10 @@ namespace Game
 							}
 							else
 							{
-								Control cname = hudControl.Controls[dialogName + "\\" + "Message"];
-								ColorValue color = cname.ColorMultiplier;
+								Control messageControl = hudControl.Controls[dialogName + "\\" + "Message"];
+								ColorValue color = messageControl.ColorMultiplier;
 								color.Alpha = 0.0f;
-								cname.ColorMultiplier = color;
+								messageControl.ColorMultiplier = color;
 
 								Control close = hudControl.Controls[dialogName + "\\" + "Close"];
 								if (close != null)
@@ -1477,10 +1476,10 @@ namespace Game
 				// a late first tick or a paused clock that jumps past 0.5 s.
 				FastShowDialog(dialogName);
 				avatarDialogWin = WindowStatus.WindowShown;
-				Control cname = hudControl.Controls[dialogName + "\\" + "Message"];
-				ColorValue color = cname.ColorMultiplier;
+				Control messageControl = hudControl.Controls[dialogName + "\\" + "Message"];
+				ColorValue color = messageControl.ColorMultiplier;
 				color.Alpha = 1.0f;
-				cname.ColorMultiplier = color;
+				messageControl.ColorMultiplier = color;
 			}
 		}
 
@@ -1573,10 +1572,10 @@ namespace Game
 						{
 							if (c == 8)
 							{
-								Control cname = hudControl.Controls[dialogName + "\\" + "Message"];
-								ColorValue color = cname.ColorMultiplier;
+								Control messageControl = hudControl.Controls[dialogName + "\\" + "Message"];
+								ColorValue color = messageControl.ColorMultiplier;
 								color.Alpha = factor;
-								cname.ColorMultiplier = color;
+								messageControl.ColorMultiplier = color;
 
 								Control close = hudControl.Controls[dialogName + "\\" + "Close"];
 								if (close != null)
@@ -1588,10 +1587,10 @@ namespace Game
 							}
 							else
 							{
-								Control cname = hudControl.Controls[dialogName + "\\" + "Message"];
-								ColorValue color = cname.ColorMultiplier;
+								Control messageControl = hudControl.Controls[dialogName + "\\" + "Message"];
+								ColorValue color = messageControl.ColorMultiplier;
 								color.Alpha = 1.0f;
-								cname.ColorMultiplier = color;
+								messageControl.ColorMultiplier = color;
 
 								Control close = hudControl.Controls[dialogName + "\\" + "Close"];
 								if (close != null)
@@ -2927,8 +2926,7 @@ namespace Game
 
 		void ProcessGlow()
 		{
-			GlowTextureManager mgr = GlowTextureManager.Instance;
-			mgr.DeactivateGlowRender();
+			GlowTextureManager.Instance.DeactivateGlowRender();
 		}
 
 		//glow(end)
@@ -2936,9 +2934,9 @@ namespace Game
 
 		void ProcessFunctions()
 		{
-			int htmp = GameMap.Instance.StartProcessFunctions();
+			int handle = GameMap.Instance.StartProcessFunctions();
 			GameMap.FunctionData func;
-			while (GameMap.Instance.GetFunction(htmp, out func))
+			while (GameMap.Instance.GetFunction(handle, out func))
 			{
 				object retVal = null;
 

@@ -51,7 +51,7 @@ namespace Game
             base.OnAttach();
 
             ((Button)window.Controls[@"buttonFire"]).Click += new Button.ClickDelegate(ClickFire);
-            ((Control)(Button)window.Controls[@"buttonOk"]).MouseDown += new Control.MouseButtonDelegate(ClickOK);
+            ((Button)window.Controls[@"buttonOk"]).MouseDown += new Control.MouseButtonDelegate(ClickOK);
 
             arrow = window.Controls[@"Strelka"];
 
@@ -123,7 +123,7 @@ namespace Game
             GameEntities.GameMap.Instance.AddScreenMessage(@"wnd:Kamin");
         }
 
-        protected void Reset2()
+        protected void ResetArrow()
         {
             Control.ScaleValue p = arrow.Position;
             Vec2 v = p.Value;
@@ -145,7 +145,7 @@ namespace Game
             hand1.Visible = true;
             hand0.Visible = false;
             coocking = true;
-            Reset2();
+            ResetArrow();
         }
 
         private void ClickOK(Control sender, EMouseButtons button)

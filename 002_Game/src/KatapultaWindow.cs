@@ -77,9 +77,9 @@ namespace Game
                 // Rounds the slider to one decimal through text, e.g. 12.347 becomes "12.3" and
                 // then 12.3. Formatting and parsing both use the current culture, so the decimal
                 // separator matches.
-                float vvv = float.Parse(sender.Value.ToString("F1"));
+                float value = float.Parse(sender.Value.ToString("F1"));
                 if (katapulta != null)
-                    katapulta.SetHorizontalValue(vvv);
+                    katapulta.SetHorizontalValue(value);
                 return;
             };
             ScrollBar vert = (ScrollBar)window.Controls["VertScroll"];
@@ -96,9 +96,9 @@ namespace Game
             vert.ValueRange = range;
             vert.ValueChange += (ScrollBar sender) =>
             {
-                float vvv = float.Parse(sender.Value.ToString("F1"));
+                float value = float.Parse(sender.Value.ToString("F1"));
                 if (katapulta != null)
-                    katapulta.SetVerticalValue(vvv);
+                    katapulta.SetVerticalValue(value);
                 return;
             };
 

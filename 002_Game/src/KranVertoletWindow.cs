@@ -150,7 +150,7 @@ namespace Game
             if ((_vertolet != null) && _vertolet.TryAttach(false))
             {
                 HideForm();
-                ((HOCollected)_vertolet).Enabled = false;
+                _vertolet.Enabled = false;
             }
         }
 

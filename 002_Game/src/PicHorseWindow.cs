@@ -21,7 +21,7 @@ namespace Game
 		protected override void OnAttach()
 		{
 			base.OnAttach();
-			Reset2();
+			ResetParts();
 
 			// Only children whose names start with "Part" get the click handler; the revealed
 			// "zPart" copies never do.
@@ -62,8 +62,8 @@ namespace Game
 
                                 // Each part has a matching "zPart" control that is shown in its
                                 // place once it is clicked in the right order.
-                                string s2 = @"PicHorsePuzzle\z" + sender.Name;
-                                ShowControl(Controls[s2]);
+                                string zPartName = @"PicHorsePuzzle\z" + sender.Name;
+                                ShowControl(Controls[zPartName]);
                                 currentPiece++;
 
                                 TestForComplite();
@@ -91,7 +91,7 @@ namespace Game
                 btn.Enable = false;
 
             base.Reset();
-            Reset2();
+            ResetParts();
             HideControl(Name + "\\ResetButton");
         }
 
@@ -99,7 +99,7 @@ namespace Game
         /// Shared by OnAttach and Reset so the puzzle starts and restarts in the same state: all
         /// eight parts visible, enabled and opaque, all "zPart" copies hidden.
         /// </summary>
-        protected void Reset2()
+        protected void ResetParts()
         {
             Engine.UISystem.Button btn = Controls[Name + "\\ResetButton\\ResetButton"] as Engine.UISystem.Button;
             if (btn != null)

@@ -69,7 +69,7 @@ namespace Game
                 valid_range.Maximum = shkala.Position.Value.X + shkala.Size.Value.X - target.Size.Value.X * 1.5f;
             }
 
-            Reset2();
+            ResetArrow();
             RecalcFinish();
 		}
 
@@ -120,11 +120,11 @@ namespace Game
 			}
             base.Reset();
 
-            Reset2();
+            ResetArrow();
             HideControl(Name + "\\ResetButton");
         }
 
-        protected void Reset2()
+        protected void ResetArrow()
         {
             var pos = arrow.Position;
             var val = pos.Value;
@@ -147,7 +147,7 @@ namespace Game
 			coocking = true;
             target.Visible = true;
 
-            Reset2();
+            ResetArrow();
             HideControl(Name + "\\ResetButton");
         }
 
@@ -182,7 +182,7 @@ namespace Game
                     ShowControl(Name + "\\ResetButton");
                 }
 
-                Reset2();
+                ResetArrow();
 			}
 		}
 

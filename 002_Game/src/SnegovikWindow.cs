@@ -26,8 +26,8 @@ namespace Game
 			// top before the base check runs.
 			for( int i = 8; i > 0; i-- )
 			{
-				string ocol = "Oskolok" + i;
-				Control c = Controls[Name + "\\" + ocol];
+				string shardName = "Oskolok" + i;
+				Control c = Controls[Name + "\\" + shardName];
 				if( c != null )
 				{
 					window.Controls.BringToFront( c );

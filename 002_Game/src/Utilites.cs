@@ -32,7 +32,7 @@ namespace Game
         {
             // The seed is the millisecond part of the clock, so there are only 1000 possible
             // seeds, and two calls in the same millisecond give the same order.
-            Random rand = new Random((int)System.DateTime.Now.Millisecond);
+            Random rand = new Random(System.DateTime.Now.Millisecond);
             Dictionary<double, SomeType> list = new Dictionary<double, SomeType>();
             foreach (SomeType val in someTypes)
             {
@@ -43,14 +43,14 @@ namespace Game
             // Compares by sign rather than casting a - b to int, because any difference below 1
             // would truncate to 0 and every key would look equal.
             ind.Sort(delegate(double a, double b) { return a - b > 0 ? 1 : (a - b == 0 ? 0 : -1); });
-            List<SomeType> som = new List<SomeType>(list.Count);
+            List<SomeType> ordered = new List<SomeType>(list.Count);
             foreach (double index in ind)
             {
-                som.Add(list[index]);
+                ordered.Add(list[index]);
             }
             // Returns a new list and leaves the source untouched; the source is enumerated only
             // once.
-            return som;
+            return ordered;
         }
 
         /// <summary>
@@ -115,8 +115,7 @@ namespace Game
         {
             // Range is [min, max), because NextDouble never returns 1. For example, min 2, max 5
             // and a draw of 0.5 give 3.5.
-            float res = minValue + ((maxValue - minValue) * (float)_random.NextDouble());
-            return res;
+            return minValue + ((maxValue - minValue) * (float)_random.NextDouble());
         }
 
         public static bool IsControlsIntersects(Control a_ctrl1, Control a_ctrl2)

@@ -48,17 +48,17 @@ namespace Game
 
         void ClickButton(object sender)
         {
-            Button BB = sender as Button;
-            if (BB != null)
+            Button button = sender as Button;
+            if (button != null)
             {
                 // Active marks the cell as the player's, so DisableAllButtons leaves it visible.
-                BB.Active = true;
+                button.Active = true;
 
-                string nnn = BB.Name;
+                string cellName = button.Name;
                 // "button_XO_2_1" becomes "2_1", giving x 2 and y 1. Both parts must be 0 to 2 for
                 // the array.
-                nnn = nnn.Replace("button_XO_", "");
-                string[] pos = nnn.Split('_');
+                cellName = cellName.Replace("button_XO_", "");
+                string[] pos = cellName.Split('_');
 
                 int xPos = int.Parse(pos[0]);
                 int yPos = int.Parse(pos[1]);

@@ -248,9 +248,7 @@ namespace Engine.PhysicsSystem
 		public AttractorMotor CreateAttractorMotor( Body body1, Body body2 )
 		{
 			AttractorMotor m = PhysicsWorld.Instance.CreateAttractorMotor( body1, body2 );
-			// The AttractorMotor is passed as a Motor to the shared initializer, which names it,
-			// attaches the user data and adds it to the list.
-			InternalAddMotorInitialize( (Motor)m );
+			InternalAddMotorInitialize( m );
 			return m;
 		}
 
