@@ -332,7 +332,7 @@ namespace Game
 		protected override void OnAttach()
 		{
 			base.OnAttach();
-			BackTexture = TextureManager.Instance.Load(TextureFolder + Text, Texture.Type._2D, 0);
+			BackTexture = TextureManager.Instance.Load(TextureFolder + Text, Texture.Type.Type2D, 0);
 			
 			ScaleValue scaleValue = Size;
 			scaleValue.Type = ScaleType.Pixels;

@@ -59,8 +59,8 @@ namespace Game
 
 						if (_buttons[i] != null)
 						{
-							_buttons[i].BackTexture = TextureManager.Instance.Load(Path.ChangeExtension(@"Gui\MyGUI\Kolba\" + _textureNames[i], "png"), Texture.Type._2D, 0);
-							_buttons[i].OverControl.BackTexture = TextureManager.Instance.Load(Path.ChangeExtension(@"Gui\MyGUI\Kolba\" + _textureNames[i] + SELECT_BUTTON_POSTFIX, "png"), Texture.Type._2D, 0);
+							_buttons[i].BackTexture = TextureManager.Instance.Load(Path.ChangeExtension(@"Gui\MyGUI\Kolba\" + _textureNames[i], "png"), Texture.Type.Type2D, 0);
+							_buttons[i].OverControl.BackTexture = TextureManager.Instance.Load(Path.ChangeExtension(@"Gui\MyGUI\Kolba\" + _textureNames[i] + SELECT_BUTTON_POSTFIX, "png"), Texture.Type.Type2D, 0);
 
 							_buttonPositions[i] = _buttons[i].GetScreenPosition();
 						}

@@ -16,7 +16,6 @@ namespace Engine.Renderer
 		public enum Type
 		{
 			Type2D,
-			_2D = Type2D,
 			Type3D,
 			Cubemap,
 		}
