@@ -69,7 +69,7 @@ namespace Game
 				_sharedPositions.Clear();
 				_order.Clear();
 				_positions.Clear();
-				if (controls != null && controls.Count == 4)
+				if (controls != null && controls.Count == NumDimondsInRing)
 				{
 					Vec2? vecSum = null;
 					foreach (Control c in controls)
@@ -85,7 +85,7 @@ namespace Game
 					}
 					// Center is the mean of the four gem positions; for example gems at (0,0),
 					// (2,0), (2,2) and (0,2) give the centre (1,1).
-					Vec2 center = vecSum.GetValueOrDefault()/4f;
+					Vec2 center = vecSum.GetValueOrDefault() / NumDimondsInRing;
 					_order.Add(controls[0].Position.Value);
 					{
 						Dictionary<Vec2, Control> usedControls = new Dictionary<Vec2, Control>();
@@ -103,7 +103,7 @@ namespace Game
 											// cross product whose direction is the most
 											// perpendicular to the current one, meaning its dot
 											// product is smallest in magnitude.
-											while (_order.Count < 4)
+											while (_order.Count < NumDimondsInRing)
 											{
 												Vec2? matchedVec = null;
 												Control matchedControl = null;

@@ -818,7 +818,7 @@ namespace Engine.PhysicsSystem
 				{
 					// Values 0 to 5 are the built-in types handled above. Any value from 6 up is
 					// sent to the driver as a custom joint.
-					if( (int)jointType >= 6 )
+					if( (int)jointType >= (int)Joint.Type._Custom1 )
 					{
 						if( !IsCustomJointRealized( jointType ) )
 							Log.Fatal( "PhysicsWorld: CreateJointByType: Custom joint \"{0}\" is not " +
