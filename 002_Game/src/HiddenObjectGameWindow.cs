@@ -791,6 +791,8 @@ namespace Game
 		{
 			base.OnDetach();
 
+			ToggleSceneManager.OnToggle -= ToggleScene;
+
 			// Values read at load time are dropped when the window goes away, so they cannot be
 			// replayed into the next map.
 			if (World.Instance != null)
@@ -1929,10 +1931,11 @@ namespace Game
 			}
 
 			//camera Zoom
-			if (zoom != ZoomState.ZoomOff)
+			if (zoom != ZoomState.ZoomOff && mapCameraCurve != null)
 			{
 				// While zoomed, the camera is placed from the raw curve again, overwriting the
-				// averaged FOV and follow-object aim computed above.
+				// averaged FOV and follow-object aim computed above. A map without a curve is not
+				// zoomed.
 				mapCameraCurve.CalculateCameraPositionByTime(GameMap.Instance.CurrentCameraCurveTime, out position, out forward, out up, out GameWindow.fov);
 				mapCameraCurve.CalculateCurveRotationByTime(GameMap.Instance.CurrentCameraCurveTime);
 

@@ -4,6 +4,7 @@ using Engine;
 using Engine.EntitySystem;
 using Engine.MapSystem;
 using Engine.MathEx;
+using Engine.Renderer;
 using Engine.UISystem;
 using GameCommon;
 using GameEntities;
@@ -373,6 +374,14 @@ namespace Tests.Game
 			GameEngineApp app = LoadLevel( "Level1" );
 			GameMap map = GameMap.Instance;
 			Control hud = Hud( app );
+
+			//zoom on a level without a camera curve leaves the camera where it is
+			StartTests.Click( app, hud.Controls[ "Zoom\\ZoomIn" ] );
+			StartTests.Frames( app, 20 );
+			Assert.Equal( Vec3.Zero, RendererWorld.Instance.DefaultCamera.Position );
+			StartTests.Click( app, hud.Controls[ "Zoom\\ZoomOut" ] );
+			StartTests.Frames( app, 20 );
+
 			MapCameraCurve curve = (MapCameraCurve)Entities.Instance.Create( "MapCameraCurve", Map.Instance );
 			curve.Name = "cam1";
 			curve.PostCreate();
@@ -447,6 +456,15 @@ namespace Tests.Game
 			RealSeconds( app, 3 );
 			Assert.Null( StartTests.Find<ShahtaWindow>( Window( app ) ) );
 			Assert.True( hud.Controls[ "Camera" ].Visible );
+
+			//the level loaded again: a scene switched on keeps the camera it came from, to go back to
+			app.SetNeedMapLoad( "Maps\\Level1\\Map.map" );
+			StartTests.Frames( app, 3 );
+			ToggleSceneManager cellar = (ToggleSceneManager)Entities.Instance.Create( "ToggleSceneManager", Map.Instance );
+			cellar.PostCreate();
+			RendererWorld.Instance.DefaultCamera.Position = new Vec3( 1, 2, 3 );
+			cellar.Toggle( 0, true );
+			Assert.Equal( new Vec3( 1, 2, 3 ), cellar.OldCameraPosition );
 		}
 
 		[Fact]

@@ -148,6 +148,10 @@ namespace Engine
 			if( destroyed )
 				return;
 			destroyed = true;
+			// The screen's windows go with the application, each detached as on a level change.
+			if( screenControlManager != null )
+				foreach( Engine.UISystem.Control control in screenControlManager.Controls.ToArray() )
+					screenControlManager.Controls.Remove( control );
 			OnDestroy();
 			EngineConfig.Save();
 			if( window != null && !window.IsDisposed )
